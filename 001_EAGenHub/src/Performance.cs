@@ -1,0 +1,59 @@
+using System;
+using System.Diagnostics;
+
+namespace EA.Gen.Hub
+{
+    /// <summary>
+    /// Timing counters live in a single-instance category that is created on first use if it does
+    /// not yet exist.
+    /// </summary>
+    public static class Performance
+    {
+        static Performance() {  
+            // Creating a counter category needs administrative rights and happens only once. An
+            // existing category is never updated, so adding a PerformanceType to this list takes
+            // effect only after the category is deleted and created again.
+            if (!PerformanceCounterCategory.Exists("EA.Gen.Hub"))
+            {
+                var collection = new CounterCreationDataCollection()
+                 .Chain(PerformanceType.Element)
+                 .Chain(PerformanceType.Package)
+                 .Chain(PerformanceType.Attribute)
+                 .Chain(PerformanceType.Operation)
+                 .Chain(PerformanceType.Diagram)
+                 .Chain(PerformanceType.DeepPackage)
+                 .Chain(PerformanceType.Connector)
+                 .Chain(PerformanceType.Batch)
+                 .Chain(PerformanceType.Load)
+                 .Chain(PerformanceType.Change)
+                 .Chain(PerformanceType.Delete);
+                PerformanceCounterCategory.Create(
+                    "EA.Gen.Hub",
+                    "Performance measurement of EA.Gen.Hub replication",
+                    PerformanceCounterCategoryType.SingleInstance,
+                    collection);
+            }
+        }
+
+        /// <summary>
+        /// Adds one CounterTimer named after the enum value and returns the same collection so
+        /// calls can be chained.
+        /// </summary>
+        static CounterCreationDataCollection Chain(this CounterCreationDataCollection chain, PerformanceType type)
+        {
+            chain.AddRange(
+                new[]{ 
+                    new CounterCreationData(type.ToString(), string.Format("Active time of {0}",type.ToString()) , PerformanceCounterType.CounterTimer)
+                }
+               );
+            return chain;
+        }
+
+        public static IDisposable Measure(PerformanceType type)
+        {
+            // Each call creates a new counter instance and returns it as the disposable. Disposing
+            // it releases the counter handle but does not record a measurement.
+            return new PerformanceCounter("EA.Gen.Hub", type.ToString());
+        }
+    }
+}

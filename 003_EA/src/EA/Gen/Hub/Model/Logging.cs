@@ -1,0 +1,13 @@
+namespace EA.Gen.Hub.Model {
+  /// <summary>
+  /// Log levels, listed alphabetically rather than by severity.
+  /// </summary>
+  public enum Logging {
+    Debug,
+    Error,
+    Fatal,
+    Information,
+    Verbose,
+    Warning
+  }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Linq;
+using EA.Gen.Hub.Model;
+using EA.Gen.Model;
+using System.Data.Entity;
+using Quartz;
+using Serilog;
+
+
+namespace EA.Gen.Hub.Script
+{
+    [Serializable()]
+    public partial class Lineage : IJob, ITriggerScript
+    {
+        /// <summary>
+        /// The tag is created with no value. The caller fills it in.
+        /// </summary>
+        internal AttributeTag newLineageAttribute(Attribute attr, Sparx db)
+        {   AttributeTag newLineage = new AttributeTag();
+            newLineage.Property = "Lineage";
+            // The GUID is wrapped in braces to form the "{...}" string stored in the tag.
+            newLineage.GUID = "{" + Guid.NewGuid() + "}";
+            attr.Tags.Add(newLineage);
+            return newLineage;
+        }
+
+        internal OperationTag newLineageOperation(Operation oper, Sparx db)
+        {
+            OperationTag newLineage = new OperationTag();
+            newLineage.Property = "Lineage";
+            newLineage.GUID = "{" + Guid.NewGuid() + "}";
+            oper.Tags.Add(newLineage);
+            return newLineage;
+        }
+
+        internal void applyConstraint(Element e, string name, string content, Sparx db)
+        {
+            // Only the first constraint with this name is used. Any later duplicates are left
+            // untouched.
+            ObjectConstraint constraint = (from o in e.Constraint
+                                     where o.Constraint == name
+                                     select o).FirstOrDefault();
+            if (constraint == null)
+            {
+                constraint = new ObjectConstraint();
+                constraint.Constraint = name;
+                constraint.ConstraintType = "Lineage";
+                constraint.Notes = content;
+                e.Constraint.Add(constraint);
+                // The constraint is attached to the element and also registered with the context.
+                // Nothing is saved here.
+                ObjectConstraint addedC = db.ObjectConstraints.Add(constraint);
+                return;
+            }
+            // If the notes already match, they are left as they are.
+            if (string.Equals(constraint.Notes, content))
+                return;
+            constraint.Notes = content;
+            return;
+        }
+
+        internal void applyIssues(Element e, string attrName, Sparx db)
+        {
+            string prob = attrName + " does hot have Lineage";
+            // An existing problem is found only by exact text match, so a differently worded entry
+            // for the same attribute would not stop a second one being added.
+            ObjectProblem problem = (from l in e.Problems
+                                           where l.Problem == prob
+                                           select l).FirstOrDefault();
+            if (problem == null)
+            {
+                problem = new ObjectProblem();
+                problem.Element = e;
+                problem.Problem = prob;
+                problem.ProblemType = "Issue";
+                problem.DateReported = DateTime.Now;
+                problem.Status = "New";
+                ObjectProblem newProb = db.ObjectProblems.Add(problem);
+            }
+        }
+
+    }
+}
