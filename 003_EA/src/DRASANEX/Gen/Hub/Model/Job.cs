@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Configuration;
 using System.Globalization;
 
-namespace DRASANEX.Gen.Hub.Model
+namespace EA.Gen.Hub.Model
 {
     [Description("Quart Job properties")]
     public class Job : ConfigurationElement

@@ -1,4 +1,4 @@
-namespace DRASANEX.Gen.Hub.Model
+namespace EA.Gen.Hub.Model
 {
 	using System.ComponentModel;
 	using System.Configuration;

@@ -1,7 +1,7 @@
 using System.ComponentModel;
 using System.Configuration;
 
-namespace DRASANEX.Gen.Hub.Model
+namespace EA.Gen.Hub.Model
 {
     [Description("Schedule of periodic jobs")]
     [ConfigurationCollection(typeof(Job), AddItemName = JobPropertyName, CollectionType = ConfigurationElementCollectionType.BasicMapAlternate)]
