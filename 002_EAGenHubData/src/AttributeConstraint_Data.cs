@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
-using EA.Gen.Hub.Data.ExtensionMethods;
 using EA.Gen.Model;
 // ReSharper disable RedundantUsingDirective
-using EA.Gen.Model.ExtensionMethods;
 // ReSharper restore RedundantUsingDirective
 using Serilog;
 

@@ -88,7 +88,7 @@ namespace EA.Gen.Hub.Data
       if (!filter(obj, db))
         return CacheId(db, obj.GUID);
 
-      Log.Verbose("Copying Diagram {0} {1}", obj.GUID, obj.Name);
+      Serilog.Log.Verbose("Copying Diagram {0} {1}", obj.GUID, obj.Name);
       IDiagram diagram = Get(db, obj.GUID);
       Copy(obj, diagram);
       int? parent;
@@ -147,7 +147,7 @@ namespace EA.Gen.Hub.Data
               if (item.t == null)
               {
                 timer.New();
-                Log.Verbose("Loading new Diagram {0} {1}", item.s.GUID, item.s.Name);
+                Serilog.Log.Verbose("Loading new Diagram {0} {1}", item.s.GUID, item.s.Name);
                 IDiagram diagram = db.CreateDiagram();
                 diagram.GUID = item.s.GUID;
                 diagram.PackageId = item.p.To;
@@ -162,7 +162,7 @@ namespace EA.Gen.Hub.Data
               else
               {
                 timer.Sync();
-                Log.Verbose("Loading sync Diagram {0} {1}", item.s.GUID, item.s.Name);
+                Serilog.Log.Verbose("Loading sync Diagram {0} {1}", item.s.GUID, item.s.Name);
                 item.t.PackageId = item.p.To;
                 if (item.s.ParentID != null && item.s.ParentID != 0)
                   if (elementDic.TryGetValue(item.s.ParentID.Value, out IdMap prn))
@@ -269,7 +269,7 @@ namespace EA.Gen.Hub.Data
 
     internal static void Delete(this IDiagram diagram, ISparx db)
     {
-      Log.Verbose("Deleteing diagram {0} {1}", diagram.GUID, diagram.Name);
+      Serilog.Log.Verbose("Deleteing diagram {0} {1}", diagram.GUID, diagram.Name);
       // Links and objects are removed with the diagram so none are left pointing at a deleted
       // diagram.
       db.DiagramLinks.RemoveRange(diagram.Links);

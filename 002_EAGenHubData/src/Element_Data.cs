@@ -232,7 +232,7 @@ namespace EA.Gen.Hub.Data
             // caller's contexts are not meant for use across threads. The task is not awaited, so
             // the method returns before links, attributes and documents exist in the target.
             if (link)
-                Task.Run(() => ChildObjects(db.Clone(true), filter, sourceDb.Clone(true), obj.Id, con.Id, master));
+                System.Threading.Tasks.Task.Run(() => ChildObjects(db.Clone(true), filter, sourceDb.Clone(true), obj.Id, con.Id, master));
 
             // Recursion runs through the child collection overload, which also deletes stale
             // children when master is set.

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data.Entity;
 
 using EA.Gen.Hub.Data;
-using EA.Gen.Model.Fluent;
 using EA.Gen.Model;
 using Serilog;
 

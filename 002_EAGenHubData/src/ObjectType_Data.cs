@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 
 using EA.Gen.Hub.Data;
-using EA.Gen.Model.Dapper;
-using EA.Gen.Model.Fluent;
 using EA.Gen.Model;
 
 namespace EA.Gen.Hub.Data

@@ -129,7 +129,7 @@ namespace EA.Gen.Hub.Data
 							param.OperationId = a.s.o.To;
 							param.Name = a.s.s.Name;
 							param.GUID = a.s.s.GUID;
-							Log.Verbose("Operation Parameter {0} {1} {2}", param.OperationId, param.Name,
+							Serilog.Log.Verbose("Operation Parameter {0} {1} {2}", param.OperationId, param.Name,
 								param.GUID);
 							// New rows are gathered and added in one BulkAdd after the loop rather
 							// than one at a time.
@@ -140,7 +140,7 @@ namespace EA.Gen.Hub.Data
 						{
 							logger.Sync();
 							a.s.s.Copy(a.t);
-							Log.Verbose("Operation Parameter Current {0} {1} {2}", a.s.s.OperationId,
+							Serilog.Log.Verbose("Operation Parameter Current {0} {1} {2}", a.s.s.OperationId,
 								a.s.s.Name,
 								a.s.s.GUID);
 						}

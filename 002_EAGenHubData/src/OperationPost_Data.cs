@@ -20,7 +20,7 @@ namespace EA.Gen.Hub.Data
 				to.Notes = obj.Notes;
 		}
 
-		internal static void Copy(this IOperationPostCondition obj, ISoltavex db, IOperation operation)
+		internal static void Copy(this IOperationPostCondition obj, ISparx db, IOperation operation)
 		{
  			var to = db.OperationPostConditions.Where(r => 
 				 r.OperationId == operation.Id 
@@ -42,7 +42,7 @@ namespace EA.Gen.Hub.Data
 
 		#region Copy Multiple
 
-		internal static void Copy(this ICollection<IOperationPostCondition> obj, ISoltavex db, IOperation operation, bool master = false)
+		internal static void Copy(this ICollection<IOperationPostCondition> obj, ISparx db, IOperation operation, bool master = false)
 		{ 
 			// Several destination rows can share a post-condition; only the first of each group is
 			// used for matching and removal.
@@ -75,7 +75,7 @@ namespace EA.Gen.Hub.Data
 		}
         #endregion
 
-        internal static void Load(ISoltavex db, ISoltavex sourceDb, IdMap[] operationMap)
+        internal static void Load(ISparx db, ISparx sourceDb, IdMap[] operationMap)
         {
             try
             {

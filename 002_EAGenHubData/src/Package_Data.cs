@@ -84,7 +84,7 @@ namespace EA.Gen.Hub.Data
             if (id.HasValue || (!needed && !filter(obj, db))) 
                 return id;
 
-            Log.Information("Copying Package {0} {1} {2} {3}", obj.GUID, obj.Name, sourceDb.Repository, db.Repository);
+            Serilog.Log.Information("Copying Package {0} {1} {2} {3}", obj.GUID, obj.Name, sourceDb.Repository, db.Repository);
 
             IPackage to = db.Packages.Where(r => r.GUID == obj.GUID).FirstOrDefault();
             if (to == null)
@@ -213,7 +213,7 @@ namespace EA.Gen.Hub.Data
                                 IPackage u = db.CreatePackage();
                                 u.GUID = grp.s.p.GUID;
                                 Copy(grp.s.p, u);
-                                Log.Verbose("Load new Package {0} {1}", grp.s.p.GUID, grp.s.p.Name);
+                                Serilog.Log.Verbose("Load new Package {0} {1}", grp.s.p.GUID, grp.s.p.Name);
 
                                 // Parents are cleared here and reassigned after saving, because
                                 // target IDs are only known once the new rows exist; for example
@@ -226,7 +226,7 @@ namespace EA.Gen.Hub.Data
                             else
                             {
                                 timer.Sync();
-                                Log.Verbose("Load Sync Package {0} {1}", grp.s.p.GUID, grp.s.p.Name);
+                                Serilog.Log.Verbose("Load Sync Package {0} {1}", grp.s.p.GUID, grp.s.p.Name);
                                 Copy(grp.s.p, grp.t);
                                 grp.t.ParentId = null;
                             }
@@ -260,7 +260,7 @@ namespace EA.Gen.Hub.Data
                                         join u in db.Packages.OrderBy(r => r.GUID) on s.p.GUID equals u.GUID
                                         select new { s, t, u })
                     {
-                        Log.Verbose("Updating parent for {0} {1} from {2} to {3}", grp.u.Name, grp.u.GUID, grp.t.From, grp.t.To);
+                        Serilog.Log.Verbose("Updating parent for {0} {1} from {2} to {3}", grp.u.Name, grp.u.GUID, grp.t.From, grp.t.To);
                         grp.u.ParentId = grp.t.To;
                     }
 
@@ -358,7 +358,7 @@ namespace EA.Gen.Hub.Data
                     branch.Add(package.Id, package);
                 }
 
-                Log.Verbose("Deleteing package {0} {1}", package.GUID, package.Name);
+                Serilog.Log.Verbose("Deleteing package {0} {1}", package.GUID, package.Name);
 
                 foreach (IElement element in package.Elements.ToArray())
                     Element_Data.Delete(element, db, source, branch);

@@ -4,10 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data.Entity;
 using EA.Gen.Hub.Model;
-using EA.Gen.Hub.Services;
-using EA.Gen.Templates;
 using Serilog;
-using EA.Gen.Definitions;
 
 
 namespace EA.Gen.Hub.Data

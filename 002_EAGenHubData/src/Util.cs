@@ -38,3 +38,38 @@ namespace EA.Gen.Hub.Data
         }
     }
 }
+
+namespace EA.Gen.Hub.Data
+{
+    /// <summary>
+    /// A source row paired with its id map.
+    /// </summary>
+    internal struct ci<T1, T2>
+    {
+        public readonly T1 s;
+        public readonly T2 o;
+
+        public ci(T1 s, T2 o)
+        {
+            this.s = s;
+            this.o = o;
+        }
+    }
+
+    /// <summary>
+    /// A three-part key compared by value, for dictionaries and lookups.
+    /// </summary>
+    internal struct cr<T1, T2, T3>
+    {
+        public readonly T1 a;
+        public readonly T2 b;
+        public readonly T3 c;
+
+        public cr(T1 a, T2 b, T3 c)
+        {
+            this.a = a;
+            this.b = b;
+            this.c = c;
+        }
+    }
+}

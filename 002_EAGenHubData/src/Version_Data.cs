@@ -7,8 +7,8 @@ namespace EA.Gen.Hub.Data
     internal static class Version_Data
     {
         internal static void Copy(
-            this Model.Version obj,
-            Model.Version to)
+            this EA.Gen.Model.Version obj,
+            EA.Gen.Model.Version to)
         {
             if (obj.ElementType != to.ElementType)
             {
@@ -48,7 +48,7 @@ namespace EA.Gen.Hub.Data
         /// Versions are keyed by element id together with version id, not by a single Id.
         /// </summary>
         internal static void Copy(
-            this Model.Version obj,
+            this EA.Gen.Model.Version obj,
             ISparx db)
         {
             // Find the desired Version
@@ -59,7 +59,7 @@ namespace EA.Gen.Hub.Data
                         .FirstOrDefault();
             if (to == null)
             {
-                to = new Model.Version
+                to = new EA.Gen.Model.Version
                 {
                     ElementID = obj.ElementID,
                     VersionID = obj.VersionID
@@ -76,7 +76,7 @@ namespace EA.Gen.Hub.Data
         }
 
         internal static void Copy(
-            this ICollection<Model.Version> obj,
+            this ICollection<EA.Gen.Model.Version> obj,
             ISparx db)
         {
             // Iterates a snapshot of the collection so changes to it during the copy do not break

@@ -15,7 +15,7 @@ namespace EA.Gen.Hub.Script
         /// <summary>
         /// The tag is created with no value. The caller fills it in.
         /// </summary>
-        internal AttributeTag newLineageAttribute(Attribute attr, Sparx db)
+        internal AttributeTag newLineageAttribute(EA.Gen.Model.Attribute attr, Sparx db)
         {   AttributeTag newLineage = new AttributeTag();
             newLineage.Property = "Lineage";
             // The GUID is wrapped in braces to form the "{...}" string stored in the tag.

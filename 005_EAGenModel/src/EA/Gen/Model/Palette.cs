@@ -1,0 +1,19 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel.DataAnnotations;
+using System.ComponentModel.DataAnnotations.Schema;
+
+namespace EA.Gen.Model
+{
+    /// <summary>
+    /// Entity of the table t_palette.
+    /// </summary>
+    [Table("t_palette")]
+    public partial class Palette
+    {
+        [Key, Column("PaletteID"), DatabaseGenerated(DatabaseGeneratedOption.None)]
+        public int Id { get; set; }
+        public string Name { get; set; }
+        public string Type { get; set; }
+    }
+}
