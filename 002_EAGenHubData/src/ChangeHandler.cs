@@ -271,7 +271,7 @@ namespace EA.Gen.Hub.Data
                             destDb.SaveChanges();
                             // the packages are top level 
                             if (!pack.ParentId.HasValue)
-                                destDb.Database.ExecuteSqlCommand("UPDATE t_package SET Parent_ID = 0 WHERE Parent_ID IS NULL AND ea_guid = @guid", new System.Data.SqlClient.SqlParameter("@guid", GUID));
+                                destDb.Database.ExecuteSqlCommand("UPDATE t_package SET Parent_ID = 0 WHERE Parent_ID IS NULL AND ea_guid = @guid", destDb.Parameter("@guid", GUID));
                             destDb.SaveChanges();
                         }
                     }

@@ -5,7 +5,6 @@ using System.Linq.Expressions;
 using EA.Gen.Model;
 using EA.Gen.Hub.Data;
 using EA.Gen.Hub.Data.Properties;
-using System.Data.SqlClient;
 using System.Data.Entity;
 using Serilog;
 
@@ -682,7 +681,7 @@ namespace EA.Gen.Hub.Data
                 if (!to.DiagramID.HasValue)
                 {
                     db.Database.ExecuteSqlCommand("update t_connector set DiagramID = 0 where Connector_ID = @id"
-                        , new SqlParameter("@id", to.Id));
+                        , db.Parameter("@id", to.Id));
                 }
             }
             return to;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data.Entity;
-using System.Data.SqlClient;
 using System.Linq;
 using EA.Gen.Model;
 using EA.Gen.Hub.Data.Properties;
@@ -122,7 +121,7 @@ namespace EA.Gen.Hub.Data
             {
                 // A null ParentId is saved through Entity Framework first, then forced to 0 here,
                 // because the stored root convention for t_package is Parent_ID = 0, not NULL.
-                db.Database.ExecuteSqlCommand("UPDATE t_package SET Parent_ID = 0 WHERE Package_ID = @id", new SqlParameter("@id", to.Id));
+                db.Database.ExecuteSqlCommand("UPDATE t_package SET Parent_ID = 0 WHERE Package_ID = @id", db.Parameter("@id", to.Id));
             }
 
             if(deep)

@@ -36,6 +36,17 @@ namespace EA.Gen.Hub.Data
         {
             return new KeyValuePair<S, T>(s, t);
         }
+
+        /// <summary>
+        /// A raw SQL parameter made by the context's own connection, so its provider accepts it.
+        /// </summary>
+        public static System.Data.Common.DbParameter Parameter(this EA.Gen.Model.ISparx db, string name, object value)
+        {
+            var parameter = db.Database.Connection.CreateCommand().CreateParameter();
+            parameter.ParameterName = name;
+            parameter.Value = value;
+            return parameter;
+        }
     }
 }
 
