@@ -388,7 +388,10 @@ namespace EA.Gen.Hub.Data
                     // is ignored.
                     var attrib = destDb.Attributes.Where(r => r.GUID == GUID).FirstOrDefault();
                     if (attrib != null)
+                    {
                         Attribute_Data.Delete(attrib, destDb);
+                        destDb.SaveChanges();
+                    }
                 }
             }
         }
@@ -509,6 +512,7 @@ namespace EA.Gen.Hub.Data
                     {
                         Package_Data.Delete(pack, destDb, repoName, null);
                         Element_Data.Delete(elem, destDb, repoName, null);
+                        destDb.SaveChanges();
                     }
                 }
             }

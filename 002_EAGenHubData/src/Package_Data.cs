@@ -77,10 +77,10 @@ namespace EA.Gen.Hub.Data
             , ISparx sourceDb = null, bool deep = false, bool master = false, bool needed = false)
         {
             int? id = db.IDCache[EntityType.Package, obj.GUID];
-            // Returns early when the package is already mapped in this run, or when it is out of
-            // scope and not required as an ancestor; needed overrides the filter so a parent chain
-            // is never broken by filtering.
-            if (id.HasValue || (!needed && !filter(obj, db))) 
+            // Returns early when the package is already mapped in this run and no deep copy is
+            // asked for, or when it is out of scope and not required as an ancestor; needed
+            // overrides the filter so a parent chain is never broken by filtering.
+            if ((id.HasValue && !deep) || (!needed && !filter(obj, db))) 
                 return id;
 
             Serilog.Log.Information("Copying Package {0} {1} {2} {3}", obj.GUID, obj.Name, sourceDb.Repository, db.Repository);
@@ -350,6 +350,7 @@ namespace EA.Gen.Hub.Data
                     // circular dependancy?
                     if (tree.ContainsKey(package.Id))
                         return;
+                    branch.Add(package.Id, package);
                 }
                 else
                 {

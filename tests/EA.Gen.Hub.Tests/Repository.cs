@@ -1,6 +1,7 @@
 using System.Configuration;
 using System.Data.SQLite;
 using System.IO;
+using System.Text;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -16,15 +17,18 @@ namespace EA.Gen.Hub.Tests
     {
       var builder = new SQLiteConnectionStringBuilder(ConfigurationManager.ConnectionStrings[name].ConnectionString);
       Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(builder.DataSource)));
-      File.Delete(builder.DataSource);
       using (var connection = new SQLiteConnection(builder.ConnectionString))
       {
         connection.Open();
-        using (var command = connection.CreateCommand())
-        {
-          command.CommandText = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(Repository).Assembly.Location), "repository.sql"));
+        // The file is emptied in place: copies still running in the background may hold it open.
+        var drop = new StringBuilder();
+        using (var command = new SQLiteCommand("SELECT name FROM sqlite_master WHERE type = 'table' AND name NOT LIKE 'sqlite_%'", connection))
+        using (var reader = command.ExecuteReader())
+          while (reader.Read())
+            drop.Append("DROP TABLE ").Append(reader.GetString(0)).Append(";");
+        var schema = File.ReadAllText(Path.Combine(Path.GetDirectoryName(typeof(Repository).Assembly.Location), "repository.sql"));
+        using (var command = new SQLiteCommand(drop + schema, connection))
           command.ExecuteNonQuery();
-        }
       }
     }
   }

@@ -56,6 +56,9 @@ namespace EA.Gen.Model
 
         public bool InType(HashSet<string> types) => true;
 
-        public bool IsStale(ISparx target) => !target.Connectors.Any(r => r.GUID == GUID);
+        /// <summary>
+        /// A connector has no date to compare, so its target copy may always be older.
+        /// </summary>
+        public bool IsStale(ISparx target) => true;
     }
 }
