@@ -12,6 +12,7 @@ using System.Data.Entity.Core;
 using System.Data.Entity.Validation;
 using System.ServiceModel;
 using  EA.Gen.Hub.Jobs;
+using Log = Serilog.Log;
 
 namespace EA.Gen.Hub
 {

@@ -13,6 +13,7 @@ using System.ServiceModel;
 using EA.Gen.Hub.Model;
 using EA.Gen.Hub.Model.Licencing;
 using System.IO;
+using Log = Serilog.Log;
 
 namespace EA.Gen.Hub
 {
@@ -37,7 +38,7 @@ namespace EA.Gen.Hub
             // The file is named after the whole-day part of the current OLE Automation date. Two
             // licences added on the same day go to the same file, and the later write replaces the
             // earlier one.
-            File.WriteAllText(Environment.CurrentDirectory+"/"+Convert.ToInt32(DateTime.Now.ToOADate())+".lic", key);
+            System.IO.File.WriteAllText(Environment.CurrentDirectory+"/"+Convert.ToInt32(DateTime.Now.ToOADate())+".lic", key);
         }
 
         public string[] Connections()
@@ -63,7 +64,7 @@ namespace EA.Gen.Hub
             using (var ctx = c.Open())
             {
                 return
-                    ctx.SystemParameters.Where(r => r.Property.StartsWith("Hub.Path"))
+                    ctx.SystemParameters.Where(r => r.Property.StartsWith("Hub.Path")).AsEnumerable()
                         .Select(
                             r => new KeyValuePair<string, DateTime>(r.Property,
                                     DateTime.ParseExact(r.Value, "u", System.Globalization.CultureInfo.InvariantCulture)))

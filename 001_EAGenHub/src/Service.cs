@@ -139,14 +139,14 @@ namespace EA.Gen.Hub
             // An unlisted frequency adds no schedule, so the trigger fires once at its start time.
             switch (jobConfig.Frequency)
             {
-              case Frequency.Periodic:
+              case Frequency.Intraday:
                 triggerTime.WithSimpleSchedule(x => x.WithInterval(jobConfig.IntervalTime).RepeatForever());
                 break;
               case Frequency.Daily:
                 triggerTime.WithSimpleSchedule(x => x.WithInterval(new TimeSpan(24, 0, 0)).RepeatForever());
                 break;
-              case Frequency.Weekly:
-                // Weekly actually fires every 24 hours on Monday to Friday.
+              case Frequency.Weekday:
+                // Weekday fires every 24 hours on Monday to Friday.
                 triggerTime.WithDailyTimeIntervalSchedule(s => s.WithIntervalInHours(24).OnMondayThroughFriday());
                 break;
               case Frequency.Weekend:

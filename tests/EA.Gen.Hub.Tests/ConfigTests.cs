@@ -29,7 +29,8 @@ namespace EA.Gen.Hub.Tests
       var job = hub.Schedule.Cast<Job>().Single();
       Assert.Equal(Frequency.Intraday, job.Frequency);
       Assert.Equal(TimeSpan.FromMinutes(5), job.IntervalTime);
-      Assert.Equal("EA.Gen.Hub.Jobs.ChangeJob", job.Trigger.Class);
+      Assert.True(job.Startup);
+      Assert.Equal("EA.Gen.Hub.Tests.ProbeJob", job.Trigger.Class);
     }
   }
 }
