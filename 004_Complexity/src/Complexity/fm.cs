@@ -257,6 +257,13 @@ namespace Complexity
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]
       public EA.Gen.Hub.Script.DataInputValidation @this;
 
+      internal ProblemMatchFolder(EA.Gen.Model.Element e, EA.Gen.Model.Element t, EA.Gen.Hub.Script.DataInputValidation @this)
+      {
+        this.e = e;
+        this.t = t;
+        this.@this = @this;
+      }
+
       /// <summary>
       /// Stops at the first problem whose text equals the generated name. Equality is ordinal and
       /// case sensitive, so a problem with differently cased text does not count as a duplicate.

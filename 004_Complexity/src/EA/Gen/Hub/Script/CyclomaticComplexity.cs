@@ -14,6 +14,56 @@ namespace EA.Gen.Hub.Script
   [Serializable]
   public partial class CyclomaticComplexity : IJob, ITriggerScript
   {
+    public System.Threading.Tasks.Task Execute(IJobExecutionContext context) => ScriptJob.Run(this, context);
+
+    /// <summary>
+    /// An element or a package is measured by its GUID; a diagram measures the element that owns
+    /// it, or else its package.
+    /// </summary>
+    public void ExecuteTrigger(ElementClass elementClass, string repo, string guid)
+    {
+      using (Sparx db = ScriptJob.Open(repo))
+      {
+        if (elementClass == ElementClass.Element)
+          elementComplexity(db, guid);
+        else if (elementClass == ElementClass.Package)
+          packageComplexity(db, guid);
+        else
+        {
+          Diagram diagram = db.Diagrams.Where<Diagram>(d => d.GUID == guid).FirstOrDefault<Diagram>();
+          if (diagram == null)
+            return;
+          if (diagram.ParentID.HasValue && diagram.ParentID.Value != 0)
+            elementComplexity(db, db.Elements.Where<Element>(e => e.Id == diagram.ParentID.Value).Select(e => e.GUID).FirstOrDefault());
+          else
+            packageComplexity(db, db.Packages.Where<Package>(p => p.Id == diagram.PackageId).Select(p => p.GUID).FirstOrDefault());
+        }
+      }
+    }
+
+    /// <summary>
+    /// Measures every element and package, then aggregates from each top package that has an
+    /// element row, and saves once.
+    /// </summary>
+    public void ExecuteAll(string repo, bool onlyModified)
+    {
+      using (Sparx db = ScriptJob.Open(repo))
+      {
+        allElementComplexity(db);
+        allPackageComplexity(db);
+        Package[] measured = db.Packages.Join(db.Elements, p => p.GUID, e => e.GUID, (p, e) => p).ToArray();
+        var ids = new System.Collections.Generic.HashSet<int>(measured.Select(p => p.Id));
+        foreach (Package top in measured.Where(p => !p.ParentId.HasValue || !ids.Contains(p.ParentId.Value)))
+          aggregatePackage(db, top);
+        db.SaveChanges();
+      }
+    }
+
+    /// <summary>
+    /// Cyclomatic complexity of a graph: edges - nodes + 2.
+    /// </summary>
+    internal double simpleComplexity(double edges, double nodes) => edges - nodes + 2;
+
     /// <summary>
     /// Sums link and element counts over all given diagrams and returns (complexity, nodes, edges),
     /// with elements as nodes and links as edges. For example, two diagrams with 3 links/4 elements
@@ -61,9 +111,9 @@ namespace EA.Gen.Hub.Script
       // Indexes the existing metrics by key so findOrCreate can reuse a matching metric. With
       // duplicate keys, Map.ofSeq keeps the last one.
       FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq<string, ObjectMetric>(e.Metrics.Select<ObjectMetric, Tuple<string, ObjectMetric>>(m => new Tuple<string, ObjectMetric>(m.Key, m)));
-      MetricStore.findOrCreate(e, obj, "Cyclomatic Complexity").EValue = new double?(c);
-      MetricStore.findOrCreate(e, obj, "Nodes").EValue = new double?(n);
-      MetricStore.findOrCreate(e, obj, "Edges").EValue = new double?(a);
+      MetricStore.GetOrAddMetric(e, obj, "Cyclomatic Complexity").EValue = new double?(c);
+      MetricStore.GetOrAddMetric(e, obj, "Nodes").EValue = new double?(n);
+      MetricStore.GetOrAddMetric(e, obj, "Edges").EValue = new double?(a);
     }
 
     /// <summary>
@@ -73,7 +123,7 @@ namespace EA.Gen.Hub.Script
     internal Tuple<double, double> getMetric(Sparx db, Element e)
     {
       FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq<string, ObjectMetric>(e.Metrics.Select<ObjectMetric, Tuple<string, ObjectMetric>>(m => new Tuple<string, ObjectMetric>(m.Key, m)));
-      return new Tuple<double, double>(MetricStore.metric(obj, "Nodes"), MetricStore.metric(obj, "Edges"));
+      return new Tuple<double, double>(MetricStore.GetMetricValue(obj, "Nodes"), MetricStore.GetMetricValue(obj, "Edges"));
     }
 
     /// <summary>
@@ -85,9 +135,9 @@ namespace EA.Gen.Hub.Script
       CyclomaticComplexity _this = this;
       FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq<string, ObjectMetric>(e.Metrics.Select<ObjectMetric, Tuple<string, ObjectMetric>>(m => new Tuple<string, ObjectMetric>(m.Key, m)));
       double num = _this.simpleComplexity(a, n);
-      MetricStore.findOrCreateAggregate(e, obj, "Cyclomatic Complexity").EValue = new double?(num);
-      MetricStore.findOrCreateAggregate(e, obj, "Aggregate Nodes").EValue = new double?(n);
-      MetricStore.findOrCreateAggregate(e, obj, "Aggregate Edges").EValue = new double?(a);
+      MetricStore.GetOrAddZeroMetric(e, obj, "Cyclomatic Complexity").EValue = new double?(num);
+      MetricStore.GetOrAddZeroMetric(e, obj, "Aggregate Nodes").EValue = new double?(n);
+      MetricStore.GetOrAddZeroMetric(e, obj, "Aggregate Edges").EValue = new double?(a);
     }
 
     /// <summary>
@@ -212,7 +262,7 @@ namespace EA.Gen.Hub.Script
         int index1 = index;
         Tuple<int, Element> tuple = array2[index];
         int id = tuple.Item1;
-        Tuple<Element, Diagram[]> tuple1 = new Tuple<Element, Diagram[]>(tuple.Item2, MetricStore.packageDiagrams(array1, id));
+        Tuple<Element, Diagram[]> tuple1 = new Tuple<Element, Diagram[]>(tuple.Item2, MetricStore.DiagramsInPackage(array1, id));
         tupleArray2[index1] = tuple1;
       }
       Tuple<Element, Diagram[]>[] tupleArray3 = tupleArray1;

@@ -16,6 +16,46 @@ namespace EA.Gen.Hub.Script
         {
         }
 
+        public System.Threading.Tasks.Task Execute(Quartz.IJobExecutionContext context) => ScriptJob.Run(this, context);
+
+        /// <summary>
+        /// Validates the element, the elements of the package or those on the diagram, and saves.
+        /// </summary>
+        public void ExecuteTrigger(ElementClass elementClass, string repo, string guid)
+        {
+            using (Sparx db = ScriptJob.Open(repo))
+            {
+                foreach (Element e in ScriptJob.Elements(db, elementClass, guid))
+                    validate(e, db);
+                db.SaveChanges();
+            }
+        }
+
+        public void ExecuteAll(string repo, bool onlyModified)
+        {
+            using (Sparx db = ScriptJob.Open(repo))
+            {
+                foreach (Element e in db.Elements.ToArray())
+                    validate(e, db);
+                db.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// True when start, or a step before it along the control flow, writes target. The path
+        /// holds the ids already walked, so a loop ends the search; fromType is null at the first
+        /// step, which is the reader itself.
+        /// </summary>
+        internal bool findTarget(Element start, Element target, string fromType, Microsoft.FSharp.Collections.FSharpList<int> path)
+        {
+            if (Complexity.DataInputQueries.ListContains(start.Id, path))
+                return false;
+            if (fromType != null && start.StartConnectors.Any(c => Complexity.DataInputQueries.DataOutputConnectorFilter.Instance.Invoke(c) && c.EndElementId == target.Id))
+                return true;
+            var steps = start.EndConnectors.Where(c => Complexity.DataInputQueries.ControlFlowConnectorFilter.Instance.Invoke(c) && c.StartElement != null).Select(c => c.StartElement);
+            return Microsoft.FSharp.Collections.SeqModule.Fold(new Complexity.DataInputQueries.TargetSearchFolder { @this = this, start = start, target = target, path = path }, false, steps);
+        }
+
        
         /// <summary>
         /// The title falls back to the GUID when the name is null or empty. t is not used here, so

@@ -12,6 +12,54 @@ namespace EA.Gen.Hub.Script
     [Serializable()]
     public partial class Lineage : IJob, ITriggerScript
     {
+        public System.Threading.Tasks.Task Execute(IJobExecutionContext context) => ScriptJob.Run(this, context);
+
+        /// <summary>
+        /// Checks the element, the elements of the package or those on the diagram, and saves.
+        /// </summary>
+        public void ExecuteTrigger(ElementClass elementClass, string repo, string guid)
+        {
+            using (Sparx db = ScriptJob.Open(repo))
+            {
+                foreach (Element e in ScriptJob.Elements(db, elementClass, guid))
+                    apply(e, db);
+                db.SaveChanges();
+            }
+        }
+
+        public void ExecuteAll(string repo, bool onlyModified)
+        {
+            using (Sparx db = ScriptJob.Open(repo))
+            {
+                foreach (Element e in db.Elements.ToArray())
+                    apply(e, db);
+                db.SaveChanges();
+            }
+        }
+
+        /// <summary>
+        /// Gives each attribute and operation a Lineage tag, files an issue for each attribute whose
+        /// tag holds no value, and keeps the element's Lineage constraint listing the attributes'
+        /// lineage.
+        /// </summary>
+        internal void apply(Element e, Sparx db)
+        {
+            var lineage = new System.Text.StringBuilder();
+            foreach (EA.Gen.Model.Attribute attr in e.Attributes.ToArray())
+            {
+                AttributeTag tag = attr.Tags.FirstOrDefault(t => t.Property == "Lineage") ?? newLineageAttribute(attr, db);
+                if (string.IsNullOrEmpty(tag.Value))
+                    applyIssues(e, attr.Name, db);
+                else
+                    lineage.AppendLine(attr.Name + ": " + tag.Value);
+            }
+            foreach (Operation oper in e.Operations.ToArray())
+                if (!oper.Tags.Any(t => t.Property == "Lineage"))
+                    newLineageOperation(oper, db);
+            if (lineage.Length > 0)
+                applyConstraint(e, "Lineage", lineage.ToString(), db);
+        }
+
         /// <summary>
         /// The tag is created with no value. The caller fills it in.
         /// </summary>
