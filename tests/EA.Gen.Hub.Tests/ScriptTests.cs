@@ -118,5 +118,52 @@ namespace EA.Gen.Hub.Tests
       using (var db = new Sparx("Source", true))
         Assert.Equal("Read before Write (Orders)", db.Elements.Single(r => r.GUID == action).Problems.Single().Problem);
     }
+
+    /// <summary>
+    /// An activity owning a diagram of the given steps joined in a chain by sequence flows.
+    /// </summary>
+    static string AddActivity(Sparx db, params string[] stereotypes)
+    {
+      var owner = db.Elements.Add(new Element { GUID = Sample.NewGuid(), Name = "Activity", ObjectType = "Activity" });
+      db.SaveChanges();
+      var d = db.Diagrams.Add(new Diagram { GUID = Sample.NewGuid(), Name = "Flow", ParentID = owner.Id, DiagramTypeCode = "Activity" });
+      var steps = stereotypes.Select(st => db.Elements.Add(new Element { GUID = Sample.NewGuid(), Name = st, ObjectType = "Action", Stereotype = st })).ToArray();
+      db.SaveChanges();
+      for (int i = 0; i < steps.Length; i++)
+      {
+        db.DiagramObjects.Add(new DiagramObject { DiagramId = d.Id, ElementId = steps[i].Id });
+        if (i > 0)
+          db.Connectors.Add(new Connector { GUID = Sample.NewGuid(), ConnectorType = "ControlFlow", Stereotype = "SequenceFlow", StartElementId = steps[i - 1].Id, EndElementId = steps[i].Id });
+      }
+      db.SaveChanges();
+      return d.GUID;
+    }
+
+    [Theory]
+    [InlineData(typeof(PathwiseComplexity))]
+    [InlineData(typeof(BlackBoxPathwiseComplexity))]
+    [InlineData(typeof(DBPathwiseComplexity))]
+    public void PathwiseScriptsMeasurePathsFromStartEvents(System.Type script)
+    {
+      Repository.Create("Source");
+      string flow, noStart;
+      using (var db = new Sparx("Source", true))
+      {
+        flow = AddActivity(db, "StartEvent", "Task", "Task", "EndEvent");
+        noStart = AddActivity(db, "Task", "Task", "EndEvent");
+      }
+      var trigger = (ITriggerScript)System.Activator.CreateInstance(script);
+      trigger.ExecuteTrigger(ElementClass.Diagram, "Source", flow);
+      trigger.ExecuteTrigger(ElementClass.Diagram, "Source", noStart);
+      trigger.ExecuteAll("Source", false);
+      using (var db = new Sparx("Source", true))
+      {
+        var owner = db.Diagrams.Single(d => d.GUID == flow).ParentID;
+        var metrics = db.ObjectMetrics.Where(m => m.ElementId == owner).ToDictionary(m => m.Metric, m => m.EValue);
+        Assert.Equal(new double?[] { 1, 4, 4 }, new[] { metrics["Paths"], metrics["Longest Path"], metrics["Path Length"] });
+        Assert.Equal(3, db.ObjectMetrics.Count());
+        Assert.Equal("Normal", db.ObjectProperties.Single(p => p.ElementId == owner && p.Property == "Pathwise Complexity").Value);
+      }
+    }
   }
 }

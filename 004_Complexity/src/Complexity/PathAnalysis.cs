@@ -744,6 +744,12 @@ namespace Complexity
 
             [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
             public EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this;
+
+            internal MeasureElementPaths(EA.Gen.Model.Element start, EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this)
+            {
+                this.Start = start;
+                this.@this = @this;
+            }
             /// <summary>
             /// The routes are enumerated twice: once to count them and once to measure them. When
             /// there are no routes, the result is (0,0,0), because the maximum starts at 0.

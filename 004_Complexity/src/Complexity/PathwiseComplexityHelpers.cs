@@ -772,6 +772,12 @@ namespace Complexity
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public DBPathwiseComplexity @this;
 
+            internal PathComplexityCalculator(EA.Gen.Model.Element start, DBPathwiseComplexity @this)
+            {
+                this.Start = start;
+                this.@this = @this;
+            }
+
             /// <summary>
             /// Returns three values: the number of paths, the element count of the longest path,
             /// and the element count summed over all paths. No paths give (0, 0, 0), because the

@@ -534,6 +534,11 @@ namespace Complexity {
 
       public EA.Gen.Hub.Script.PathwiseComplexity @this;
 
+      internal PathwiseComplexityMeasure(EA.Gen.Model.Element start, EA.Gen.Hub.Script.PathwiseComplexity @this) {
+        this.Element = start;
+        this.@this = @this;
+      }
+
       /// <summary>
       /// Returns a tuple of the number of paths, the longest path length and the sum of all path
       /// lengths. Example: paths of length 3, 5 and 4 give (3, 5, 12). With no paths the result is
