@@ -1,0 +1,46 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Collections.Generic;
+using System.Threading;
+using EA.Gen.Hub.Model;
+using EA.Gen.Hub.Model.Licencing;
+using Xunit;
+
+namespace EA.Gen.Hub.Tests
+{
+  public class InstrumentTests
+  {
+    [Fact]
+    public void InstrumentCallsOverWcf()
+    {
+      Repository.Create("Target");
+      Repository.Create("Filtered");
+      new Sample("Source");
+      ServiceTests.WithService(() =>
+      {
+        Assert.Equal(new[] { "Source", "Filtered", "Target" }, ServiceTests.Call(() => { using (var s = new InstrumentSession()) return s.Connections(); }));
+        Assert.Equal(Generator.CreateMachineKey().ToString(), ServiceTests.Call(() => { using (var s = new InstrumentSession()) return s.GetMachineKey(); }));
+        var file = Path.Combine(Environment.CurrentDirectory, Convert.ToInt32(DateTime.Now.ToOADate()) + ".lic");
+        ServiceTests.Call(() => { using (var s = new InstrumentSession()) s.AddLicence("licence text"); return 0; });
+        Assert.Equal("licence text", File.ReadAllText(file));
+        File.Delete(file);
+        ServiceTests.Call(() => { using (var s = new Session()) s.Load("Source"); return 0; });
+        // Until the load has written the stamps their values are empty, and RouteStatus faults.
+        KeyValuePair<string, DateTime>[] status = null;
+        for (int i = 0; i < 100 && status == null; i++)
+        {
+          Thread.Sleep(100);
+          try
+          {
+            status = ServiceTests.Call(() => { using (var s = new InstrumentSession()) return s.RouteStatus("Source"); });
+          }
+          catch (System.ServiceModel.FaultException)
+          {
+          }
+        }
+        Assert.Equal("Hub.Path.Source-Target", status.Single().Key);
+      });
+    }
+  }
+}
