@@ -1,7 +1,9 @@
+using System;
 using System.Configuration;
 using System.Data.SQLite;
 using System.IO;
 using System.Text;
+using System.Threading;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -17,6 +19,10 @@ namespace EA.Gen.Hub.Tests
     {
       var builder = new SQLiteConnectionStringBuilder(ConfigurationManager.ConnectionStrings[name].ConnectionString);
       Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(builder.DataSource)));
+      // Copies that an earlier test left running in the background finish first: the file must
+      // have been quiet for half a second.
+      for (int i = 0; i < 100 && File.Exists(builder.DataSource) && File.GetLastWriteTimeUtc(builder.DataSource) > DateTime.UtcNow.AddMilliseconds(-500); i++)
+        Thread.Sleep(100);
       using (var connection = new SQLiteConnection(builder.ConnectionString))
       {
         connection.Open();

@@ -21,25 +21,9 @@ namespace EA.Gen.Hub.Script
         /// <summary>
         /// Validates the element, the elements of the package or those on the diagram, and saves.
         /// </summary>
-        public void ExecuteTrigger(ElementClass elementClass, string repo, string guid)
-        {
-            using (Sparx db = ScriptJob.Open(repo))
-            {
-                foreach (Element e in ScriptJob.Elements(db, elementClass, guid))
-                    validate(e, db);
-                db.SaveChanges();
-            }
-        }
+        public void ExecuteTrigger(ElementClass elementClass, string repo, string guid) => ScriptJob.Check(repo, elementClass, guid, validate);
 
-        public void ExecuteAll(string repo, bool onlyModified)
-        {
-            using (Sparx db = ScriptJob.Open(repo))
-            {
-                foreach (Element e in db.Elements.ToArray())
-                    validate(e, db);
-                db.SaveChanges();
-            }
-        }
+        public void ExecuteAll(string repo, bool onlyModified) => ScriptJob.Check(repo, ElementClass.Element, null, validate);
 
         /// <summary>
         /// True when start, or a step before it along the control flow, writes target. The path

@@ -17,25 +17,9 @@ namespace EA.Gen.Hub.Script
         /// <summary>
         /// Checks the element, the elements of the package or those on the diagram, and saves.
         /// </summary>
-        public void ExecuteTrigger(ElementClass elementClass, string repo, string guid)
-        {
-            using (Sparx db = ScriptJob.Open(repo))
-            {
-                foreach (Element e in ScriptJob.Elements(db, elementClass, guid))
-                    apply(e, db);
-                db.SaveChanges();
-            }
-        }
+        public void ExecuteTrigger(ElementClass elementClass, string repo, string guid) => ScriptJob.Check(repo, elementClass, guid, apply);
 
-        public void ExecuteAll(string repo, bool onlyModified)
-        {
-            using (Sparx db = ScriptJob.Open(repo))
-            {
-                foreach (Element e in db.Elements.ToArray())
-                    apply(e, db);
-                db.SaveChanges();
-            }
-        }
+        public void ExecuteAll(string repo, bool onlyModified) => ScriptJob.Check(repo, ElementClass.Element, null, apply);
 
         /// <summary>
         /// Gives each attribute and operation a Lineage tag, files an issue for each attribute whose

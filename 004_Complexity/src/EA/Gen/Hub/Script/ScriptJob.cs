@@ -124,6 +124,20 @@ namespace EA.Gen.Hub.Script
     }
 
     /// <summary>
+    /// Runs the check on the elements an event names, or on every element when there is no GUID,
+    /// and saves once.
+    /// </summary>
+    internal static void Check(string repo, ElementClass elementClass, string guid, Action<Element, Sparx> check)
+    {
+      using (Sparx db = Open(repo))
+      {
+        foreach (Element e in guid == null ? db.Elements.ToArray() : Elements(db, elementClass, guid))
+          check(e, db);
+        db.SaveChanges();
+      }
+    }
+
+    /// <summary>
     /// The element itself, the elements of a package, or the elements shown on a diagram.
     /// </summary>
     internal static IEnumerable<Element> Elements(Sparx db, ElementClass elementClass, string guid)
