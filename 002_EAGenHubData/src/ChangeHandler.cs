@@ -132,16 +132,16 @@ namespace EA.Gen.Hub.Data
                                 DataChange(trgr.Job, ElementClass.Diagram, Item.Source, diagram.GUID, trgr.Workflow);
                             raiseTrigger = false;
                         }
-                        var preventStatus = true;
+                        var preventStatus = false;
                         if (Item.Status != null)
                         {
                             // The status is read from the element row that shares the GUID of the
                             // diagram's package.
                             string destStatus = sourceDb.Elements.Where(r => r.GUID == diagram.Package.GUID).Select(r => r.Status).FirstOrDefault();
-                            if (destStatus == null || Item.Status.Contains(destStatus))
-                                preventStatus = false;
+                            if (destStatus != null && !Item.Status.Contains(destStatus))
+                                preventStatus = true;
                         }
-                        if (preventStatus)
+                        if (!preventStatus)
                         {
                             var filterClosure = Filter.Closure(Item.Status, Item.Elements, true);
                             using (var destDb = Item.To.Open())

@@ -225,6 +225,35 @@ namespace EA.Gen.Hub.Tests
     }
 
     [Fact]
+    public void RouteStatusFiltersDiagramsByPackageStatus()
+    {
+      Repository.Create("Target");
+      Repository.Create("Filtered");
+      string domain = Sample.NewGuid(), flows = Sample.NewGuid(), listed = Sample.NewGuid(), unlisted = Sample.NewGuid(), node = Sample.NewGuid();
+      using (var db = new Sparx("Filtered", true))
+      {
+        foreach (var p in new[] { new { G = domain, Status = "Approved", D = listed }, new { G = flows, Status = "Proposed", D = unlisted } })
+        {
+          var pkg = db.Packages.Add(new Package { GUID = p.G, Name = p.Status, ParentId = 0, ModifiedDate = Sample.Modified });
+          db.SaveChanges();
+          db.Elements.Add(new Element { GUID = p.G, Name = p.Status, ObjectType = "Package", Status = p.Status, PackageId = 0, PDATA1 = pkg.Id.ToString(), ModifiedDate = Sample.Modified });
+          db.Diagrams.Add(new EA.Gen.Model.Diagram { GUID = p.D, Name = p.Status, DiagramTypeCode = "Activity", PackageId = pkg.Id, ParentID = 0, ModifiedDate = Sample.Modified });
+        }
+        db.Elements.Add(new Element { GUID = node, Name = "Node", ObjectType = "Activity" });
+        db.SaveChanges();
+      }
+      _handler.DiagramChange("Filtered", listed);
+      _handler.DiagramChange("Filtered", unlisted);
+      _handler.ElementChange("Filtered", node);
+      using (var db = new Sparx("Target", true))
+      {
+        Assert.True(db.Diagrams.Any(r => r.GUID == listed));
+        Assert.False(db.Diagrams.Any(r => r.GUID == unlisted));
+        Assert.True(db.Elements.Any(r => r.GUID == node));
+      }
+    }
+
+    [Fact]
     public void UnknownRepositoryThrows()
     {
       Assert.Throws<KeyNotFoundException>(() => _handler.ElementChange("Nowhere", Sample.NewGuid()));

@@ -7,7 +7,7 @@ namespace EA.Gen.Model
     {
         public EntityType EntityType => EntityType.Element;
 
-        public bool InStatus(HashSet<string> status) => status.Contains(Status);
+        public bool InStatus(HashSet<string> status) => Status == null || status.Contains(Status);
 
         public bool InType(HashSet<string> types) => types.Contains(ObjectType);
 
