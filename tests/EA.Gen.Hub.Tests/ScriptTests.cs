@@ -115,6 +115,7 @@ namespace EA.Gen.Hub.Tests
         action = read.GUID;
       }
       new DataInputValidation().ExecuteTrigger(ElementClass.Element, "Source", data);
+      new DataInputValidation().ExecuteTrigger(ElementClass.Element, "Source", data);
       using (var db = new Sparx("Source", true))
         Assert.Equal("Read before Write (Orders)", db.Elements.Single(r => r.GUID == action).Problems.Single().Problem);
     }

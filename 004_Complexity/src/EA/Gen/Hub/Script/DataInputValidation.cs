@@ -90,9 +90,10 @@ namespace EA.Gen.Hub.Script
             if(havingCyclomaticComplexity.Length > 0) 
             {
                
-                // This repeats the connector test from the query above, so every action found is
-                // reported once for each call.
-                Array.ForEach(havingCyclomaticComplexity.Where(xe => xe.EndConnectors.Any(xe2 => xe2.Direct == 0 && xe2.StartElement.Id != e.Id)).ToArray(), (xe) =>
+                // This repeats the connector test from the query above; an action that already holds
+                // the problem is skipped, so each is reported once.
+                var unreported = new Complexity.DataInputQueries.ElementPredicateClosure { @this = this, e = e };
+                Array.ForEach(havingCyclomaticComplexity.Where(xe => xe.EndConnectors.Any(xe2 => xe2.Direct == 0 && xe2.StartElement.Id != e.Id) && unreported.Invoke(xe)).ToArray(), (xe) =>
                 { 
                         createProblem(e, xe, db);
                         return;                        
