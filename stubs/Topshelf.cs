@@ -1,7 +1,7 @@
 // Stand-in for Topshelf, the Windows service host, and Topshelf.Serilog (UseSerilog), which no
 // registry here serves. It runs the service in the console: builds it with ConstructUsing, calls
 // WhenStarted, waits for Ctrl+C (SIGINT) or SIGTERM, then calls WhenStopped. The service-manager
-// settings (account, dependencies, start mode, recovery, names, description) are recorded only.
+// settings (account, dependencies, start mode, recovery, display name, description) do nothing.
 using System;
 using Mono.Unix;
 using Mono.Unix.Native;
@@ -29,16 +29,9 @@ namespace Topshelf
         private Func<bool> _start;
         private Action _stop;
 
-        public bool UsesSerilog { get; private set; }
-        public bool LocalSystem { get; private set; }
-        public bool EventLogDependency { get; private set; }
-        public bool Automatic { get; private set; }
-        public ServiceRecoveryConfigurator Recovery { get; private set; }
         public string ServiceName { get; private set; }
-        public string DisplayName { get; private set; }
-        public string Description { get; private set; }
 
-        public void UseSerilog() => UsesSerilog = true;
+        public void UseSerilog() { }
 
         public void Service<T>(Action<ServiceConfigurator<T>> configure) where T : class
         {
@@ -54,20 +47,14 @@ namespace Topshelf
             _stop = () => service.Stop(instance);
         }
 
-        public HostConfigurator RunAsLocalSystem() { LocalSystem = true; return this; }
-        public HostConfigurator DependsOnEventLog() { EventLogDependency = true; return this; }
-        public HostConfigurator StartAutomatically() { Automatic = true; return this; }
-
-        public HostConfigurator EnableServiceRecovery(Action<ServiceRecoveryConfigurator> configure)
-        {
-            Recovery = new ServiceRecoveryConfigurator();
-            configure(Recovery);
-            return this;
-        }
+        public HostConfigurator RunAsLocalSystem() => this;
+        public HostConfigurator DependsOnEventLog() => this;
+        public HostConfigurator StartAutomatically() => this;
+        public HostConfigurator EnableServiceRecovery(Action<ServiceRecoveryConfigurator> configure) => this;
 
         public void SetServiceName(string name) => ServiceName = name;
-        public void SetDisplayName(string name) => DisplayName = name;
-        public void SetDescription(string description) => Description = description;
+        public void SetDisplayName(string name) { }
+        public void SetDescription(string description) { }
 
         internal TopshelfExitCode Run()
         {
@@ -99,12 +86,6 @@ namespace Topshelf
 
     public class ServiceRecoveryConfigurator
     {
-        public int RestartDelayMinutes { get; private set; }
-
-        public ServiceRecoveryConfigurator RestartService(int delayInMinutes)
-        {
-            RestartDelayMinutes = delayInMinutes;
-            return this;
-        }
+        public ServiceRecoveryConfigurator RestartService(int delayInMinutes) => this;
     }
 }

@@ -20,7 +20,7 @@ namespace EA.Gen.Hub.Tests
 
     void ITriggerActivator.DataChange(Type type, ElementClass elementClass, string repo, string guid, string workflow)
     {
-      _raised.Add(guid);
+      _raised.Add(type.Name + " " + guid);
     }
 
     static Sample Fresh()
@@ -221,7 +221,7 @@ namespace EA.Gen.Hub.Tests
         Assert.True(db.Elements.Any(r => r.GUID == activity));
         Assert.False(db.Elements.Any(r => r.GUID == proposed || r.GUID == note));
       }
-      Assert.Equal(new[] { activity }, _raised);
+      Assert.Equal(new[] { "PathwiseComplexity " + activity }, _raised);
     }
 
     [Fact]

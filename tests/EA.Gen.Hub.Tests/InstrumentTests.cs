@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Collections.Generic;
-using System.Threading;
 using EA.Gen.Hub.Model;
 using EA.Gen.Hub.Model.Licencing;
 using Xunit;
@@ -16,7 +14,7 @@ namespace EA.Gen.Hub.Tests
     {
       Repository.Create("Target");
       Repository.Create("Filtered");
-      new Sample("Source");
+      Repository.Create("Source");
       ServiceTests.WithService(() =>
       {
         Assert.Equal(new[] { "Source", "Filtered", "Target" }, ServiceTests.Call(() => { using (var s = new InstrumentSession()) return s.Connections(); }));
@@ -25,20 +23,7 @@ namespace EA.Gen.Hub.Tests
         ServiceTests.Call(() => { using (var s = new InstrumentSession()) s.AddLicence("licence text"); return 0; });
         Assert.Equal("licence text", File.ReadAllText(file));
         File.Delete(file);
-        ServiceTests.Call(() => { using (var s = new Session()) s.Load("Source"); return 0; });
-        // Until the load has written the stamps their values are empty, and RouteStatus faults.
-        KeyValuePair<string, DateTime>[] status = null;
-        for (int i = 0; i < 100 && status == null; i++)
-        {
-          Thread.Sleep(100);
-          try
-          {
-            status = ServiceTests.Call(() => { using (var s = new InstrumentSession()) return s.RouteStatus("Source"); });
-          }
-          catch (System.ServiceModel.FaultException)
-          {
-          }
-        }
+        var status = ServiceTests.Call(() => { using (var s = new InstrumentSession()) return s.RouteStatus("Source"); });
         Assert.Equal("Hub.Path.Source-Target", status.Single().Key);
       });
     }

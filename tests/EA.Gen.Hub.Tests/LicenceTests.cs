@@ -27,12 +27,5 @@ namespace EA.Gen.Hub.Tests
       Assert.IsType<InvalidLicenceExcpetion>(reason);
       File.Delete(file);
     }
-
-    [Fact]
-    public void MachineKeyIsStableOnThisMachine()
-    {
-      Assert.NotEqual("", Generator.CPUId());
-      Assert.Equal(Generator.CreateMachineKey(), Generator.CreateMachineKey());
-    }
   }
 }

@@ -1,31 +1,14 @@
-using System.Collections.Generic;
 using System.Linq;
-using System.Threading.Tasks;
 using EA.Gen.Hub.Model;
-using Quartz;
 using Xunit;
 
 namespace EA.Gen.Hub.Tests
 {
-  /// <summary>
-  /// The scheduled job of the test configuration: records which job ran.
-  /// </summary>
-  public class ProbeJob : IJob
-  {
-    public static readonly List<string> Runs = new List<string>();
-
-    public Task Execute(IJobExecutionContext context)
-    {
-      lock (Runs)
-        Runs.Add(context.JobDetail.Key.Name + "=" + context.JobDetail.JobDataMap["Repo"]);
-      return Task.CompletedTask;
-    }
-  }
-
   public class ServiceTests
   {
     /// <summary>
-    /// Starts the service as Program does, runs the test, and stops it.
+    /// Starts the service as Program does, waits for its startup change pass of Source to stamp
+    /// the route, runs the test, and stops it.
     /// </summary>
     internal static void WithService(System.Action test)
     {
@@ -33,6 +16,7 @@ namespace EA.Gen.Hub.Tests
       Call(() => { service.Start(); return 0; });
       try
       {
+        Assert.True(Sample.Eventually(db => db.SystemParameters.Any(r => r.Property == "Hub.Path.Source-Target" && r.Value != null && r.Value != ""), "Source"));
         test();
       }
       finally
@@ -62,26 +46,26 @@ namespace EA.Gen.Hub.Tests
     public void ElementChangeOverWcfReachesTarget()
     {
       Repository.Create("Target");
-      Repository.Create("Filtered");
-      var s = new Sample("Source");
+      Repository.Create("Source");
+      var s = new Sample("Filtered");
       WithService(() =>
       {
-        Call(() => { using (var session = new Session()) session.ElementChange("Source", s.B); return 0; });
+        Call(() => { using (var session = new Session()) session.ElementChange("Filtered", s.B); return 0; });
         Assert.True(Sample.Eventually(db => db.Elements.Any(r => r.GUID == s.B)));
       });
     }
 
     [Fact]
-    public void StartupJobRunsOnceForMatchingConnections()
+    public void StartupChangeJobCopiesSourceToTarget()
     {
       Repository.Create("Target");
       Repository.Create("Filtered");
-      Repository.Create("Source");
-      lock (ProbeJob.Runs)
-        ProbeJob.Runs.Clear();
-      WithService(() => System.Threading.Thread.Sleep(2000));
-      lock (ProbeJob.Runs)
-        Assert.Equal(new[] { "Probe.Filtered.Startup=Filtered", "Probe.Source.Startup=Source" }, ProbeJob.Runs.Where(r => r.Contains(".Startup")).OrderBy(r => r));
+      var s = new Sample("Source");
+      WithService(() =>
+      {
+        using (var db = new EA.Gen.Model.Sparx("Target", true))
+          Assert.True(db.Elements.Any(r => r.GUID == s.A) && db.Diagrams.Any(r => r.GUID == s.Diagram));
+      });
     }
   }
 }

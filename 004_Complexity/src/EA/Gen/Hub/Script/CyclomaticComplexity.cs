@@ -108,7 +108,7 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal void metric(Sparx db, Element e, double c, double n, double a)
     {
-      // Indexes the existing metrics by key so findOrCreate can reuse a matching metric. With
+      // Indexes the existing metrics by key so GetOrAddMetric can reuse a matching metric. With
       // duplicate keys, Map.ofSeq keeps the last one.
       FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq<string, ObjectMetric>(e.Metrics.Select<ObjectMetric, Tuple<string, ObjectMetric>>(m => new Tuple<string, ObjectMetric>(m.Key, m)));
       MetricStore.GetOrAddMetric(e, obj, "Cyclomatic Complexity").EValue = new double?(c);
@@ -250,7 +250,7 @@ namespace EA.Gen.Hub.Script
     {
       CyclomaticComplexity _this = this;
       // All package diagrams are loaded once and then split per package in memory by
-      // packageDiagrams.
+      // DiagramsInPackage.
       Diagram[] array1 = db.Diagrams.Where<Diagram>(d => d.PackageId.HasValue).ToArray<Diagram>();
       Tuple<int, Element>[] array2 = db.Packages.Join(db.Elements, p => p.GUID, e => e.GUID, (p, e) => new { p.Id, e }).AsEnumerable().Select(x => new Tuple<int, Element>(x.Id, x.e)).ToArray<Tuple<int, Element>>();
       if (array2 == null)
