@@ -51,9 +51,29 @@ namespace EA.Gen.Hub
 
         public static IDisposable Measure(PerformanceType type)
         {
-            // Each call creates a new counter instance and returns it as the disposable. Disposing
-            // it releases the counter handle but does not record a measurement.
-            return new PerformanceCounter("EA.Gen.Hub", type.ToString());
+            // Each call opens a writable counter; disposing the returned scope adds the time since
+            // this call to the counter and releases the counter handle.
+            return new Timing(new PerformanceCounter("EA.Gen.Hub", type.ToString(), false));
+        }
+
+        /// <summary>
+        /// The scope returned by Measure.
+        /// </summary>
+        class Timing : IDisposable
+        {
+            private readonly PerformanceCounter _counter;
+            private readonly Stopwatch _watch = Stopwatch.StartNew();
+
+            public Timing(PerformanceCounter counter)
+            {
+                _counter = counter;
+            }
+
+            public void Dispose()
+            {
+                _counter.IncrementBy(_watch.ElapsedTicks);
+                _counter.Dispose();
+            }
         }
     }
 }

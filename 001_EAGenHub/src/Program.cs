@@ -45,7 +45,7 @@ namespace EA.Gen.Hub
             x.SetDisplayName(service);
             x.SetDescription("Hub Service to run Sparx events");
          }));
-
+         Log.CloseAndFlush();
       }
 
       internal static void InitLogger()

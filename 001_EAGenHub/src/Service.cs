@@ -164,13 +164,14 @@ namespace EA.Gen.Hub
     public void Stop()
     {
       Log.Information("Stopping Service: scheduler");
-      // Shutdown returns a task that is not awaited, so running jobs may still be executing while
-      // the WCF hosts close.
-      this._scheduler.Shutdown();
+      // Shutdown waits for running jobs to complete before the WCF hosts close.
+      this._scheduler.Shutdown(true).ConfigureAwait(false).GetAwaiter().GetResult();
 
       Log.Information("Stopping Sevice: closing WCF endpoint");
       _serviceHost.Close();
       _instrumentHost.Close();
+      if (_kafka != null)
+        _kafka.Dispose();
     }
   }
 }

@@ -19,9 +19,8 @@ namespace EA.Gen.Hub
 
         public void DataChange(Type type, ElementClass ElementClass, string repo, string guid, string workflow)
         {
-            // The job identity is "repo.guid" in the "Event" group. Scheduling a second change for
-            // the same item while an earlier job is still stored causes ScheduleJob to reject the
-            // duplicate.
+            // The job identity is "repo.guid" in the "Event" group. A second change for the same
+            // item while an earlier job is still stored replaces that job, so the later change runs.
             var job = JobBuilder.Create(type).WithIdentity(repo + "." + guid, "Event").Build();
             job.JobDataMap["Repo"] = repo;
             job.JobDataMap["GUID"] = guid;
@@ -32,7 +31,7 @@ namespace EA.Gen.Hub
             var trigger = TriggerBuilder.Create().StartNow().WithPriority(1).Build();
             Serilog.Log.Verbose("Starting trigger for workflow {0}, type {1} for repo {2} with guid {3} and ElementClass {4}",workflow,type,repo,guid,ElementClass );
            
-            _scheduler.ScheduleJob(job, trigger);
+            _scheduler.ScheduleJob(job, new[] { trigger }, true);
         }
 
 

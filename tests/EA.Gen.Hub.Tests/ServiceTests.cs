@@ -67,5 +67,30 @@ namespace EA.Gen.Hub.Tests
           Assert.True(db.Elements.Any(r => r.GUID == s.A) && db.Diagrams.Any(r => r.GUID == s.Diagram));
       });
     }
+
+    [Fact]
+    public void PendingJobsAreReplacedOrRefused()
+    {
+      // The scheduler is built but not started, so every job stays pending.
+      new Service("EA.Gen.Hub");
+      var scheduler = CommonServiceLocator.ServiceLocator.Current.GetInstance<Quartz.IScheduler>();
+      try
+      {
+        var triggers = new TriggerListener(scheduler);
+        triggers.DataChange(typeof(Script.CyclomaticComplexity), ElementClass.Package, "Source", "{P}", "first");
+        triggers.DataChange(typeof(Script.CyclomaticComplexity), ElementClass.Package, "Source", "{P}", "second");
+        Assert.Equal("second", scheduler.GetJobDetail(new Quartz.JobKey("Source.{P}", "Event")).Result.JobDataMap["Workflow"]);
+
+        var listener = new ChangeListener();
+        listener.Load("Source");
+        var measured = new System.Diagnostics.PerformanceCounter("EA.Gen.Hub", "Load", true).RawValue;
+        Assert.Throws<Quartz.ObjectAlreadyExistsException>(() => listener.Load("Source", false, true));
+        Assert.True(new System.Diagnostics.PerformanceCounter("EA.Gen.Hub", "Load", true).RawValue > measured);
+      }
+      finally
+      {
+        scheduler.Shutdown().Wait();
+      }
+    }
   }
 }

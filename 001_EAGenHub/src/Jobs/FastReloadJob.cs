@@ -55,7 +55,14 @@ namespace EA.Gen.Hub.Jobs {
             .Build();
 
       Log.Verbose("Submiting FastReloadJob for {0}", repo);
-      scheduler.ScheduleJob(job, trigger);
+      try {
+        scheduler.ScheduleJob(job, trigger).ConfigureAwait(false).GetAwaiter().GetResult();
+      }
+      catch {
+        // A refused job never runs, so its counter is released here.
+        counter.Dispose();
+        throw;
+      }
 
     }
   }
