@@ -47,7 +47,7 @@ namespace EA.Gen.Hub.Data
 
         /// <summary>
         /// Makes the target attribute's tags match this collection: existing GUIDs are updated, new
-        /// ones created, and tags whose GUID is absent here are removed.
+        /// ones created, and with master, tags whose GUID is absent here are removed.
         /// </summary>
         internal static void Copy(
             this ICollection<IAttributeTag> obj, ISparx db, IAttribute attribute, bool master = false)
@@ -79,9 +79,12 @@ namespace EA.Gen.Hub.Data
                 sourceItem.Copy(destItem);
             }
 
-            // ToDictionary throws if this collection holds the same GUID twice.
-            var done = obj.Select(r => r.GUID).ToDictionary(p => p);
-            db.AttributeTags.RemoveRange(data.Where(r => !done.ContainsKey(r.Key)).Select(r => r.Value));
+            if (master)
+            {
+                // ToDictionary throws if this collection holds the same GUID twice.
+                var done = obj.Select(r => r.GUID).ToDictionary(p => p);
+                db.AttributeTags.RemoveRange(data.Where(r => !done.ContainsKey(r.Key)).Select(r => r.Value));
+            }
         }
 
         /// <summary>

@@ -211,9 +211,9 @@ namespace EA.Gen.Hub.Data
         Dictionary<string, string> remove = obj.Select(r => r.GUID)
                                                .ToDictionary(p => p, p => p);
 
-        // Only the attribute rows are removed here; constraints and tags go through Delete.
-        db.Attributes.RemoveRange(toAttributes.Where(r => !remove.ContainsKey(r.Key))
-                                              .Select(r => r.Value));
+        // Removed through Delete, so their constraints and tags go with them.
+        toAttributes.Where(r => !remove.ContainsKey(r.Key))
+                    .Select(r => r.Value).ToArray().Delete(db);
       }
     }
 

@@ -653,6 +653,7 @@ namespace EA.Gen.Hub.Data
                       select r).FirstOrDefault();
             if (to == null)
             {
+                IConnectorTag tagSource = null;
                 try
                 {
                     to = db.CreateConnector();
@@ -660,7 +661,7 @@ namespace EA.Gen.Hub.Data
                     // The connector and its source tag are saved together, so a new connector is
                     // always marked with the repository it came from.
                     db.Connectors.Add(to);
-                    var tagSource = db.CreateConnectorTag();
+                    tagSource = db.CreateConnectorTag();
                     tagSource.Connector = to;
                     tagSource.Property = StaticResource.SourceName;
                     tagSource.Value = source;
@@ -671,10 +672,16 @@ namespace EA.Gen.Hub.Data
                 }
                 catch (System.Data.Entity.Infrastructure.DbUpdateException)
                 {
+                    // The failed connector and its tag are detached so later saves do not retry
+                    // them; a failure other than a concurrent insert of this GUID is rethrown.
                     db.Entry(to).State = System.Data.Entity.EntityState.Detached;
+                    if (tagSource != null)
+                        db.Entry(tagSource).State = System.Data.Entity.EntityState.Detached;
                     to = (from r in db.Connectors
                           where r.GUID == guid
                           select r).FirstOrDefault();
+                    if (to == null)
+                        throw;
                 }
                 // A new connector with no diagram is stored with DiagramID 0 rather than null,
                 // matching the bulk load.

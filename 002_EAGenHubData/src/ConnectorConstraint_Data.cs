@@ -20,14 +20,15 @@ namespace EA.Gen.Hub.Data
         }
         internal static void Copy(this IConnectorConstraint obj, ISparx db, IConnector connector)
         {
-            var exists = db.ConnectorConstraints.Where(r => r.ConnectorId == obj.ConnectorId && r.Constraint == obj.Constraint).FirstOrDefault();
+            var exists = db.ConnectorConstraints.Where(r => r.ConnectorId == connector.Id && r.Constraint == obj.Constraint).FirstOrDefault();
             if (exists == null)
             {
-                // A new row is saved at once with the target connector's id, then the remaining
-                // fields are filled in by the field copy below.
+                // A new row is saved at once with the target connector's id and the constraint
+                // text, then the remaining fields are filled in by the field copy below.
                 exists = db.CreateConnectorConstraint();
                 exists.ConstraintType = obj.ConstraintType;
                 exists.ConnectorId = connector.Id;
+                exists.Constraint = obj.Constraint;
                 db.ConnectorConstraints.Add(exists);
                 db.SaveChanges();
             }
@@ -50,6 +51,7 @@ namespace EA.Gen.Hub.Data
                 {
                     exists = db.CreateConnectorConstraint();
                     exists.ConnectorId = connector.Id;
+                    exists.Constraint = p.Constraint;
                     db.ConnectorConstraints.Add(exists);
                     // Each new row is saved on its own before its fields are copied, so one save
                     // happens per missing constraint.

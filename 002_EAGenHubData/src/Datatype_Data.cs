@@ -34,12 +34,11 @@ namespace EA.Gen.Hub.Data
         
         internal static void Copy(this DataType obj, ISparx db)
         {
-            // A source Id absent in the target creates a new row whose Id the database assigns, so
-            // the same source row can create another copy on every run.
+            // A source Id absent in the target creates a new row with that Id.
             var exists = db.Datatypes.Where(r => r.Id == obj.Id).FirstOrDefault();
             if(exists == null)
             {
-                exists = new DataType();
+                exists = new DataType { Id = obj.Id };
                 db.Datatypes.Add(exists);
                 // The empty row is saved before its fields are filled; those fields stay unsaved
                 // until a later save.

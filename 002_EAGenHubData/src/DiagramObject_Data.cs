@@ -41,7 +41,8 @@ namespace EA.Gen.Hub.Data
             var map = arr0.ToLookup(p => p.d.GUID).
                 Where(e => e.Count() > 0).
                 Select(e => e.First()).ToDictionary(p => p.d.GUID);
-            foreach (var o in obj.ToArray())
+            // Placements with no diagram are skipped, as in the master step below.
+            foreach (var o in obj.Where(r => r.Diagram != null).ToArray())
             {
                 IDiagramObject dd;
                 if (!map.ContainsKey(o.Diagram.GUID))

@@ -234,6 +234,8 @@ namespace EA.Gen.Hub.Data
           // The failed entity is detached so the next save does not retry it, and the existing row
           // is read instead.
           diagram = db.Diagrams.Where(r => r.GUID == guid).FirstOrDefault();
+          if (diagram == null)
+            throw;
         }
       }
       db.IDCache[EntityType.Diagram, guid] = diagram.Id;

@@ -148,6 +148,8 @@ namespace EA.Gen.Hub.Data
                     // instead.
                     db.Entry(obj).State = System.Data.Entity.EntityState.Detached;
                     obj = db.Elements.Where(r => r.GUID == guid).FirstOrDefault();
+                    if (obj == null)
+                        throw;
                 }
 
                 // The source marker is added only when the element was not found at first, so an
@@ -237,7 +239,7 @@ namespace EA.Gen.Hub.Data
             // Recursion runs through the child collection overload, which also deletes stale
             // children when master is set.
             if (deep)
-                obj.Children.Copy(obj, db, filter, sourceDb, deep, master);
+                obj.Children.Copy(con, db, filter, sourceDb, deep, master);
 
 
             return con.Id;

@@ -33,7 +33,7 @@ namespace EA.Gen.Hub.Data
         // entity state and the current value it held.
         foreach (DbEntityValidationResult ve in e.EntityValidationErrors)
         {
-          string entityName = ve.Entry.GetType().Name;
+          string entityName = ve.Entry.Entity.GetType().Name;
           Entities.EntityState state = ve.Entry.State;
 
           foreach (DbValidationError error in ve.ValidationErrors)

@@ -16,14 +16,14 @@ namespace EA.Gen.Hub.Data
       if (obj.Type != to.Type) { to.Type = obj.Type; }
     }
     /// <summary>
-    /// A new method gets only the Name; ElementId is matched on but not set on the new row.
+    /// A new method gets the Name and the ElementId that it is matched on.
     /// </summary>
     internal static void Copy(this Method obj, ISparx db)
     {
       var to = db.Methods.Where(r => r.ElementId == obj.ElementId && r.Name == obj.Name).FirstOrDefault();
       if (to == null)
       {
-        to = new Method { Name = obj.Name };
+        to = new Method { Name = obj.Name, ElementId = obj.ElementId };
         db.Methods.Add(to);
       }
       obj.Copy(to);

@@ -96,15 +96,18 @@ namespace EA.Gen.Hub.Data
                         {
                             timer.New();
                             var row = db.CreateObjectRequire();
-                            row.ElementId = s.e.To;
                             row.Requirement = s.s.Requirement;
                             s.s.Copy(row);
+                            // The field copy writes the source element id, so the mapped target
+                            // id is set after it.
+                            row.ElementId = s.e.To;
                             add.Add(row);
                         }
                         else
                         {
                             timer.Sync();
                             s.s.Copy(s.t);
+                            s.t.ElementId = s.e.To;
                         }
                     }
                     timer.Msg("Bulk Add");

@@ -98,7 +98,7 @@ namespace EA.Gen.Hub.Data
 							.Select(a => new {
 								k = new { OperationId = a.o.To, a.s.PostCondition }, a
 							})
-							.OrderBy(a => a.k)
+							.OrderBy(a => a.k.OperationId).ThenBy(a => a.k.PostCondition)
 							.Select(a => new { a.a.s, a.a.o })
 							.ToArray();
 

@@ -158,12 +158,12 @@ namespace EA.Gen.Hub.Data
             }
 
             // With master set, target operations of this element whose GUID is absent from the
-            // source are removed; their parameters, conditions and tags are not removed here.
+            // source are removed with their parameters, conditions and tags.
             if (master)
             {
                 // ToDictionary throws if the source collection holds the same GUID twice.
                 var guids = obj.Select(r => r.GUID).ToDictionary(p => p);
-                db.Operations.RemoveRange(operations.Where(r => !guids.ContainsKey(r.Key)).Select(r => r.Value));
+                operations.Where(r => !guids.ContainsKey(r.Key)).Select(r => r.Value).Delete(db);
             }
         }
 

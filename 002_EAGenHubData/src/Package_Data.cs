@@ -162,7 +162,7 @@ namespace EA.Gen.Hub.Data
         internal static void Copy(this ICollection<IPackage> obj, ISparx db, Func<IProjectEntity, ISparx, bool> filter, ISparx sourceDb = null, IPackage parent = null, bool deep = true, bool master = false)
         {
             foreach (var p in obj.ToArray())
-                p.Copy(db, filter, sourceDb, deep, true);
+                p.Copy(db, filter, sourceDb, deep, master);
 
             if (master && parent != null)
             {

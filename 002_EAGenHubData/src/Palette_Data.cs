@@ -17,11 +17,11 @@ namespace EA.Gen.Hub.Data
 
         internal static void Copy(this Palette obj, ISparx db)
         {
-            // Matched by Id; a new row gets its key from the database, not from the source.
+            // Matched by Id; a new row takes the source Id.
             var to = db.Palettes.Where(r => r.Id == obj.Id).FirstOrDefault();
             if (to == null)
             {
-                to = new Palette();
+                to = new Palette { Id = obj.Id };
                 db.Palettes.Add(to);
                 // Saved at once so the added row is stored before its fields are copied.
                 db.SaveChanges();

@@ -16,11 +16,11 @@ namespace EA.Gen.Hub.Data
         /// </summary>
         internal static void Copy(this Permission obj, ISparx db, bool deep = true)
         {
-            // Matched by Id, but a new row does not take the source Id.
+            // Matched by Id; a new row takes the source Id.
             var to = db.Permissions.Where(r => r.Id == obj.Id).FirstOrDefault();
             if (to == null)
             {
-                to = new Permission();
+                to = new Permission { Id = obj.Id };
                 db.Permissions.Add(to);
                 // Saved immediately, before the name is copied and before the related groups and
                 // users are processed.

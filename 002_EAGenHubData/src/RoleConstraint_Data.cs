@@ -23,9 +23,8 @@ namespace EA.Gen.Hub.Data
 
         internal static void Copy(this IRoleConstraint obj, ISparx db, IConnector connector)
         {
-            // Matches on the source ConnectorId, but a new row takes connector.Id, so a source id
-            // that differs from the target connector never finds the row it created.
-            var item = db.RoleConstraints.Where(r => r.ConnectorId == obj.ConnectorId && r.Constraint == obj.Constraint && r.ConnectorEnd == obj.ConnectorEnd && r.ConstraintType == obj.ConstraintType).FirstOrDefault();
+            // Matches on the target connector's id, which a new row takes as well.
+            var item = db.RoleConstraints.Where(r => r.ConnectorId == connector.Id && r.Constraint == obj.Constraint && r.ConnectorEnd == obj.ConnectorEnd && r.ConstraintType == obj.ConstraintType).FirstOrDefault();
             if (item == null)
             {
                 item = db.CreateRoleConstraint();

@@ -25,12 +25,11 @@ namespace EA.Gen.Hub.Data
 
         internal static void Copy(this Script obj, ISparx db)
         {
-            // Unlike the other types, a created script gets no Id from the source, so its key
-            // comes from the store rather than the source record.
+            // A created script takes the Id of the source record.
             var item = db.Scripts.Where(r => r.Id == obj.Id).FirstOrDefault();
             if (item == null)
             {
-                item = new Script();
+                item = new Script { Id = obj.Id };
                 db.Scripts.Add(item);
             }
             obj.Copy(item);

@@ -44,11 +44,10 @@ namespace EA.Gen.Hub.Data
             var to = db.TrxTypes
                         .Where(r => r.Id == obj.Id)
                         .FirstOrDefault();
-            // A missing row is added with no Id set, so its key comes from the target database
-            // rather than from the source row.
+            // A missing row is added with the Id of the source row.
             if (to == null)
             {
-                to = new TrxType();
+                to = new TrxType { Id = obj.Id };
                 db.TrxTypes.Add(to);
             }
 

@@ -48,11 +48,10 @@ namespace EA.Gen.Hub.Data
             var to = db.UMLPatterns
                         .Where(r => r.Id == obj.Id)
                         .FirstOrDefault();
-            // Unlike users and xrefs, the new pattern does not take the source Id; a second run
-            // may then fail to find it and add it again.
+            // Like users and xrefs, the new pattern takes the source Id.
             if (to == null)
             {
-                to = new UMLPattern();
+                to = new UMLPattern { Id = obj.Id };
                 db.UMLPatterns.Add(to);
             }
 

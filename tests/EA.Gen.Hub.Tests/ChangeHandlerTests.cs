@@ -111,6 +111,101 @@ namespace EA.Gen.Hub.Tests
       }
     }
 
+    [Fact]
+    public void CopiedRowsFollowTargetIds()
+    {
+      var s = Fresh();
+      using (var db = new Sparx("Target", true))
+      {
+        // Target ids run ahead of the source's.
+        db.Elements.Add(new Element { GUID = Sample.NewGuid(), Name = "Shift", ObjectType = "Class" });
+        db.Connectors.Add(new EA.Gen.Model.Connector { GUID = Sample.NewGuid(), Name = "shift" });
+        db.SaveChanges();
+      }
+      using (var db = new Sparx("Source", true))
+      {
+        db.Elements.Single(r => r.GUID == s.A).Requirements.Add(new ObjectRequire { Requirement = "R1" });
+        var op = db.Operations.Single(r => r.GUID == s.Operation);
+        op.PostConditions.Add(new OperationPostCondition { PostCondition = "done" });
+        op.PostConditions.Add(new OperationPostCondition { PostCondition = "saved" });
+        var con = db.Connectors.Single(r => r.GUID == s.Connector);
+        con.Constraints.Add(new ConnectorConstraint { Constraint = "x > 0" });
+        con.RoleConstraints.Add(new RoleConstraint { Constraint = "ordered", ConnectorEnd = "Source", ConstraintType = "Invariant" });
+        db.SaveChanges();
+      }
+      _handler.FastLoad("Source");
+      Assert.True(Sample.Eventually(db => db.OperationPostConditions.Count() == 2
+        && db.ObjectRequires.Any(r => r.Requirement == "R1" && r.ElementId == db.Elements.FirstOrDefault(e => e.GUID == s.A).Id)));
+      using (var db = new Sparx("Source", true))
+      {
+        foreach (var e in db.Elements.Where(r => r.GUID == s.A || r.GUID == s.B))
+          e.ModifiedDate = DateTime.Now;
+        db.SaveChanges();
+      }
+      _handler.ConnectorChange("Source", s.Connector);
+      _handler.ConnectorChange("Source", s.Connector);
+      using (var db = new Sparx("Target", true))
+      {
+        var id = db.Connectors.Single(r => r.GUID == s.Connector).Id;
+        Assert.Equal(new[] { "x > 0" }, db.ConnectorConstraints.Where(r => r.ConnectorId == id).Select(r => r.Constraint).ToArray());
+        Assert.Single(db.RoleConstraints.Where(r => r.ConnectorId == id));
+      }
+    }
+
+    [Fact]
+    public void OnlyMasterRoutesRemoveTargetExtras()
+    {
+      var s = Fresh();
+      _handler.FastLoad("Source");
+      string tag = Sample.NewGuid(), keep = Sample.NewGuid(), stale = Sample.NewGuid();
+      using (var db = new Sparx("Target", true))
+      {
+        db.AttributeTags.Add(new AttributeTag { GUID = tag, AttributeId = db.Attributes.Single(r => r.GUID == s.Attribute).Id, Property = "local" });
+        db.SaveChanges();
+      }
+      using (var db = new Sparx("Source", true))
+      {
+        db.Elements.Remove(db.Elements.Single(r => r.GUID == s.InC));
+        var later = DateTime.Now;
+        foreach (var e in db.Elements.Where(r => r.GUID == s.P || r.GUID == s.C || r.GUID == s.A))
+          e.ModifiedDate = later;
+        foreach (var p in db.Packages)
+          p.ModifiedDate = later;
+        db.SaveChanges();
+      }
+      _handler.AttributeChange("Source", s.Attribute);
+      _handler.PackageChange("Source", s.P, true);
+      using (var db = new Sparx("Target", true))
+      {
+        Assert.True(db.AttributeTags.Any(r => r.GUID == tag));
+        Assert.True(db.Elements.Any(r => r.GUID == s.InC));
+      }
+
+      // On the master route an operation gone from the source leaves with its parameters.
+      using (var db = new Sparx("Filtered", true))
+      {
+        var x = db.Elements.Add(new Element { GUID = keep, Name = "X", ObjectType = "Class", Status = "Approved", ModifiedDate = Sample.Modified });
+        x.Operations.Add(new Operation { GUID = Sample.NewGuid(), Name = "run" });
+        db.SaveChanges();
+      }
+      _handler.ElementChange("Filtered", keep);
+      Assert.True(Sample.Eventually(db => db.Operations.Any(r => r.Element.GUID == keep)));
+      using (var db = new Sparx("Target", true))
+      {
+        db.Elements.Single(r => r.GUID == keep).Operations.Add(new Operation { GUID = stale, Name = "old" });
+        db.SaveChanges();
+        db.OperationParams.Add(new OperationParam { OperationId = db.Operations.Single(r => r.GUID == stale).Id, Name = "p" });
+        db.SaveChanges();
+      }
+      using (var db = new Sparx("Filtered", true))
+      {
+        db.Elements.Single(r => r.GUID == keep).ModifiedDate = DateTime.Now;
+        db.SaveChanges();
+      }
+      _handler.ElementChange("Filtered", keep);
+      Assert.True(Sample.Eventually(db => !db.Operations.Any(r => r.GUID == stale) && !db.OperationParams.Any(r => r.Name == "p")));
+    }
+
     static string[] Stamps(string repo)
     {
       using (var db = new Sparx(repo, true))
