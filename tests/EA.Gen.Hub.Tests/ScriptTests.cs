@@ -109,6 +109,9 @@ namespace EA.Gen.Hub.Tests
         var start = db.Elements.Add(new Element { GUID = Sample.NewGuid(), Name = "Start", ObjectType = "Action" });
         var read = db.Elements.Add(new Element { GUID = Sample.NewGuid(), Name = "Read", ObjectType = "Action", Stereotype = "Data Consumption" });
         db.SaveChanges();
+        // A connector whose start element is missing is passed over.
+        db.Connectors.Add(new Connector { GUID = Sample.NewGuid(), ConnectorType = "ControlFlow", StartElementId = 9999, EndElementId = read.Id });
+        db.SaveChanges();
         db.Connectors.Add(new Connector { GUID = Sample.NewGuid(), ConnectorType = "ControlFlow", StartElementId = start.Id, EndElementId = read.Id });
         db.Connectors.Add(new Connector { GUID = Sample.NewGuid(), ConnectorType = "Dependency", StartElementId = read.Id, EndElementId = d.Id });
         db.SaveChanges();
@@ -117,7 +120,11 @@ namespace EA.Gen.Hub.Tests
       new DataInputValidation().ExecuteTrigger(ElementClass.Element, "Source", data);
       new DataInputValidation().ExecuteTrigger(ElementClass.Element, "Source", data);
       using (var db = new Sparx("Source", true))
-        Assert.Equal("Read before Write (Orders)", db.Elements.Single(r => r.GUID == action).Problems.Single().Problem);
+      {
+        var problem = db.Elements.Single(r => r.GUID == action).Problems.Single();
+        Assert.Equal("Read before Write (Orders)", problem.Problem);
+        Assert.Equal("Read reads Artifact <a href=\"$element://" + data + "\"><font color=\"#0000ff\"><u>Orders</u></font></a>, but no prior step has written it", problem.ProblemNotes);
+      }
     }
 
     /// <summary>

@@ -70,8 +70,8 @@ namespace EA.Gen.Hub.Script
             objProb.DateReported = DateTime.Now;
             objProb.Status = "New";
             objProb.ElementId = t.Id;
-            objProb.ProblemNotes = e.ObjectType + " <a href=\"$element://" + e.GUID + "><font color=\"#0000ff\"><u>" +
-                             e.Name + "</u></font></a> reads " + t.Name + ", but no prior step has written it";
+            objProb.ProblemNotes = t.Name + " reads " + e.ObjectType + " <a href=\"$element://" + e.GUID + "\"><font color=\"#0000ff\"><u>" +
+                             e.Name + "</u></font></a>, but no prior step has written it";
             EA.Gen.Model.ObjectProblem newObjProb;
             // Add only stages the row in the context. Nothing is stored until the caller saves db.
             newObjProb = db.ObjectProblems.Add(objProb);
@@ -84,7 +84,7 @@ namespace EA.Gen.Hub.Script
             // This keeps Data Consumption actions linked to e that also have another incoming
             // connector with Direct 0 from some element other than e.
             Element[] havingCyclomaticComplexity = e.EndConnectors.Select(c => c.StartElement).Where(xm => (xm != null && xm.ObjectType == "Action" && xm.PropertyValues.Any(p => p.Property.Name == "stereotype" && p.Value == "Data Consumption")
-                                                 && xm.EndConnectors.Any(xm2 => xm2.StartElement.Id != e.Id && xm2.Direct==0))).ToArray();
+                                                 && xm.EndConnectors.Any(xm2 => xm2.StartElement != null && xm2.StartElement.Id != e.Id && xm2.Direct==0))).ToArray();
 
 
             if(havingCyclomaticComplexity.Length > 0) 
@@ -93,7 +93,7 @@ namespace EA.Gen.Hub.Script
                 // This repeats the connector test from the query above; an action that already holds
                 // the problem is skipped, so each is reported once.
                 var unreported = new Complexity.DataInputQueries.ElementPredicateClosure { @this = this, e = e };
-                Array.ForEach(havingCyclomaticComplexity.Where(xe => xe.EndConnectors.Any(xe2 => xe2.Direct == 0 && xe2.StartElement.Id != e.Id) && unreported.Invoke(xe)).ToArray(), (xe) =>
+                Array.ForEach(havingCyclomaticComplexity.Where(xe => xe.EndConnectors.Any(xe2 => xe2.Direct == 0 && xe2.StartElement != null && xe2.StartElement.Id != e.Id) && unreported.Invoke(xe)).ToArray(), (xe) =>
                 { 
                         createProblem(e, xe, db);
                         return;                        
