@@ -48,10 +48,11 @@ namespace EA.Gen.Hub.Model {
     
 
     /// <summary>
-    /// This constructor leaves _section null. A later fault on a change call would then make Init
-    /// throw on _section.Contains instead of reconnecting.
+    /// This constructor keeps the address as its section, so a later fault on a change call
+    /// reconnects through Init.
     /// </summary>
     public Session() {
+      _section = @"net.tcp://localhost:3081/ChangeListener";
       _factory = new ChannelFactory<IChangeNotification>(@"net.tcp://localhost:3081/ChangeListener" );
       _factory.Open();
       _server = _factory.CreateChannel();
