@@ -675,8 +675,7 @@ namespace EA.Gen.Hub.Data
                     // The failed connector and its tag are detached so later saves do not retry
                     // them; a failure other than a concurrent insert of this GUID is rethrown.
                     db.Entry(to).State = System.Data.Entity.EntityState.Detached;
-                    if (tagSource != null)
-                        db.Entry(tagSource).State = System.Data.Entity.EntityState.Detached;
+                    db.Entry(tagSource).State = System.Data.Entity.EntityState.Detached;
                     to = (from r in db.Connectors
                           where r.GUID == guid
                           select r).FirstOrDefault();

@@ -53,7 +53,7 @@ namespace EA.Gen.Hub.Model {
     /// </summary>
     public Session() {
       _section = @"net.tcp://localhost:3081/ChangeListener";
-      _factory = new ChannelFactory<IChangeNotification>(@"net.tcp://localhost:3081/ChangeListener" );
+      _factory = new ChannelFactory<IChangeNotification>(_section);
       _factory.Open();
       _server = _factory.CreateChannel();
 
