@@ -1,10 +1,7 @@
-using EA.Gen.Hub.Data;
 using EA.Gen.Hub.Model;
-using EA.Gen.Model;
 using Serilog;
 using CommonServiceLocator;
 using Quartz;
-using Quartz.Impl;
 using Quartz.Spi;
 using System;
 using System.Collections.Generic;

@@ -1,18 +1,14 @@
 using EA.Gen.Hub.Data;
-using EA.Gen.Model;
 using Serilog;
 using CommonServiceLocator;
 using Quartz;
-using Quartz.Impl;
 using Quartz.Spi;
 using System;
 using System.Collections.Generic;
-using System.Data.Entity.Core;
 using System.Linq;
 using System.ServiceModel;
 using EA.Gen.Hub.Model;
 using EA.Gen.Hub.Model.Licencing;
-using System.IO;
 using Log = Serilog.Log;
 
 namespace EA.Gen.Hub

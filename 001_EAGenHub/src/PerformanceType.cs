@@ -1,4 +1,3 @@
-using System;
 
 namespace EA.Gen.Hub {
   /// <summary>

@@ -1,16 +1,7 @@
 using System;
-using System.Diagnostics;
-using CommonServiceLocator;
-using Confluent.Kafka;
 using EA.Gen.Hub.Data;
-using EA.Gen.Hub.Model;
-using Quartz;
-using Quartz.Impl;
 using Serilog;
-using Serilog.Sinks.Kafka;
 using Topshelf;
-using Unity;
-using Unity.ServiceLocation;
 using Log = Serilog.Log;
 
 namespace EA.Gen.Hub
@@ -23,7 +14,7 @@ namespace EA.Gen.Hub
          // through UseSerilog, reach the configured sinks.
          InitLogger();
          Log.Information("Initialising Service");
-         Environment.ExitCode = Convert.ToInt32(Topshelf.HostFactory.Run(x =>
+         Environment.ExitCode = Convert.ToInt32(HostFactory.Run(x =>
          {
             var friendlyName = AppDomain.CurrentDomain.FriendlyName;
             // The service name is the executable name without its last extension, so renaming the

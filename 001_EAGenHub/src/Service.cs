@@ -1,16 +1,13 @@
 using System;
-using System.IO;
 using System.ServiceModel;
 using System.Text.RegularExpressions;
 using CommonServiceLocator;
 using Confluent.Kafka;
 using EA.Gen.Hub.Data;
-using EA.Gen.Hub.Jobs;
 using EA.Gen.Hub.Model;
 using Microsoft.Practices.Unity.Configuration;
 using Quartz;
 using Quartz.Impl;
-using Serilog;
 using Unity;
 using Unity.ServiceLocation;
 using Log = Serilog.Log;

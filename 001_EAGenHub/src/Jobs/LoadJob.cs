@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using CommonServiceLocator;
-using EA.Gen.Hub.Data;
 using EA.Gen.Hub.Model;
 using Quartz;
 

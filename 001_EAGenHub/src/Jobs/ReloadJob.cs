@@ -1,10 +1,8 @@
 using System;
 using System.Threading.Tasks;
 using CommonServiceLocator;
-using EA.Gen.Hub.Data;
 using EA.Gen.Hub.Model;
 using Quartz;
-using Serilog;
 using Log = Serilog.Log;
 
 namespace EA.Gen.Hub.Jobs {
