@@ -41,11 +41,7 @@ namespace EA.Gen.Hub
         /// </summary>
         static CounterCreationDataCollection Chain(this CounterCreationDataCollection chain, PerformanceType type)
         {
-            chain.AddRange(
-                new[]{ 
-                    new CounterCreationData(type.ToString(), string.Format("Active time of {0}",type.ToString()) , PerformanceCounterType.CounterTimer)
-                }
-               );
+            chain.Add(new CounterCreationData(type.ToString(), string.Format("Active time of {0}", type), PerformanceCounterType.CounterTimer));
             return chain;
         }
 

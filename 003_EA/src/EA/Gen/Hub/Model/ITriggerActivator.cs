@@ -9,6 +9,6 @@ namespace EA.Gen.Hub.Model
 
   public interface ITriggerActivator
   {
-    void DataChange(Type type, ElementClass ElementClass, string repo, string guid, string workflow);
+    void DataChange(Type type, ElementClass elementClass, string repo, string guid, string workflow);
   }
 }
