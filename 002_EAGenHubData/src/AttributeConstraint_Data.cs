@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.Data.Entity;
 using System.Linq;
 using EA.Gen.Model;
 // ReSharper disable RedundantUsingDirective
 // ReSharper restore RedundantUsingDirective
-using Serilog;
 
 namespace EA.Gen.Hub.Data
 {

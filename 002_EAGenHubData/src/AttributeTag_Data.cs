@@ -2,7 +2,6 @@ namespace EA.Gen.Hub.Data
 {
     using System;
     using System.Collections.Generic;
-    using System.Data.Entity;
     using System.Linq;
     using EA.Gen.Model;
 

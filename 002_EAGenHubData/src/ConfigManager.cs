@@ -1,10 +1,8 @@
 using System.Collections.Generic;
-using System.Configuration;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
-using Serilog;
 
 namespace EA.Gen.Hub.Data
 {

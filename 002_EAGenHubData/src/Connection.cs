@@ -1,4 +1,3 @@
-using System.Data.Entity;
 
 namespace EA.Gen.Hub.Data
 {

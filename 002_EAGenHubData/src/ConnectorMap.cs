@@ -1,4 +1,3 @@
-using System.Linq;
 
 namespace EA.Gen.Hub.Data
 {

@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using EA.Gen.Model;
-using EA.Gen.Hub.Data;
 using EA.Gen.Hub.Data.Properties;
 using System.Data.Entity;
-using Serilog;
 
 namespace EA.Gen.Hub.Data
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Diagnostics.CodeAnalysis;
 using System.Linq;
-using Serilog;
 
 namespace EA.Gen.Hub.Data {
   using EA.Gen.Model;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data.Entity;
 using System.Linq;
 using EA.Gen.Model;
-using Serilog;
 
 namespace EA.Gen.Hub.Data
 {

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using EA.Gen.Model;
-using System.Data.Entity;
-using Serilog;
 
 namespace EA.Gen.Hub.Data
 {

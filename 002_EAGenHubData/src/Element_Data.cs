@@ -6,7 +6,6 @@ using System.Data.Entity;
 using System.Data.Entity.Infrastructure;
 using System.Linq;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace EA.Gen.Hub.Data
 {

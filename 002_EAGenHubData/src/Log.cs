@@ -1,4 +1,3 @@
-using Serilog;
 using System;
 using System.Data.Entity.Validation;
 using Entities = System.Data.Entity;

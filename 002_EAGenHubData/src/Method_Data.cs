@@ -1,5 +1,4 @@
 using EA.Gen.Model;
-using System;
 using System.Collections.Generic;
 using System.Linq;
 

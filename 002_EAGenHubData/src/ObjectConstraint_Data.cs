@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Linq.Expressions;
 using EA.Gen.Model;
-using Serilog;
 
 namespace EA.Gen.Hub.Data
 {

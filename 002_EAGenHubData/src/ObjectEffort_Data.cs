@@ -1,8 +1,6 @@
 using EA.Gen.Model;
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Entity;
 using System.Linq;
 
 namespace EA.Gen.Hub.Data

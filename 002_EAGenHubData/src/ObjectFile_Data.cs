@@ -1,6 +1,5 @@
 using EA.Gen.Model;
 
-using Serilog;
 
 using System;
 using System.Collections.Generic;

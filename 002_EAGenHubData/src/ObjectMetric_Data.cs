@@ -4,7 +4,6 @@ using System.Linq;
 
 using EA.Gen.Model;
 
-using Serilog;
 
 namespace EA.Gen.Hub.Data
 {

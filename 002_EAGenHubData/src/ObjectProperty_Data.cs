@@ -3,7 +3,6 @@ namespace EA.Gen.Hub.Data
     using EA.Gen.Hub.Data.Properties;
     using EA.Gen.Model;
 
-    using Serilog;
 
     using System;
     using System.Collections.Generic;

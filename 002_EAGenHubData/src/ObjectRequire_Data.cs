@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Serilog;
 using EA.Gen.Model;
-using System.Data.Entity.Migrations;
 
 namespace EA.Gen.Hub.Data
 {

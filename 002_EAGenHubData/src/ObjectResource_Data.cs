@@ -1,12 +1,10 @@
 namespace EA.Gen.Hub.Data {
     using System;
     using System.Collections.Generic;
-    using System.Data.Entity;
     using System.Linq;
 
     using EA.Gen.Model;
 
-    using Serilog;
 
     /// <summary>
     /// Extension helpers that copy assignment records into a target repository, matching them by

@@ -6,7 +6,6 @@ namespace EA.Gen.Hub.Data
 
     using EA.Gen.Model;
 
-    using Serilog;
 
     /// <summary>
     /// Extension helpers that keep risk records on an element in step with a source set, keyed by

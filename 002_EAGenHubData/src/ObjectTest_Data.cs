@@ -2,7 +2,6 @@ using System;
 using EA.Gen.Model;
 using System.Collections.Generic;
 using System.Linq;
-using Serilog;
 
 namespace EA.Gen.Hub.Data
 {

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Data.Entity;
 
-using EA.Gen.Hub.Data;
 using EA.Gen.Model;
-using Serilog;
 
 
 namespace EA.Gen.Hub.Data

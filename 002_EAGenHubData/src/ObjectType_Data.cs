@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 
-using EA.Gen.Hub.Data;
 using EA.Gen.Model;
 
 namespace EA.Gen.Hub.Data

@@ -1,9 +1,7 @@
 using System;
 using System.Collections.Generic;
 using EA.Gen.Model;
-using EA.Gen.Hub.Model;
 using System.Linq;
-using Serilog;
 
 namespace EA.Gen.Hub.Data
 {

@@ -1,11 +1,7 @@
 using EA.Gen.Model;
-using Serilog;
 using System;
 using System.Collections.Generic;
-using System.Data;
-using System.Data.Entity;
 using System.Linq;
-using System.Linq.Expressions;
 
 
 namespace EA.Gen.Hub.Data

@@ -4,7 +4,6 @@ using System.Data.Entity;
 using System.Linq;
 using EA.Gen.Model;
 using EA.Gen.Hub.Data.Properties;
-using Serilog;
 
 namespace EA.Gen.Hub.Data
 {

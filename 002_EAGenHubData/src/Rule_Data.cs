@@ -1,11 +1,7 @@
 using EA.Gen.Model;
 
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Data.Entity;
-using EA.Gen.Hub.Model;
-using Serilog;
 
 
 namespace EA.Gen.Hub.Data

@@ -2,9 +2,6 @@ using EA.Gen.Model;
 
 using System.Collections.Generic;
 using System.Linq;
-using System.Data.Entity;
-using EA.Gen.Hub.Model;
-using Serilog;
 
 
 namespace EA.Gen.Hub.Data
