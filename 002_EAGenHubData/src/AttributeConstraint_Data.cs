@@ -91,7 +91,7 @@ namespace EA.Gen.Hub.Data
                     // the maps is skipped, never copied.
                     var idMap = source
                         .Join(attributeMap, s => s.AttributeId, a => a.From, (s, a) => new { s, a })
-                        .Join(elementMap, a => a.s.ElementId, e => (int?)e.From, (a, e) => new { a, e });
+                        .Join(elementMap, a => a.s.ElementId, e => e.From, (a, e) => new { a, e });
 
                     var results = new List<IAttributeConstraint>();
                     var attributeConstraints = db.AttributeConstraints;

@@ -61,7 +61,7 @@ namespace EA.Gen.Hub.Data
          ;
          // Iterates over a snapshot array, so the source collection is not enumerated while rows
          // are being added to the context.
-         foreach (var from in (obj as ICollection<IObjectConstraint>).ToArray())
+         foreach (var from in obj.ToArray())
          {
             IObjectConstraint row;
             string key = from.Constraint + from.ConstraintType;

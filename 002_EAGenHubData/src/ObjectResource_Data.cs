@@ -24,7 +24,7 @@ namespace EA.Gen.Hub.Data {
                 to.Notes = obj.Notes;
             }
             // Compared as nullable ints, so two nulls count as equal and no write happens.
-            if ((int?) obj.PercentComplete != (int?) to.PercentComplete) {
+            if (obj.PercentComplete != to.PercentComplete) {
                 to.PercentComplete = obj.PercentComplete;
             }
             if (obj.DateStart != to.DateStart) {

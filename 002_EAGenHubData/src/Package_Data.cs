@@ -254,7 +254,7 @@ namespace EA.Gen.Hub.Data
                     // roots and packages with an unmapped parent keep a null ParentId for the next
                     // pass.
                     foreach (var grp in from s in tbd
-                                        join t in idMap on s.p.ParentId equals (int?)t.From
+                                        join t in idMap on s.p.ParentId equals t.From
                                         join u in db.Packages.OrderBy(r => r.GUID) on s.p.GUID equals u.GUID
                                         select new { s, t, u })
                     {
