@@ -119,7 +119,7 @@ namespace EA.Gen.Hub.Data
                 using (var task = new LoadTimer("Loading Attribute Tags", sourceDb.Repository, db.Repository))
                 {
                     var data = sourceDb.AttributeTags.OrderBy(r => r.GUID).ToArray();
-                    var data1 = new List<IAttributeTag>();
+                    var newTags = new List<IAttributeTag>();
 
                     foreach (var x in
                        from s in data
@@ -137,7 +137,7 @@ namespace EA.Gen.Hub.Data
                             r.AttributeId = x.am.To;
                             r.GUID = x.s.GUID;
                             x.s.Copy(r);
-                            data1.Add(r);
+                            newTags.Add(r);
                         }
                         else
                         {
@@ -149,7 +149,7 @@ namespace EA.Gen.Hub.Data
                     task.Msg("Bulk Add");
                     // New rows go in as one bulk add before the single save, rather than one save
                     // per row.
-                    db.AttributeTags.BulkAdd(data1);
+                    db.AttributeTags.BulkAdd(newTags);
                     task.Msg("Save");
                     db.SaveChanges();
                 }

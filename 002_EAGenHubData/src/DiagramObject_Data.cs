@@ -34,10 +34,10 @@ namespace EA.Gen.Hub.Data
                          join d in db.Diagrams on dd.DiagramId equals d.Id
                          where dd.ElementId == element.Id
                          select new { dd, d };
-            var arr0 = source.Select(r => new { r.dd, r.d }).ToArray();
+            var placements = source.Select(r => new { r.dd, r.d }).ToArray();
             // Groups existing placements by diagram GUID and keeps the first of each group, so a
             // diagram holding the element more than once maps to a single placement.
-            var map = arr0.ToLookup(p => p.d.GUID).
+            var map = placements.ToLookup(p => p.d.GUID).
                 Where(e => e.Count() > 0).
                 Select(e => e.First()).ToDictionary(p => p.d.GUID);
             // Placements with no diagram are skipped, as in the master step below.
@@ -72,16 +72,16 @@ namespace EA.Gen.Hub.Data
                             Select(i => i.First()).
                             ToDictionary(p => p);
                 db.DiagramObjects.RemoveRange(
-                              arr0.Where(r => !lookup.ContainsKey(r.d.GUID)).
+                              placements.Where(r => !lookup.ContainsKey(r.d.GUID)).
                               Select(r => r.dd));
                 // Removes every other placement on a diagram that is still wanted, so each diagram
                 // keeps only the first placement found for this element.
                 db.DiagramObjects.RemoveRange(
-                    arr0.Where(d => d.dd.Id != map[d.d.GUID].dd.Id && lookup.ContainsKey(d.d.GUID)).Select(d => d.dd));
+                    placements.Where(d => d.dd.Id != map[d.d.GUID].dd.Id && lookup.ContainsKey(d.d.GUID)).Select(d => d.dd));
             }
             else
                 db.DiagramObjects.RemoveRange(
-                              arr0.Where(d => !(d.dd.Id == map[d.d.GUID].dd.Id)).
+                              placements.Where(d => !(d.dd.Id == map[d.d.GUID].dd.Id)).
                               Select(d => d.dd));
         }
 
@@ -97,8 +97,8 @@ namespace EA.Gen.Hub.Data
                          join el in db.Elements on dd.ElementId equals el.Id
                          where dd.DiagramId == diagram.Id
                          select new { dd, el };
-            var arr0 = source.Select(r => new { r.dd, r.el }).ToArray();
-            var map = arr0.ToLookup(p => p.el.GUID).
+            var placements = source.Select(r => new { r.dd, r.el }).ToArray();
+            var map = placements.ToLookup(p => p.el.GUID).
                 Where(e => e.Count() > 0).
                 Select(e => e.First()).ToDictionary(p => p.el.GUID);
             foreach (var o in obj.ToArray())
@@ -133,16 +133,16 @@ namespace EA.Gen.Hub.Data
                                 Select(i => i.First()).
                                 ToDictionary(p => p);
                 db.DiagramObjects.RemoveRange(
-                              arr0.Where(r => !lookup.ContainsKey(r.el.GUID)).
+                              placements.Where(r => !lookup.ContainsKey(r.el.GUID)).
                               Select(r => r.dd));
                 // Removes every other placement of an element that is still wanted, so each
                 // element keeps only one placement on this diagram.
-                var remove = arr0.Where(d => d.dd.Id != map[d.el.GUID].dd.Id && lookup.ContainsKey(d.el.GUID)).Select(d => d.dd).ToArray();
+                var remove = placements.Where(d => d.dd.Id != map[d.el.GUID].dd.Id && lookup.ContainsKey(d.el.GUID)).Select(d => d.dd).ToArray();
                 db.DiagramObjects.RemoveRange(remove);
             }
             else
                 db.DiagramObjects.RemoveRange(
-                              arr0.Where(d => !(d.dd.Id == map[d.el.GUID].dd.Id)).
+                              placements.Where(d => !(d.dd.Id == map[d.el.GUID].dd.Id)).
                               Select(d => d.dd));
         }
 
@@ -161,15 +161,15 @@ namespace EA.Gen.Hub.Data
                 {
                     // Placements lacking an element or diagram id cannot be mapped and are left
                     // out.
-                    var diagramList1 = (from r in sourceDb.DiagramObjects
-                                        where r.ElementId != null && r.DiagramId != null
-                                        orderby r.DiagramId, r.ElementId
-                                        select r).ToArray();
-                    var diagramList = new List<IDiagramObject>(diagramList1.Length);
+                    var sourceList = (from r in sourceDb.DiagramObjects
+                                      where r.ElementId != null && r.DiagramId != null
+                                      orderby r.DiagramId, r.ElementId
+                                      select r).ToArray();
+                    var diagramList = new List<IDiagramObject>(sourceList.Length);
                     // Inner joins drop source placements whose diagram or element has no entry in
                     // the maps.
                     var query = from a in
-                                    (from s in diagramList1
+                                    (from s in sourceList
                                      join d in diagramMap on s.DiagramId equals d.From
                                      select new { s, d })
                                 join e in elementDic on a.s.ElementId equals e.Value.From

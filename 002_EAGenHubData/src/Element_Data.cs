@@ -178,11 +178,11 @@ namespace EA.Gen.Hub.Data
             var id = db.IDCache[EntityType.Element, guid];
             if (id == null)
             {
-                var id2 = db.Elements.Where(o => o.GUID == guid).Select(o => o.Id).FirstOrDefault();
-                if (id2 == 0)
+                var dbId = db.Elements.Where(o => o.GUID == guid).Select(o => o.Id).FirstOrDefault();
+                if (dbId == 0)
                     return null;
-                db.IDCache[EntityType.Element, guid] = id2;
-                return id2;
+                db.IDCache[EntityType.Element, guid] = dbId;
+                return dbId;
             }
             return id;
         }
@@ -524,16 +524,16 @@ namespace EA.Gen.Hub.Data
                 var p = 0;
                 if (idarray.Length == 2 && int.TryParse(idarray[1], out p))
                 {
-                    IdMap id2;
+                    IdMap mapped;
                     if (ObjectType == "Note")
                     {
-                        if (connectorDic.TryGetValue(p, out id2))
-                            p = id2.To;
+                        if (connectorDic.TryGetValue(p, out mapped))
+                            p = mapped.To;
                     }
                     else
                     {
-                        if (elementDic.TryGetValue(p, out id2))
-                            p = id2.To;
+                        if (elementDic.TryGetValue(p, out mapped))
+                            p = mapped.To;
                     }
                 }
                 if (p != 0)
