@@ -26,7 +26,7 @@ namespace EA.Gen.Hub.Model
         }
 
         [Description("Changed items above which a change pass does a fast load")]
-        [ConfigurationProperty(FastLoadThresholdPropertyName, DefaultValue = (int)(100), IsRequired = false, IsKey = false, IsDefaultCollection = false)]
+        [ConfigurationProperty(FastLoadThresholdPropertyName, DefaultValue = 100, IsRequired = false, IsKey = false, IsDefaultCollection = false)]
         public virtual int FastLoadThreshold
         {
             get
@@ -110,7 +110,7 @@ namespace EA.Gen.Hub.Model
         }
 
         [Description("Write to the event log")]
-        [ConfigurationProperty(EventLogPropertyName, DefaultValue = (bool)(false), IsRequired = false, IsKey = false, IsDefaultCollection = false)]
+        [ConfigurationProperty(EventLogPropertyName, DefaultValue = false, IsRequired = false, IsKey = false, IsDefaultCollection = false)]
         public virtual bool EventLog
         {
             get

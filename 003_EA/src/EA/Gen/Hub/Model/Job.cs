@@ -118,7 +118,7 @@ namespace EA.Gen.Hub.Model
 
         [System.CodeDom.Compiler.GeneratedCode("ConfigurationSectionDesigner.CsdFileGenerator", "2.0.3.5")]
         [Description("Schedule this job whenever the service restarts")]
-        [ConfigurationProperty(StartupPropertyName, DefaultValue = (bool)(false), IsRequired = false, IsKey = false, IsDefaultCollection = false)]
+        [ConfigurationProperty(StartupPropertyName, DefaultValue = false, IsRequired = false, IsKey = false, IsDefaultCollection = false)]
         public virtual bool Startup
         {
             get
@@ -133,7 +133,7 @@ namespace EA.Gen.Hub.Model
 
         [System.CodeDom.Compiler.GeneratedCode("ConfigurationSectionDesigner.CsdFileGenerator", "2.0.3.5")]
         [Description("The OnlyModified.")]
-        [ConfigurationProperty(OnlyModifiedPropertyName, DefaultValue = (bool)(false), IsRequired = false, IsKey = false, IsDefaultCollection = false)]
+        [ConfigurationProperty(OnlyModifiedPropertyName, DefaultValue = false, IsRequired = false, IsKey = false, IsDefaultCollection = false)]
         public virtual bool OnlyModified
         {
             get

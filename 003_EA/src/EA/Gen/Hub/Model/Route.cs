@@ -35,7 +35,7 @@ namespace EA.Gen.Hub.Model
         }
 
         [Description("The source is the master of the target")]
-        [ConfigurationProperty(MasterPropertyName, DefaultValue = (bool)(false), IsRequired = false, IsKey = false, IsDefaultCollection = false)]
+        [ConfigurationProperty(MasterPropertyName, DefaultValue = false, IsRequired = false, IsKey = false, IsDefaultCollection = false)]
         public virtual bool Master
         {
             get
