@@ -1,6 +1,5 @@
 namespace EA.Gen.Hub.Model
 {
-	using System;
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using System.Configuration;
@@ -100,21 +99,9 @@ namespace EA.Gen.Hub.Model
 
 		System.Collections.Generic.IEnumerator<Route> IEnumerable<Route>.GetEnumerator()
 		{
-			System.Collections.IEnumerator enumerator = GetEnumerator();
-			try
+			foreach (Route route in this)
 			{
-				while (enumerator.MoveNext())
-				{
-					yield return (Route)enumerator.Current;
-				}
-			}
-			finally
-			{
-				IDisposable disposable = enumerator as IDisposable;
-				if (disposable != null)
-				{
-					disposable.Dispose();
-				}
+				yield return route;
 			}
 		}
 

@@ -1,6 +1,5 @@
 namespace EA.Gen.Hub.Model
 {
-	using System;
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using System.Configuration;
@@ -112,21 +111,9 @@ namespace EA.Gen.Hub.Model
 
 		System.Collections.Generic.IEnumerator<Connection> IEnumerable<Model.Connection>.GetEnumerator()
 		{
-			System.Collections.IEnumerator enumerator = GetEnumerator();
-			try
+			foreach (Connection connection in this)
 			{
-				while (enumerator.MoveNext())
-				{
-					yield return (Connection)enumerator.Current;
-				}
-			}
-			finally
-			{
-				IDisposable disposable = enumerator as IDisposable;
-				if (disposable != null)
-				{
-					disposable.Dispose();
-				}
+				yield return connection;
 			}
 		}
 

@@ -1,4 +1,3 @@
-using System.ServiceModel;
 
 namespace EA.Gen.Hub.Model
 {

@@ -1,6 +1,5 @@
 namespace EA.Gen.Hub.Model
 {
-	using System.ComponentModel;
 	using System.Configuration;
 
 	[ConfigurationCollection(typeof(Trigger), CollectionType=ConfigurationElementCollectionType.BasicMapAlternate, AddItemName = "trigger")]
