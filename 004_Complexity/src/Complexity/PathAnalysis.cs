@@ -11,13 +11,13 @@ namespace Complexity
 {
     internal static partial class PathAnalysis
     {
-        internal static FSharpList<Element> GetDiagramElements(EA.Gen.Model.Diagram d)
+        internal static FSharpList<Element> GetDiagramElements(Diagram d)
         {
-            PathAnalysis.IsNotNullElement b = PathAnalysis.IsNotNullElement.Instance;
-            System.Collections.Generic.ICollection<EA.Gen.Model.DiagramObject> a = d.Elements;
+            IsNotNullElement b = IsNotNullElement.Instance;
+            ICollection<DiagramObject> a = d.Elements;
             // Diagram objects whose Element is null are dropped, so the list holds only real model
             // elements. An empty diagram gives an empty list.
-            return Microsoft.FSharp.Collections.SeqModule.ToList<EA.Gen.Model.Element>(Microsoft.FSharp.Collections.SeqModule.Filter<EA.Gen.Model.Element>((Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, bool>)b, Microsoft.FSharp.Collections.SeqModule.Map<EA.Gen.Model.DiagramObject, EA.Gen.Model.Element>((Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.DiagramObject, EA.Gen.Model.Element>)PathAnalysis.SelectElement.Instance, (System.Collections.Generic.IEnumerable<EA.Gen.Model.DiagramObject>)a)));
+            return SeqModule.ToList(SeqModule.Filter((FSharpFunc<Element, bool>)b, SeqModule.Map((FSharpFunc<DiagramObject, Element>)SelectElement.Instance, (IEnumerable<DiagramObject>)a)));
         }
         /// <summary>
         /// Decides whether the walk has come back to e through a loop it has already gone round. l
@@ -29,29 +29,29 @@ namespace Complexity
         /// so the result is 0 and a first pass round the loop is allowed. With l = [3,5,3] the
         /// segments are [5,3] and [5,3], and the result is (2-1)+(2-1) = 2.
         /// </summary>
-        internal static int CountCycles(EA.Gen.Model.Element e, FSharpList<EA.Gen.Model.Element> l)
+        internal static int CountCycles(Element e, FSharpList<Element> l)
         {
-            FSharpList<EA.Gen.Model.Element> a = FSharpList<EA.Gen.Model.Element>.Empty;
+            FSharpList<Element> a = FSharpList<Element>.Empty;
             // An empty ancestor list cannot contain a loop. Returning early here also skips the
             // fold below.
-            if (l.Equals((object)a, Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer))
+            if (l.Equals((object)a, LanguagePrimitives.GenericEqualityComparer))
             {
                 return 0;
             }
             int b = e.Id;
             // The fold state starts with a single segment holding only e's id. Because of this,
             // the list of segments is never empty, and the Head and Tail calls below cannot fail.
-            Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>> c = Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>.Cons(Microsoft.FSharp.Collections.FSharpList<int>.Cons(b, Microsoft.FSharp.Collections.FSharpList<int>.Empty), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>.Empty);
-            Microsoft.FSharp.Collections.FSharpList<int> d = Microsoft.FSharp.Collections.FSharpList<int>.Empty;
-            System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>> g = new System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>>(c, d);
-            System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>> h = Microsoft.FSharp.Collections.ListModule.Fold<EA.Gen.Model.Element, System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>>>((Microsoft.FSharp.Core.FSharpFunc<System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>>>>)new PathAnalysis.CreatePathState(b), g, Microsoft.FSharp.Collections.ListModule.Filter<EA.Gen.Model.Element>((Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, bool>)PathAnalysis.IsNotStartOrEnd.Instance, l));
-            Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>> i = Microsoft.FSharp.Collections.ListModule.Reverse<Microsoft.FSharp.Collections.FSharpList<int>>(h.Item1);
+            FSharpList<FSharpList<int>> c = FSharpList<FSharpList<int>>.Cons(FSharpList<int>.Cons(b, FSharpList<int>.Empty), FSharpList<FSharpList<int>>.Empty);
+            FSharpList<int> d = FSharpList<int>.Empty;
+            Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> g = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(c, d);
+            Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> h = ListModule.Fold((FSharpFunc<Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>, FSharpFunc<Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>>)new CreatePathState(b), g, ListModule.Filter((FSharpFunc<Element, bool>)IsNotStartOrEnd.Instance, l));
+            FSharpList<FSharpList<int>> i = ListModule.Reverse(h.Item1);
             // Ids collected after the last occurrence of e are still only in h.Item2. They are
             // added to the oldest segment so that no ancestor is left out of the comparison.
-            Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>> m = Microsoft.FSharp.Core.Operators.op_Append<Microsoft.FSharp.Collections.FSharpList<int>>(Microsoft.FSharp.Collections.ListModule.Tail<Microsoft.FSharp.Collections.FSharpList<int>>(i), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>.Cons(Microsoft.FSharp.Core.Operators.op_Append<int>(Microsoft.FSharp.Collections.ListModule.Head<Microsoft.FSharp.Collections.FSharpList<int>>(i), h.Item2), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>.Empty));
+            FSharpList<FSharpList<int>> m = Operators.op_Append(ListModule.Tail(i), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head(i), h.Item2), FSharpList<FSharpList<int>>.Empty));
             // SumMinusOne subtracts one for each segment's match with itself. A set of
             // all-distinct segments therefore sums to exactly 0.
-            return Microsoft.FSharp.Collections.ListModule.Fold<int, int>((Microsoft.FSharp.Core.FSharpFunc<int, Microsoft.FSharp.Core.FSharpFunc<int, int>>)PathAnalysis.SumMinusOne.Instance, 0, Microsoft.FSharp.Collections.ListModule.Map<Microsoft.FSharp.Collections.FSharpList<int>, int>((Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Collections.FSharpList<int>, int>)new PathAnalysis.CountSetsContaining(m), m));
+            return ListModule.Fold((FSharpFunc<int, FSharpFunc<int, int>>)SumMinusOne.Instance, 0, ListModule.Map((FSharpFunc<FSharpList<int>, int>)new CountSetsContaining(m), m));
         }
         /// <summary>
         /// Depth-first enumeration of every route from e to an EndEvent along sequence flows. The
@@ -60,9 +60,9 @@ namespace Complexity
         /// end-first: the EndEvent comes first and the starting element last. Recursion depth grows
         /// with the route length.
         /// </summary>
-        internal static FSharpList<FSharpList<Element>> FindPaths(FSharpMap<int, Element> refMap, Element e, FSharpList<EA.Gen.Model.Element> l, FSharpList<FSharpList<EA.Gen.Model.Element>> paths)
+        internal static FSharpList<FSharpList<Element>> FindPaths(FSharpMap<int, Element> refMap, Element e, FSharpList<Element> l, FSharpList<FSharpList<Element>> paths)
         {
-            int a = Microsoft.FSharp.Collections.ListModule.Filter<EA.Gen.Model.Element>((Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, bool>)new PathAnalysis.HasSameId(e), l).Length;
+            int a = ListModule.Filter((FSharpFunc<Element, bool>)new HasSameId(e), l).Length;
             // An element may be revisited, but the branch is cut once the same loop would repeat.
             // Cutting discards the partial route entirely, with no entry added to paths. Without
             // this check, any cycle in the diagram would recurse without end.
@@ -77,33 +77,33 @@ namespace Complexity
                 // The EndEvent is put in front of its ancestors, and the finished route is placed
                 // ahead of the routes found earlier. An EndEvent with outgoing flows still ends
                 // the route here, and those flows are never followed.
-                return Microsoft.FSharp.Core.Operators.op_Append<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>(Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>.Cons(Microsoft.FSharp.Core.Operators.op_Append<EA.Gen.Model.Element>(Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>.Cons(e, Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>.Empty), l), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>.Empty), paths);
+                return Operators.op_Append(FSharpList<FSharpList<Element>>.Cons(Operators.op_Append(FSharpList<Element>.Cons(e, FSharpList<Element>.Empty), l), FSharpList<FSharpList<Element>>.Empty), paths);
             }
             else
             {
                 // Each successor is explored with e added to the front of the ancestor list. The
                 // routes found so far are threaded through the fold.
-                PathAnalysis.PathExpander t = new PathAnalysis.PathExpander(refMap, e, l);
-                Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>> u = paths;
-                PathAnalysis.ContainsElementId v = new PathAnalysis.ContainsElementId(refMap);
-                PathAnalysis.IsSequenceFlow w = PathAnalysis.IsSequenceFlow.Instance;
+                PathExpander t = new PathExpander(refMap, e, l);
+                FSharpList<FSharpList<Element>> u = paths;
+                ContainsElementId v = new ContainsElementId(refMap);
+                IsSequenceFlow w = IsSequenceFlow.Instance;
                 int[] b;
-                EA.Gen.Model.Connector[] c;
-                System.Collections.Generic.ICollection<EA.Gen.Model.Connector> d = e.StartConnectors;
+                Connector[] c;
+                ICollection<Connector> d = e.StartConnectors;
                 // Only ControlFlow connectors with the SequenceFlow stereotype and a target id are
                 // followed. Other connectors leaving e are ignored.
-                c = Microsoft.FSharp.Collections.ArrayModule.Filter<EA.Gen.Model.Connector>((Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Connector, bool>)w, Microsoft.FSharp.Collections.SeqModule.ToArray<EA.Gen.Model.Connector>((System.Collections.Generic.IEnumerable<EA.Gen.Model.Connector>)d));
+                c = ArrayModule.Filter((FSharpFunc<Connector, bool>)w, SeqModule.ToArray((IEnumerable<Connector>)d));
                 if (c == null)
                 {
-                    throw new System.ArgumentNullException("array");
+                    throw new ArgumentNullException("array");
                 }
                 int[] g = new int[c.Length];
-                Microsoft.FSharp.Core.FSharpFunc<int, bool> h = v;
-                Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>> i = u;
-                Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>, Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>>> m = t;
+                FSharpFunc<int, bool> h = v;
+                FSharpList<FSharpList<Element>> i = u;
+                FSharpFunc<FSharpList<FSharpList<Element>>, FSharpFunc<Element, FSharpList<FSharpList<Element>>>> m = t;
                 int n = 0;
-                EA.Gen.Model.Connector p;
-                System.Nullable<int> r;
+                Connector p;
+                int? r;
                 // EndElementId.Value cannot throw here, because IsSequenceFlow already required
                 // HasValue.
                 for (; n < g.Length; n = n + 1)
@@ -114,17 +114,17 @@ namespace Complexity
                     r = p.EndElementId;
                     x[y] = r.Value;
                 }
-                Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>, Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>>> ag = m;
-                Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>> ai = i;
+                FSharpFunc<FSharpList<FSharpList<Element>>, FSharpFunc<Element, FSharpList<FSharpList<Element>>>> ag = m;
+                FSharpList<FSharpList<Element>> ai = i;
                 // Targets outside refMap are skipped. This keeps the walk inside the analysed
                 // diagrams, and it also keeps the refMap indexer below from throwing on a missing
                 // key.
-                b = Microsoft.FSharp.Collections.ArrayModule.Filter<int>(h, g);
+                b = ArrayModule.Filter(h, g);
                 if (b == null)
                 {
-                    throw new System.ArgumentNullException("array");
+                    throw new ArgumentNullException("array");
                 }
-                EA.Gen.Model.Element[] s = new EA.Gen.Model.Element[b.Length];
+                Element[] s = new Element[b.Length];
                 i = ai;
                 m = ag;
                 n = 0;
@@ -134,7 +134,7 @@ namespace Complexity
                 }
                 // An element with no followable successors adds no route. A dead end that is not
                 // an EndEvent therefore contributes nothing.
-                return Microsoft.FSharp.Collections.ArrayModule.Fold<EA.Gen.Model.Element, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>>(m, i, s);
+                return ArrayModule.Fold(m, i, s);
             }
         }
         /// <summary>
@@ -142,14 +142,14 @@ namespace Complexity
         /// Otherwise a new metric is created and attached to e.Metrics. The map passed in is not
         /// updated here, so a second call with the same name and the same map adds another metric.
         /// </summary>
-        internal static EA.Gen.Model.ObjectMetric GetOrAddComplexityMetric(Element e, FSharpMap<string, ObjectMetric> set, string name)
+        internal static ObjectMetric GetOrAddComplexityMetric(Element e, FSharpMap<string, ObjectMetric> set, string name)
         {
-            Microsoft.FSharp.Core.FSharpOption<EA.Gen.Model.ObjectMetric> a = set.TryFind(name);
+            FSharpOption<ObjectMetric> a = set.TryFind(name);
             if ((object)a != null)
             {
                 return a.Value;
             }
-            EA.Gen.Model.ObjectMetric b = new EA.Gen.Model.ObjectMetric();
+            ObjectMetric b = new ObjectMetric();
             b.Metric = name;
             b.MetricType = "Complexity";
             e.Metrics.Add(b);
@@ -159,17 +159,17 @@ namespace Complexity
         /// Builds a function that measures the routes starting at e over a group of diagrams. The
         /// function returns (route count, longest route length, total length of all routes).
         /// </summary>
-        internal static Microsoft.FSharp.Core.FSharpFunc<System.Collections.Generic.IEnumerable<Diagram>, System.Tuple<int, int, int>> BuildElementMeasure(EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this, Element e)
+        internal static FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> BuildElementMeasure(EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this, Element e)
         {
             EA.Gen.Hub.Script.BlackBoxPathwiseComplexity a = @this;
-            return new PathAnalysis.MeasureElementPaths(e, a);
+            return new MeasureElementPaths(e, a);
         }
         /// <summary>
         /// Counts by full enumeration, so a lazy sequence is evaluated once here.
         /// </summary>
-        internal static int CountItems<a>(System.Collections.Generic.IEnumerable<a> l)
+        internal static int CountItems<a>(IEnumerable<a> l)
         {
-            return Microsoft.FSharp.Collections.SeqModule.Fold<a, int>(PathAnalysis.CountEach<a>.Instance, 0, l);
+            return SeqModule.Fold(CountEach<a>.Instance, 0, l);
         }
         /// <summary>
         /// Both bounds count as Normal. Example: with low 2 and high 5, the value 5 is Normal, 5.1
@@ -196,51 +196,51 @@ namespace Complexity
         /// diagram.
         /// </summary>
         [Serializable]
-        internal sealed class AppendDiagramElements : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>, EA.Gen.Model.Diagram, Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>
+        internal sealed class AppendDiagramElements : OptimizedClosures.FSharpFunc<FSharpList<Element>, Diagram, FSharpList<Element>>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal AppendDiagramElements()
             {
             }
-            public override Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element> Invoke(Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element> a, EA.Gen.Model.Diagram y)
+            public override FSharpList<Element> Invoke(FSharpList<Element> a, Diagram y)
             {
-                return Microsoft.FSharp.Core.Operators.op_Append<EA.Gen.Model.Element>(PathAnalysis.GetDiagramElements(y), a);
+                return Operators.op_Append(GetDiagramElements(y), a);
             }
-            internal static readonly PathAnalysis.AppendDiagramElements Instance = new PathAnalysis.AppendDiagramElements();
+            internal static readonly AppendDiagramElements Instance = new AppendDiagramElements();
         }
 
         /// <summary>
         /// Pairs an element with its Id so that elements can be looked up by id.
         /// </summary>
         [Serializable]
-        internal sealed class ToIdElementPair : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, System.Tuple<int, EA.Gen.Model.Element>>
+        internal sealed class ToIdElementPair : FSharpFunc<Element, Tuple<int, Element>>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal ToIdElementPair()
             {
             }
-            public override System.Tuple<int, EA.Gen.Model.Element> Invoke(EA.Gen.Model.Element i)
+            public override Tuple<int, Element> Invoke(Element i)
             {
-                return new System.Tuple<int, EA.Gen.Model.Element>(i.Id, i);
+                return new Tuple<int, Element>(i.Id, i);
             }
-            internal static readonly PathAnalysis.ToIdElementPair Instance = new PathAnalysis.ToIdElementPair();
+            internal static readonly ToIdElementPair Instance = new ToIdElementPair();
         }
 
         /// <summary>
         /// Ordinal, case-sensitive stereotype test, in the same way as the EndEvent checks.
         /// </summary>
         [Serializable]
-        internal sealed class IsStartEvent : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, bool>
+        internal sealed class IsStartEvent : FSharpFunc<Element, bool>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal IsStartEvent()
             {
             }
-            public override bool Invoke(EA.Gen.Model.Element i)
+            public override bool Invoke(Element i)
             {
                 return string.Equals(i.Stereotype, "StartEvent");
             }
-            internal static readonly PathAnalysis.IsStartEvent Instance = new PathAnalysis.IsStartEvent();
+            internal static readonly IsStartEvent Instance = new IsStartEvent();
         }
 
         /// <summary>
@@ -248,63 +248,63 @@ namespace Complexity
         /// are added to those already gathered.
         /// </summary>
         [Serializable]
-        internal sealed class PathFinder : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>, EA.Gen.Model.Element, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>>
+        internal sealed class PathFinder : OptimizedClosures.FSharpFunc<FSharpList<FSharpList<Element>>, Element, FSharpList<FSharpList<Element>>>
         {
-            public Microsoft.FSharp.Collections.FSharpMap<int, EA.Gen.Model.Element> refMap;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            internal PathFinder(Microsoft.FSharp.Collections.FSharpMap<int, EA.Gen.Model.Element> refMap)
+            public FSharpMap<int, Element> refMap;
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal PathFinder(FSharpMap<int, Element> refMap)
             {
                 this.refMap = refMap;
             }
-            public override Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>> Invoke(Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>> a, EA.Gen.Model.Element v)
+            public override FSharpList<FSharpList<Element>> Invoke(FSharpList<FSharpList<Element>> a, Element v)
             {
-                return PathAnalysis.FindPaths(this.refMap, v, Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>.Empty, a);
+                return FindPaths(this.refMap, v, FSharpList<Element>.Empty, a);
             }
         }
 
         [Serializable]
-        internal sealed class ElementsAsEnumerable : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>, System.Collections.Generic.IEnumerable<EA.Gen.Model.Element>>
+        internal sealed class ElementsAsEnumerable : FSharpFunc<FSharpList<Element>, IEnumerable<Element>>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal ElementsAsEnumerable()
             {
             }
-            public override System.Collections.Generic.IEnumerable<EA.Gen.Model.Element> Invoke(Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element> i)
+            public override IEnumerable<Element> Invoke(FSharpList<Element> i)
             {
                 return i;
             }
-            internal static readonly PathAnalysis.ElementsAsEnumerable Instance = new PathAnalysis.ElementsAsEnumerable();
+            internal static readonly ElementsAsEnumerable Instance = new ElementsAsEnumerable();
         }
 
         /// <summary>
         /// Uses F# generic equality against null, so it rejects only null references.
         /// </summary>
         [Serializable]
-        internal sealed class IsNotNullElement : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, bool>
+        internal sealed class IsNotNullElement : FSharpFunc<Element, bool>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal IsNotNullElement()
             {
             }
-            public override bool Invoke(EA.Gen.Model.Element i)
+            public override bool Invoke(Element i)
             {
-                return !Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<EA.Gen.Model.Element>(i, (EA.Gen.Model.Element)null);
+                return !LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(i, (Element)null);
             }
-            internal static readonly PathAnalysis.IsNotNullElement Instance = new PathAnalysis.IsNotNullElement();
+            internal static readonly IsNotNullElement Instance = new IsNotNullElement();
         }
 
         [Serializable]
-        internal sealed class SelectElement : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.DiagramObject, EA.Gen.Model.Element>
+        internal sealed class SelectElement : FSharpFunc<DiagramObject, Element>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal SelectElement()
             {
             }
-            public override EA.Gen.Model.Element Invoke(EA.Gen.Model.DiagramObject i)
+            public override Element Invoke(DiagramObject i)
             {
                 return i.Element;
             }
-            internal static readonly PathAnalysis.SelectElement Instance = new PathAnalysis.SelectElement();
+            internal static readonly SelectElement Instance = new SelectElement();
         }
 
         /// <summary>
@@ -314,27 +314,27 @@ namespace Complexity
         /// pending [3], meeting 5 adds segment [5,3] and leaves pending empty.
         /// </summary>
         [Serializable]
-        internal sealed class ExtendPath : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>>>
+        internal sealed class ExtendPath : FSharpFunc<Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>
         {
             public int id;
-            public Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>> Sets;
-            public Microsoft.FSharp.Collections.FSharpList<int> Visited;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            internal ExtendPath(int id, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>> h, Microsoft.FSharp.Collections.FSharpList<int> w)
+            public FSharpList<FSharpList<int>> Sets;
+            public FSharpList<int> Visited;
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal ExtendPath(int id, FSharpList<FSharpList<int>> h, FSharpList<int> w)
             {
                 this.id = id;
                 this.Sets = h;
                 this.Visited = w;
             }
-            public override System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>> Invoke(EA.Gen.Model.Element y)
+            public override Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> Invoke(Element y)
             {
                 if (y.Id == this.id)
                 {
-                    return new System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>>(Microsoft.FSharp.Core.Operators.op_Append<Microsoft.FSharp.Collections.FSharpList<int>>(Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>.Cons(Microsoft.FSharp.Core.Operators.op_Append<int>(Microsoft.FSharp.Collections.FSharpList<int>.Cons(y.Id, Microsoft.FSharp.Collections.FSharpList<int>.Empty), this.Visited), Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>.Empty), this.Sets), Microsoft.FSharp.Collections.FSharpList<int>.Empty);
+                    return new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(Operators.op_Append(FSharpList<FSharpList<int>>.Cons(Operators.op_Append(FSharpList<int>.Cons(y.Id, FSharpList<int>.Empty), this.Visited), FSharpList<FSharpList<int>>.Empty), this.Sets), FSharpList<int>.Empty);
                 }
                 else
                 {
-                    return new System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>>(this.Sets, Microsoft.FSharp.Core.Operators.op_Append<int>(Microsoft.FSharp.Collections.FSharpList<int>.Cons(y.Id, Microsoft.FSharp.Collections.FSharpList<int>.Empty), this.Visited));
+                    return new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(this.Sets, Operators.op_Append(FSharpList<int>.Cons(y.Id, FSharpList<int>.Empty), this.Visited));
                 }
             }
         }
@@ -343,19 +343,19 @@ namespace Complexity
         /// Unpacks the (segments, pending) fold state into an ExtendPath step for the watched id.
         /// </summary>
         [Serializable]
-        internal sealed class CreatePathState : Microsoft.FSharp.Core.FSharpFunc<System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>>>>
+        internal sealed class CreatePathState : FSharpFunc<Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>, FSharpFunc<Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>>
         {
             public int id;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal CreatePathState(int id)
             {
                 this.id = id;
             }
-            public override Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>>> Invoke(System.Tuple<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>>, Microsoft.FSharp.Collections.FSharpList<int>> tupledArg)
+            public override FSharpFunc<Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>> Invoke(Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupledArg)
             {
-                Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>> a = tupledArg.Item1;
-                Microsoft.FSharp.Collections.FSharpList<int> b = tupledArg.Item2;
-                return new PathAnalysis.ExtendPath(this.id, a, b);
+                FSharpList<FSharpList<int>> a = tupledArg.Item1;
+                FSharpList<int> b = tupledArg.Item2;
+                return new ExtendPath(this.id, a, b);
             }
         }
 
@@ -364,13 +364,13 @@ namespace Complexity
         /// segment.
         /// </summary>
         [Serializable]
-        internal sealed class IsNotStartOrEnd : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, bool>
+        internal sealed class IsNotStartOrEnd : FSharpFunc<Element, bool>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal IsNotStartOrEnd()
             {
             }
-            public override bool Invoke(EA.Gen.Model.Element i)
+            public override bool Invoke(Element i)
             {
                 if (!string.Equals(i.Stereotype, "StartEvent"))
                 {
@@ -378,7 +378,7 @@ namespace Complexity
                 }
                 return false;
             }
-            internal static readonly PathAnalysis.IsNotStartOrEnd Instance = new PathAnalysis.IsNotStartOrEnd();
+            internal static readonly IsNotStartOrEnd Instance = new IsNotStartOrEnd();
         }
 
         /// <summary>
@@ -386,9 +386,9 @@ namespace Complexity
         /// [2,2] it gives 2.
         /// </summary>
         [Serializable]
-        internal sealed class SumMinusOne : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<int, int, int>
+        internal sealed class SumMinusOne : OptimizedClosures.FSharpFunc<int, int, int>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal SumMinusOne()
             {
             }
@@ -396,25 +396,25 @@ namespace Complexity
             {
                 return e + y - 1;
             }
-            internal static readonly PathAnalysis.SumMinusOne Instance = new PathAnalysis.SumMinusOne();
+            internal static readonly SumMinusOne Instance = new SumMinusOne();
         }
         /// <summary>
         /// Counts segments equal to Path. F# structural equality compares element by element and in
         /// order, so [5,3] and [3,5] differ.
         /// </summary>
         [Serializable]
-        internal sealed class CountMatchingPath : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<int, Microsoft.FSharp.Collections.FSharpList<int>, int>
+        internal sealed class CountMatchingPath : OptimizedClosures.FSharpFunc<int, FSharpList<int>, int>
         {
-            public Microsoft.FSharp.Collections.FSharpList<int> Path;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            internal CountMatchingPath(Microsoft.FSharp.Collections.FSharpList<int> i)
+            public FSharpList<int> Path;
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal CountMatchingPath(FSharpList<int> i)
             {
                 this.Path = i;
             }
 
-            public override int Invoke(int x, Microsoft.FSharp.Collections.FSharpList<int> y)
+            public override int Invoke(int x, FSharpList<int> y)
             {
-                if (this.Path.Equals((object)y, Microsoft.FSharp.Core.LanguagePrimitives.GenericEqualityComparer))
+                if (this.Path.Equals((object)y, LanguagePrimitives.GenericEqualityComparer))
                 {
                     return x + 1;
                 }
@@ -426,17 +426,17 @@ namespace Complexity
         /// the segment itself when it is taken from the same list.
         /// </summary>
         [Serializable]
-        internal sealed class CountSetsContaining : Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Collections.FSharpList<int>, int>
+        internal sealed class CountSetsContaining : FSharpFunc<FSharpList<int>, int>
         {
-            public Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>> sets;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            internal CountSetsContaining(Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<int>> sets)
+            public FSharpList<FSharpList<int>> sets;
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal CountSetsContaining(FSharpList<FSharpList<int>> sets)
             {
                 this.sets = sets;
             }
-            public override int Invoke(Microsoft.FSharp.Collections.FSharpList<int> i)
+            public override int Invoke(FSharpList<int> i)
             {
-                return Microsoft.FSharp.Collections.ListModule.Fold<Microsoft.FSharp.Collections.FSharpList<int>, int>((Microsoft.FSharp.Core.FSharpFunc<int, Microsoft.FSharp.Core.FSharpFunc<Microsoft.FSharp.Collections.FSharpList<int>, int>>)new PathAnalysis.CountMatchingPath(i), 0, this.sets);
+                return ListModule.Fold((FSharpFunc<int, FSharpFunc<FSharpList<int>, int>>)new CountMatchingPath(i), 0, this.sets);
             }
         }
 
@@ -445,15 +445,15 @@ namespace Complexity
         /// same element.
         /// </summary>
         [Serializable]
-        internal sealed class HasSameId : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, bool>
+        internal sealed class HasSameId : FSharpFunc<Element, bool>
         {
-            public EA.Gen.Model.Element Target;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            internal HasSameId(EA.Gen.Model.Element e)
+            public Element Target;
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal HasSameId(Element e)
             {
                 this.Target = e;
             }
-            public override bool Invoke(EA.Gen.Model.Element i)
+            public override bool Invoke(Element i)
             {
                 return i.Id == this.Target.Id;
             }
@@ -463,32 +463,32 @@ namespace Complexity
         /// ancestors before recursing.
         /// </summary>
         [Serializable]
-        internal sealed class PathExpander : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>, EA.Gen.Model.Element, Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>>>
+        internal sealed class PathExpander : OptimizedClosures.FSharpFunc<FSharpList<FSharpList<Element>>, Element, FSharpList<FSharpList<Element>>>
         {
-            public Microsoft.FSharp.Collections.FSharpMap<int, EA.Gen.Model.Element> refMap;
-            public EA.Gen.Model.Element Element;
-            public FSharpList<EA.Gen.Model.Element> Parents;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            internal PathExpander(Microsoft.FSharp.Collections.FSharpMap<int, EA.Gen.Model.Element> refMap, EA.Gen.Model.Element e, FSharpList<EA.Gen.Model.Element> l)
+            public FSharpMap<int, Element> refMap;
+            public Element Element;
+            public FSharpList<Element> Parents;
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal PathExpander(FSharpMap<int, Element> refMap, Element e, FSharpList<Element> l)
             {
                 this.refMap = refMap;
                 this.Element = e;
                 this.Parents = l;
             }
-            public override Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>> Invoke(Microsoft.FSharp.Collections.FSharpList<Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>> a, EA.Gen.Model.Element v)
+            public override FSharpList<FSharpList<Element>> Invoke(FSharpList<FSharpList<Element>> a, Element v)
             {
-                return PathAnalysis.FindPaths(this.refMap, v, Microsoft.FSharp.Core.Operators.op_Append<EA.Gen.Model.Element>(Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>.Cons(this.Element, Microsoft.FSharp.Collections.FSharpList<EA.Gen.Model.Element>.Empty), this.Parents), a);
+                return FindPaths(this.refMap, v, Operators.op_Append(FSharpList<Element>.Cons(this.Element, FSharpList<Element>.Empty), this.Parents), a);
             }
         }
         /// <summary>
         /// Membership test on the id map, used to keep the walk within the known elements.
         /// </summary>
         [Serializable]
-        internal sealed class ContainsElementId : Microsoft.FSharp.Core.FSharpFunc<int, bool>
+        internal sealed class ContainsElementId : FSharpFunc<int, bool>
         {
-            public Microsoft.FSharp.Collections.FSharpMap<int, EA.Gen.Model.Element> refMap;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            internal ContainsElementId(Microsoft.FSharp.Collections.FSharpMap<int, EA.Gen.Model.Element> refMap)
+            public FSharpMap<int, Element> refMap;
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal ContainsElementId(FSharpMap<int, Element> refMap)
             {
                 this.refMap = refMap;
             }
@@ -502,14 +502,14 @@ namespace Complexity
         /// code can read EndElementId.Value without checking.
         /// </summary>
         [Serializable]
-        internal sealed class IsSequenceFlow : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Connector, bool>
+        internal sealed class IsSequenceFlow : FSharpFunc<Connector, bool>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal IsSequenceFlow()
             {
             }
 
-            public override bool Invoke(EA.Gen.Model.Connector c)
+            public override bool Invoke(Connector c)
             {
                 if (string.Equals(c.ConnectorType, "ControlFlow") && string.Equals(c.Stereotype, "SequenceFlow"))
                 {
@@ -518,76 +518,76 @@ namespace Complexity
                 }
                 return false;
             }
-            internal static readonly PathAnalysis.IsSequenceFlow Instance = new PathAnalysis.IsSequenceFlow();
+            internal static readonly IsSequenceFlow Instance = new IsSequenceFlow();
         }
         /// <summary>
         /// Wraps a single metric as a one-item query source.
         /// </summary>
         [Serializable]
-        internal sealed class WrapMetricAsQuery : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.ObjectMetric, Microsoft.FSharp.Linq.QuerySource<EA.Gen.Model.ObjectMetric, object>>
+        internal sealed class WrapMetricAsQuery : FSharpFunc<ObjectMetric, Microsoft.FSharp.Linq.QuerySource<ObjectMetric, object>>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal WrapMetricAsQuery()
             {
             }
 
-            public override Microsoft.FSharp.Linq.QuerySource<EA.Gen.Model.ObjectMetric, object> Invoke(EA.Gen.Model.ObjectMetric r)
+            public override Microsoft.FSharp.Linq.QuerySource<ObjectMetric, object> Invoke(ObjectMetric r)
             {
-                return new Microsoft.FSharp.Linq.QuerySource<EA.Gen.Model.ObjectMetric, object>(Microsoft.FSharp.Collections.SeqModule.Singleton<EA.Gen.Model.ObjectMetric>(r));
+                return new Microsoft.FSharp.Linq.QuerySource<ObjectMetric, object>(SeqModule.Singleton(r));
             }
-            internal static readonly PathAnalysis.WrapMetricAsQuery Instance = new PathAnalysis.WrapMetricAsQuery();
+            internal static readonly WrapMetricAsQuery Instance = new WrapMetricAsQuery();
         }
         /// <summary>
         /// Matches the MetricType given by GetOrAddComplexityMetric. The comparison is exact and
         /// case-sensitive.
         /// </summary>
         [Serializable]
-        internal sealed class IsComplexityMetric : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.ObjectMetric, bool>
+        internal sealed class IsComplexityMetric : FSharpFunc<ObjectMetric, bool>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal IsComplexityMetric()
             {
             }
 
-            public override bool Invoke(EA.Gen.Model.ObjectMetric r)
+            public override bool Invoke(ObjectMetric r)
             {
                 return string.Equals(r.MetricType, "Complexity");
             }
-            internal static readonly PathAnalysis.IsComplexityMetric Instance = new PathAnalysis.IsComplexityMetric();
+            internal static readonly IsComplexityMetric Instance = new IsComplexityMetric();
         }
         /// <summary>
         /// Keys a metric by its name. If two metrics share a name, which one is kept depends on how
         /// the pairs are collected.
         /// </summary>
         [Serializable]
-        internal sealed class MetricByName : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.ObjectMetric, System.Tuple<string, EA.Gen.Model.ObjectMetric>>
+        internal sealed class MetricByName : FSharpFunc<ObjectMetric, Tuple<string, ObjectMetric>>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal MetricByName()
             {
             }
 
-            public override System.Tuple<string, EA.Gen.Model.ObjectMetric> Invoke(EA.Gen.Model.ObjectMetric r)
+            public override Tuple<string, ObjectMetric> Invoke(ObjectMetric r)
             {
-                return new System.Tuple<string, EA.Gen.Model.ObjectMetric>(r.Metric, r);
+                return new Tuple<string, ObjectMetric>(r.Metric, r);
             }
-            internal static readonly PathAnalysis.MetricByName Instance = new PathAnalysis.MetricByName();
+            internal static readonly MetricByName Instance = new MetricByName();
         }
         /// <summary>
         /// An issue is created only when the element has no existing problem (the problem is null).
         /// An element that already has one is left alone.
         /// </summary>
         [Serializable]
-        internal sealed class CreateIssueForProblem : Microsoft.FSharp.Core.FSharpFunc<System.Tuple<int, EA.Gen.Model.ObjectProblem>, Microsoft.FSharp.Core.Unit>
+        internal sealed class CreateIssueForProblem : FSharpFunc<Tuple<int, ObjectProblem>, Unit>
         {
-            [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+            [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
             public EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this;
-            public EA.Gen.Model.Sparx db;
-            public override Microsoft.FSharp.Core.Unit Invoke(System.Tuple<int, EA.Gen.Model.ObjectProblem> tupledArg)
+            public Sparx db;
+            public override Unit Invoke(Tuple<int, ObjectProblem> tupledArg)
             {
                 int a = tupledArg.Item1;
-                EA.Gen.Model.ObjectProblem b = tupledArg.Item2;
-                if (Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<EA.Gen.Model.ObjectProblem>(b, (EA.Gen.Model.ObjectProblem)null))
+                ObjectProblem b = tupledArg.Item2;
+                if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(b, (ObjectProblem)null))
                 {
                     this.@this.createIssue(a, this.db);
                     return null;
@@ -601,9 +601,9 @@ namespace Complexity
         /// is whether the text has any digit, and an empty text gives false.
         /// </summary>
         [Serializable]
-        internal sealed class AccumulateDigit : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<bool, char, bool>
+        internal sealed class AccumulateDigit : OptimizedClosures.FSharpFunc<bool, char, bool>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal AccumulateDigit()
             {
             }
@@ -615,7 +615,7 @@ namespace Complexity
                 }
                 return char.IsDigit(y);
             }
-            internal static readonly PathAnalysis.AccumulateDigit Instance = new PathAnalysis.AccumulateDigit();
+            internal static readonly AccumulateDigit Instance = new AccumulateDigit();
         }
 
         /// <summary>
@@ -623,17 +623,17 @@ namespace Complexity
         /// is.
         /// </summary>
         [Serializable]
-        internal sealed class MeasureDiagramArray : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Diagram[], System.Tuple<int, int, int>>
+        internal sealed class MeasureDiagramArray : FSharpFunc<Diagram[], Tuple<int, int, int>>
         {
-            [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-            public FSharpFunc<IEnumerable<Diagram>, System.Tuple<int, int, int>> Inner;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            internal MeasureDiagramArray(Microsoft.FSharp.Core.FSharpFunc<System.Collections.Generic.IEnumerable<EA.Gen.Model.Diagram>, System.Tuple<int, int, int>> clo1)
+            [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+            public FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> Inner;
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal MeasureDiagramArray(FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> clo1)
             {
                 this.Inner = clo1;
             }
 
-            public override Tuple<int, int, int> Invoke(EA.Gen.Model.Diagram[] arg10)
+            public override Tuple<int, int, int> Invoke(Diagram[] arg10)
             {
                 return this.Inner.Invoke(arg10);
             }
@@ -643,14 +643,14 @@ namespace Complexity
         /// Curried form: taking an element gives the measure over a diagram array for that element.
         /// </summary>
         [Serializable]
-        internal sealed class MeasureElement : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Diagram[], System.Tuple<int, int, int>>>
+        internal sealed class MeasureElement : FSharpFunc<Element, FSharpFunc<Diagram[], Tuple<int, int, int>>>
         {
-            [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+            [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
             public EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this;
             public override FSharpFunc<Diagram[], Tuple<int, int, int>> Invoke(Element arg00)
             {
-                Microsoft.FSharp.Core.FSharpFunc<System.Collections.Generic.IEnumerable<Diagram>, System.Tuple<int, int, int>> a = PathAnalysis.BuildElementMeasure(this.@this, arg00);
-                return new PathAnalysis.MeasureDiagramArray(a);
+                FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> a = BuildElementMeasure(this.@this, arg00);
+                return new MeasureDiagramArray(a);
             }
         }
 
@@ -658,18 +658,18 @@ namespace Complexity
         /// Counts routes and ignores their contents.
         /// </summary>
         [Serializable]
-        internal sealed class IncrementCount : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<int, System.Collections.Generic.IEnumerable<EA.Gen.Model.Element>, int>
+        internal sealed class IncrementCount : OptimizedClosures.FSharpFunc<int, IEnumerable<Element>, int>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal IncrementCount()
             {
             }
 
-            public override int Invoke(int a, System.Collections.Generic.IEnumerable<EA.Gen.Model.Element> y)
+            public override int Invoke(int a, IEnumerable<Element> y)
             {
                 return a + 1;
             }
-            internal static readonly PathAnalysis.IncrementCount Instance = new PathAnalysis.IncrementCount();
+            internal static readonly IncrementCount Instance = new IncrementCount();
         }
 
         /// <summary>
@@ -677,17 +677,17 @@ namespace Complexity
         /// gives (4,9).
         /// </summary>
         [Serializable]
-        internal sealed class RunningMaxSum : Microsoft.FSharp.Core.FSharpFunc<int, System.Tuple<int, int>>
+        internal sealed class RunningMaxSum : FSharpFunc<int, Tuple<int, int>>
         {
             public int Max;
             public int Total;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal RunningMaxSum(int m, int t)
             {
                 this.Max = m;
                 this.Total = t;
             }
-            public override System.Tuple<int, int> Invoke(int y)
+            public override Tuple<int, int> Invoke(int y)
             {
                 int a;
                 if (y > this.Max)
@@ -698,25 +698,25 @@ namespace Complexity
                 {
                     a = this.Max;
                 }
-                return new System.Tuple<int, int>(a, this.Total + y);
+                return new Tuple<int, int>(a, this.Total + y);
             }
         }
 
         [Serializable]
-        internal sealed class RunningMaxSumFactory : Microsoft.FSharp.Core.FSharpFunc<System.Tuple<int, int>, Microsoft.FSharp.Core.FSharpFunc<int, System.Tuple<int, int>>>
+        internal sealed class RunningMaxSumFactory : FSharpFunc<Tuple<int, int>, FSharpFunc<int, Tuple<int, int>>>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal RunningMaxSumFactory()
             {
             }
 
-            public override FSharpFunc<int, System.Tuple<int, int>> Invoke(System.Tuple<int, int> tupledArg)
+            public override FSharpFunc<int, Tuple<int, int>> Invoke(Tuple<int, int> tupledArg)
             {
                 int a = tupledArg.Item1;
                 int b = tupledArg.Item2;
-                return new PathAnalysis.RunningMaxSum(a, b);
+                return new RunningMaxSum(a, b);
             }
-            internal static readonly PathAnalysis.RunningMaxSumFactory Instance = new PathAnalysis.RunningMaxSumFactory();
+            internal static readonly RunningMaxSumFactory Instance = new RunningMaxSumFactory();
         }
 
         /// <summary>
@@ -724,28 +724,28 @@ namespace Complexity
         /// counted.
         /// </summary>
         [Serializable]
-        internal sealed class CountElements : Microsoft.FSharp.Core.FSharpFunc<System.Collections.Generic.IEnumerable<EA.Gen.Model.Element>, int>
+        internal sealed class CountElements : FSharpFunc<IEnumerable<Element>, int>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal CountElements()
             {
             }
 
-            public override int Invoke(System.Collections.Generic.IEnumerable<EA.Gen.Model.Element> i)
+            public override int Invoke(IEnumerable<Element> i)
             {
-                return PathAnalysis.CountItems<EA.Gen.Model.Element>(i);
+                return CountItems(i);
             }
-            internal static readonly PathAnalysis.CountElements Instance = new PathAnalysis.CountElements();
+            internal static readonly CountElements Instance = new CountElements();
         }
         [Serializable]
-        internal sealed partial class MeasureElementPaths : Microsoft.FSharp.Core.FSharpFunc<System.Collections.Generic.IEnumerable<Diagram>, Tuple<int, int, int>>
+        internal sealed partial class MeasureElementPaths : FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>>
         {
             public Element Start;
 
-            [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+            [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
             public EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this;
 
-            internal MeasureElementPaths(EA.Gen.Model.Element start, EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this)
+            internal MeasureElementPaths(Element start, EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this)
             {
                 this.Start = start;
                 this.@this = @this;
@@ -754,18 +754,18 @@ namespace Complexity
             /// The routes are enumerated twice: once to count them and once to measure them. When
             /// there are no routes, the result is (0,0,0), because the maximum starts at 0.
             /// </summary>
-            public override System.Tuple<int, int, int> Invoke(System.Collections.Generic.IEnumerable<EA.Gen.Model.Diagram> d)
+            public override Tuple<int, int, int> Invoke(IEnumerable<Diagram> d)
             {
-                System.Collections.Generic.IEnumerable<System.Collections.Generic.IEnumerable<Element>> a = this.@this.findPaths(this.Start, d);
-                int b = Microsoft.FSharp.Collections.SeqModule.Fold<System.Collections.Generic.IEnumerable<Element>, int>((Microsoft.FSharp.Core.FSharpFunc<int, Microsoft.FSharp.Core.FSharpFunc<System.Collections.Generic.IEnumerable<EA.Gen.Model.Element>, int>>)PathAnalysis.IncrementCount.Instance, 0, a);
-                System.Tuple<int, int> c = Microsoft.FSharp.Collections.SeqModule.Fold<int, System.Tuple<int, int>>((Microsoft.FSharp.Core.FSharpFunc<System.Tuple<int, int>, Microsoft.FSharp.Core.FSharpFunc<int, System.Tuple<int, int>>>)PathAnalysis.RunningMaxSumFactory.Instance, new System.Tuple<int, int>(0, 0), Microsoft.FSharp.Collections.SeqModule.Map<System.Collections.Generic.IEnumerable<EA.Gen.Model.Element>, int>((Microsoft.FSharp.Core.FSharpFunc<System.Collections.Generic.IEnumerable<EA.Gen.Model.Element>, int>)PathAnalysis.CountElements.Instance, a));
-                return new System.Tuple<int, int, int>(b, c.Item1, c.Item2);
+                IEnumerable<IEnumerable<Element>> a = this.@this.findPaths(this.Start, d);
+                int b = SeqModule.Fold((FSharpFunc<int, FSharpFunc<IEnumerable<Element>, int>>)IncrementCount.Instance, 0, a);
+                Tuple<int, int> c = SeqModule.Fold((FSharpFunc<Tuple<int, int>, FSharpFunc<int, Tuple<int, int>>>)RunningMaxSumFactory.Instance, new Tuple<int, int>(0, 0), SeqModule.Map((FSharpFunc<IEnumerable<Element>, int>)CountElements.Instance, a));
+                return new Tuple<int, int, int>(b, c.Item1, c.Item2);
             }
         }
         [Serializable]
-        internal sealed class CountEach<a> : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<int, a, int>
+        internal sealed class CountEach<a> : OptimizedClosures.FSharpFunc<int, a, int>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal CountEach()
             {
             }
@@ -773,7 +773,7 @@ namespace Complexity
             {
                 return b + 1;
             }
-            internal static readonly PathAnalysis.CountEach<a> Instance = new PathAnalysis.CountEach<a>();
+            internal static readonly CountEach<a> Instance = new CountEach<a>();
         }
 
         /// <summary>
@@ -781,12 +781,12 @@ namespace Complexity
         /// iteration.
         /// </summary>
         [Serializable]
-        internal sealed class MeasureElementAction : Microsoft.FSharp.Core.FSharpFunc<EA.Gen.Model.Element, Microsoft.FSharp.Core.Unit>
+        internal sealed class MeasureElementAction : FSharpFunc<Element, Unit>
         {
-            [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
+            [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
             public EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this;
-            public EA.Gen.Model.Sparx db;
-            public override Microsoft.FSharp.Core.Unit Invoke(EA.Gen.Model.Element i)
+            public Sparx db;
+            public override Unit Invoke(Element i)
             {
                 this.@this.measure(i, this.db);
                 return null;
@@ -797,19 +797,19 @@ namespace Complexity
         /// Adds the value part of each pair. The int key is ignored.
         /// </summary>
         [Serializable]
-        internal sealed class SumWeighted : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<double, System.Tuple<int, double>, double>
+        internal sealed class SumWeighted : OptimizedClosures.FSharpFunc<double, Tuple<int, double>, double>
         {
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal SumWeighted()
             {
             }
-            public override double Invoke(double a, System.Tuple<int, double> tupledArg)
+            public override double Invoke(double a, Tuple<int, double> tupledArg)
             {
                 int b = tupledArg.Item1;
                 double c = tupledArg.Item2;
                 return a + c;
             }
-            internal static readonly PathAnalysis.SumWeighted Instance = new PathAnalysis.SumWeighted();
+            internal static readonly SumWeighted Instance = new SumWeighted();
         }
 
         /// <summary>
@@ -817,15 +817,15 @@ namespace Complexity
         /// with avg 2 give 1 + 1 = 2.
         /// </summary>
         [Serializable]
-        internal sealed class SumSquaredDeviation : Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<double, System.Tuple<int, double>, double>
+        internal sealed class SumSquaredDeviation : OptimizedClosures.FSharpFunc<double, Tuple<int, double>, double>
         {
             public double avg;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+            [System.Diagnostics.DebuggerNonUserCode()]
             internal SumSquaredDeviation(double avg)
             {
                 this.avg = avg;
             }
-            public override double Invoke(double a, System.Tuple<int, double> tupledArg)
+            public override double Invoke(double a, Tuple<int, double> tupledArg)
             {
                 int b = tupledArg.Item1;
                 double c = tupledArg.Item2;
@@ -838,15 +838,15 @@ namespace Complexity
         /// complementary set.
         /// </summary>
         [Serializable]
-        internal sealed class HasPropertyTag : Microsoft.FSharp.Core.FSharpFunc<System.Tuple<int, double>, bool>
+        internal sealed class HasPropertyTag : FSharpFunc<Tuple<int, double>, bool>
         {
             public FSharpMap<int, ObjectProperty> curTag;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            internal HasPropertyTag(Microsoft.FSharp.Collections.FSharpMap<int, EA.Gen.Model.ObjectProperty> curTag)
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal HasPropertyTag(FSharpMap<int, ObjectProperty> curTag)
             {
                 this.curTag = curTag;
             }
-            public override bool Invoke(System.Tuple<int, double> tupledArg)
+            public override bool Invoke(Tuple<int, double> tupledArg)
             {
                 int a = tupledArg.Item1;
                 double b = tupledArg.Item2;
@@ -854,15 +854,15 @@ namespace Complexity
             }
         }
         [Serializable]
-        internal sealed class LacksPropertyTag : Microsoft.FSharp.Core.FSharpFunc<System.Tuple<int, double>, bool>
+        internal sealed class LacksPropertyTag : FSharpFunc<Tuple<int, double>, bool>
         {
             public FSharpMap<int, ObjectProperty> curTag;
-            [System.Diagnostics.DebuggerNonUserCodeAttribute()]
-            internal LacksPropertyTag(Microsoft.FSharp.Collections.FSharpMap<int, EA.Gen.Model.ObjectProperty> curTag)
+            [System.Diagnostics.DebuggerNonUserCode()]
+            internal LacksPropertyTag(FSharpMap<int, ObjectProperty> curTag)
             {
                 this.curTag = curTag;
             }
-            public override bool Invoke(System.Tuple<int, double> tupledArg)
+            public override bool Invoke(Tuple<int, double> tupledArg)
             {
                 int a = tupledArg.Item1;
                 double b = tupledArg.Item2;

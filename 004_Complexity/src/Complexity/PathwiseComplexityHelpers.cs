@@ -14,11 +14,11 @@ namespace Complexity
         /// <summary>
         /// Maps each diagram object to its element and drops objects whose element is null.
         /// </summary>
-        internal static FSharpList<EA.Gen.Model.Element> GetNonNullElements(EA.Gen.Model.Diagram d)
+        internal static FSharpList<Element> GetNonNullElements(Diagram d)
         {
             NonNullElementFilter filter = NonNullElementFilter.Instance;
             ICollection<DiagramObject> source = d.Elements;
-            return SeqModule.ToList<EA.Gen.Model.Element>(SeqModule.Filter<EA.Gen.Model.Element>(filter, SeqModule.Map<DiagramObject, EA.Gen.Model.Element>(DiagramObjectToElement.Instance, source)));
+            return SeqModule.ToList(SeqModule.Filter(filter, SeqModule.Map(DiagramObjectToElement.Instance, source)));
         }
 
         /// <summary>
@@ -26,13 +26,13 @@ namespace Complexity
         /// occurrence of e's id and measures how often the same run of ids repeats. List equality
         /// is structural, so the same ids in a different order count as a different segment.
         /// </summary>
-        internal static int CountIndependentCycles(EA.Gen.Model.Element e, FSharpList<EA.Gen.Model.Element> l)
+        internal static int CountIndependentCycles(Element e, FSharpList<Element> l)
         {
-            object left = FSharpList<EA.Gen.Model.Element>.Empty;
+            object left = FSharpList<Element>.Empty;
             int result;
             if (!l.Equals(left, LanguagePrimitives.GenericEqualityComparer))
             {
-                EA.Gen.Model.Element curEl = e;
+                Element curEl = e;
                 int id = curEl.Id;
                 FSharpList<FSharpList<int>> h = FSharpList<FSharpList<int>>.Cons(
                     FSharpList<int>.Cons(
@@ -42,23 +42,23 @@ namespace Complexity
                     FSharpList<FSharpList<int>>.Empty);
                 FSharpList<int> empty = FSharpList<int>.Empty;
                 Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> acc = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(h, empty);
-                FSharpList<EA.Gen.Model.Element> inputList = l;
+                FSharpList<Element> inputList = l;
                 // The fold walks the ancestor list, most recent first, and keeps only plain
                 // activities, so events never split or join segments. Each time the fold meets an
                 // element with this element's id, the ids gathered since the last match close into
                 // a segment. Other ids pile onto the open segment.
-                Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupled = ListModule.Fold<EA.Gen.Model.Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>(new PathExtenderFactory(id), acc, ListModule.Filter<EA.Gen.Model.Element>(PlainActivityFilter.Instance, inputList));
-                FSharpList<FSharpList<int>> h2 = ListModule.Reverse<FSharpList<int>>(tupled.Item1);
+                Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupled = ListModule.Fold(new PathExtenderFactory(id), acc, ListModule.Filter(PlainActivityFilter.Instance, inputList));
+                FSharpList<FSharpList<int>> h2 = ListModule.Reverse(tupled.Item1);
                 // After the reverse, the head is the seed list holding only this id. The ids left
                 // open after the last match are joined onto it, so nothing collected is dropped.
                 // For seed [7] with a leftover of 3, 4, the set becomes [7, 3, 4], placed last.
-                FSharpList<FSharpList<int>> aSet = Operators.op_Append(ListModule.Tail<FSharpList<int>>(h2), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head<FSharpList<int>>(h2), tupled.Item2), FSharpList<FSharpList<int>>.Empty));
+                FSharpList<FSharpList<int>> aSet = Operators.op_Append(ListModule.Tail(h2), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head(h2), tupled.Item2), FSharpList<FSharpList<int>>.Empty));
                 // Each segment is counted against the whole set, including itself, so every count
                 // is at least 1. SumMinusOneFolder then adds count minus 1 for each one. A segment
                 // that occurs k times adds k*(k-1) in total. Example: segments A, A, B give counts
                 // 2, 2, 1, so the result is 1 + 1 + 0 = 2. Only repeated segments push the result
                 // above 0.
-                result = ListModule.Fold<int, int>(SumMinusOneFolder.Instance, 0, ListModule.Map(new MatchingSetTotaller(aSet), aSet));
+                result = ListModule.Fold(SumMinusOneFolder.Instance, 0, ListModule.Map(new MatchingSetTotaller(aSet), aSet));
             }
             else
             {
@@ -72,10 +72,10 @@ namespace Complexity
         /// reach an EndEvent. l holds the ancestors, nearest first. paths is the accumulator
         /// threaded through every branch.
         /// </summary>
-        internal static FSharpList<FSharpList<EA.Gen.Model.Element>> CollectPaths(FSharpMap<int, EA.Gen.Model.Element> refMap, EA.Gen.Model.Element e, FSharpList<EA.Gen.Model.Element> l, FSharpList<FSharpList<EA.Gen.Model.Element>> paths)
+        internal static FSharpList<FSharpList<Element>> CollectPaths(FSharpMap<int, Element> refMap, Element e, FSharpList<Element> l, FSharpList<FSharpList<Element>> paths)
         {
-            FSharpList<EA.Gen.Model.Element> source = ListModule.Filter<EA.Gen.Model.Element>(new SameIdMatcher(e), l);
-            FSharpList<EA.Gen.Model.Element> src = source;
+            FSharpList<Element> source = ListModule.Filter(new SameIdMatcher(e), l);
+            FSharpList<Element> src = source;
             int matchValue = src.Length;
             // The walk stops only when e is already an ancestor and a repeated segment exists. A
             // first return into a loop has no repeat yet, so the loop is followed once more. The
@@ -89,13 +89,13 @@ namespace Complexity
                 // A finished path is stored as e consed onto the ancestors, so it runs from the
                 // end event back to the root. Paths are prepended, so the last one found comes
                 // first.
-                return Operators.op_Append(FSharpList<FSharpList<EA.Gen.Model.Element>>.Cons(Operators.op_Append(FSharpList<EA.Gen.Model.Element>.Cons(e, FSharpList<EA.Gen.Model.Element>.Empty), l), FSharpList<FSharpList<EA.Gen.Model.Element>>.Empty), paths);
+                return Operators.op_Append(FSharpList<FSharpList<Element>>.Cons(Operators.op_Append(FSharpList<Element>.Cons(e, FSharpList<Element>.Empty), l), FSharpList<FSharpList<Element>>.Empty), paths);
             }
-            FSharpFunc<FSharpList<FSharpList<EA.Gen.Model.Element>>, FSharpFunc<EA.Gen.Model.Element, FSharpList<FSharpList<EA.Gen.Model.Element>>>> folder = new PathStepper(refMap, e, l);
-            FSharpList<FSharpList<EA.Gen.Model.Element>> initialState = paths;
+            FSharpFunc<FSharpList<FSharpList<Element>>, FSharpFunc<Element, FSharpList<FSharpList<Element>>>> folder = new PathStepper(refMap, e, l);
+            FSharpList<FSharpList<Element>> initialState = paths;
             // Only ControlFlow connectors stereotyped SequenceFlow with a set end id pass this
             // filter. That is what makes the .Value read below safe.
-            EA.Gen.Model.Connector[] connectors = ArrayModule.Filter<EA.Gen.Model.Connector>(SequenceFlowEndpointFilter.Instance, SeqModule.ToArray<EA.Gen.Model.Connector>(e.StartConnectors));
+            Connector[] connectors = ArrayModule.Filter(SequenceFlowEndpointFilter.Instance, SeqModule.ToArray(e.StartConnectors));
             int[] source2 = new int[connectors.Length];
             for (int i = 0; i < source2.Length; i = i + 1)
             {
@@ -103,32 +103,32 @@ namespace Complexity
             }
             // Targets whose id is not a key of refMap are skipped. Flows that lead to elements
             // outside the collected diagrams are therefore not followed.
-            int[] source3 = ArrayModule.Filter<int>(new KeyPresenceChecker(refMap), source2);
-            EA.Gen.Model.Element[] targetConnectors = new EA.Gen.Model.Element[source3.Length];
+            int[] source3 = ArrayModule.Filter(new KeyPresenceChecker(refMap), source2);
+            Element[] targetConnectors = new Element[source3.Length];
             for (int i = 0; i < targetConnectors.Length; i = i + 1)
             {
                 targetConnectors[i] = refMap[source3[i]];
             }
             // Branches are folded in connector order. Each recursive call receives the paths from
             // the branches before it.
-            return ArrayModule.Fold<EA.Gen.Model.Element, FSharpList<FSharpList<EA.Gen.Model.Element>>>(folder, initialState, targetConnectors);
+            return ArrayModule.Fold(folder, initialState, targetConnectors);
         }
 
         /// <summary>
         /// Returns the existing metric named name, or creates a Complexity metric and attaches it
         /// to e. The passed map is left unchanged, so it does not reflect the metric just added.
         /// </summary>
-        internal static EA.Gen.Model.ObjectMetric GetOrAddComplexityMetric(EA.Gen.Model.Element e, FSharpMap<string, EA.Gen.Model.ObjectMetric> set, string name)
+        internal static ObjectMetric GetOrAddComplexityMetric(Element e, FSharpMap<string, ObjectMetric> set, string name)
         {
-            FSharpOption<EA.Gen.Model.ObjectMetric> valueOption = set.TryFind(name);
-            EA.Gen.Model.ObjectMetric result;
+            FSharpOption<ObjectMetric> valueOption = set.TryFind(name);
+            ObjectMetric result;
             if (valueOption != null)
             {
                 result = valueOption.Value;
             }
             else
             {
-                EA.Gen.Model.ObjectMetric objectMetric = new EA.Gen.Model.ObjectMetric();
+                ObjectMetric objectMetric = new ObjectMetric();
                 objectMetric.Metric = name;
                 objectMetric.MetricType = "Complexity";
                 e.Metrics.Add(objectMetric);
@@ -137,7 +137,7 @@ namespace Complexity
             return result;
         }
 
-        internal static FSharpFunc<IEnumerable<EA.Gen.Model.Diagram>, Tuple<int, int, int>> CreatePathComplexityCalculator(DBPathwiseComplexity @this, EA.Gen.Model.Element e)
+        internal static FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> CreatePathComplexityCalculator(DBPathwiseComplexity @this, Element e)
         {
             DBPathwiseComplexity dBPathwiseComplexity = @this;
             return new PathComplexityCalculator(e, dBPathwiseComplexity);
@@ -145,7 +145,7 @@ namespace Complexity
 
         internal static int CountItems<T>(IEnumerable<T> l)
         {
-            return SeqModule.Fold<T, int>(CountingFolder<T>.Instance, 0, l);
+            return SeqModule.Fold(CountingFolder<T>.Instance, 0, l);
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace Complexity
         }
 
         [Serializable]
-        internal sealed class DiagramElementAppender : OptimizedClosures.FSharpFunc<FSharpList<EA.Gen.Model.Element>, EA.Gen.Model.Diagram, FSharpList<EA.Gen.Model.Element>>
+        internal sealed class DiagramElementAppender : OptimizedClosures.FSharpFunc<FSharpList<Element>, Diagram, FSharpList<Element>>
         {
             [DebuggerNonUserCode]
             internal DiagramElementAppender()
@@ -185,16 +185,16 @@ namespace Complexity
             /// Each diagram's elements go in front of the accumulator, so later diagrams come
             /// first. An element shown on several diagrams appears once for each diagram.
             /// </summary>
-            public override FSharpList<EA.Gen.Model.Element> Invoke(FSharpList<EA.Gen.Model.Element> a, EA.Gen.Model.Diagram y)
+            public override FSharpList<Element> Invoke(FSharpList<Element> a, Diagram y)
             {
-                return Operators.op_Append<EA.Gen.Model.Element>(PathwiseComplexityHelpers.GetNonNullElements(y), a);
+                return Operators.op_Append(GetNonNullElements(y), a);
             }
 
             internal static readonly DiagramElementAppender Instance = new DiagramElementAppender();
         }
 
         [Serializable]
-        internal sealed class ElementIdPairer : FSharpFunc<EA.Gen.Model.Element, Tuple<int, EA.Gen.Model.Element>>
+        internal sealed class ElementIdPairer : FSharpFunc<Element, Tuple<int, Element>>
         {
             [DebuggerNonUserCode]
             internal ElementIdPairer()
@@ -204,9 +204,9 @@ namespace Complexity
             /// <summary>
             /// Pairs the id with the element, for building an id-keyed map.
             /// </summary>
-            public override Tuple<int, EA.Gen.Model.Element> Invoke(EA.Gen.Model.Element i)
+            public override Tuple<int, Element> Invoke(Element i)
             {
-                return new Tuple<int, EA.Gen.Model.Element>(i.Id, i);
+                return new Tuple<int, Element>(i.Id, i);
             }
 
             internal static readonly ElementIdPairer Instance = new ElementIdPairer();
@@ -216,14 +216,14 @@ namespace Complexity
         /// Selects elements stereotyped StartEvent or IntermediateEvent.
         /// </summary>
         [Serializable]
-        internal sealed class StartOrIntermediateEventFilter : FSharpFunc<EA.Gen.Model.Element, bool>
+        internal sealed class StartOrIntermediateEventFilter : FSharpFunc<Element, bool>
         {
             [DebuggerNonUserCode]
             internal StartOrIntermediateEventFilter()
             {
             }
 
-            public override bool Invoke(EA.Gen.Model.Element i)
+            public override bool Invoke(Element i)
             {
                 bool result;
                 if (string.Equals(i.Stereotype, "StartEvent"))
@@ -245,25 +245,25 @@ namespace Complexity
         /// path accumulator.
         /// </summary>
         [Serializable]
-        internal sealed class PathCollector : OptimizedClosures.FSharpFunc<FSharpList<FSharpList<EA.Gen.Model.Element>>, EA.Gen.Model.Element, FSharpList<FSharpList<EA.Gen.Model.Element>>>
+        internal sealed class PathCollector : OptimizedClosures.FSharpFunc<FSharpList<FSharpList<Element>>, Element, FSharpList<FSharpList<Element>>>
         {
-            public FSharpMap<int, EA.Gen.Model.Element> refMap;
+            public FSharpMap<int, Element> refMap;
 
             [DebuggerNonUserCode]
-            internal PathCollector(FSharpMap<int, EA.Gen.Model.Element> refMap)
+            internal PathCollector(FSharpMap<int, Element> refMap)
             {
                 this.refMap = refMap;
             }
 
-            public override FSharpList<FSharpList<EA.Gen.Model.Element>> Invoke(FSharpList<FSharpList<EA.Gen.Model.Element>> a, EA.Gen.Model.Element v)
+            public override FSharpList<FSharpList<Element>> Invoke(FSharpList<FSharpList<Element>> a, Element v)
             {
                 // Each root starts with an empty ancestor list.
-                return PathwiseComplexityHelpers.CollectPaths(this.refMap, v, FSharpList<EA.Gen.Model.Element>.Empty, a);
+                return CollectPaths(this.refMap, v, FSharpList<Element>.Empty, a);
             }
         }
 
         [Serializable]
-        internal sealed class ElementListAsSequence : FSharpFunc<FSharpList<EA.Gen.Model.Element>, IEnumerable<EA.Gen.Model.Element>>
+        internal sealed class ElementListAsSequence : FSharpFunc<FSharpList<Element>, IEnumerable<Element>>
         {
             [DebuggerNonUserCode]
             internal ElementListAsSequence()
@@ -273,7 +273,7 @@ namespace Complexity
             /// <summary>
             /// An F# list already is an IEnumerable, so no copy is made here.
             /// </summary>
-            public override IEnumerable<EA.Gen.Model.Element> Invoke(FSharpList<EA.Gen.Model.Element> i)
+            public override IEnumerable<Element> Invoke(FSharpList<Element> i)
             {
                 return i;
             }
@@ -282,30 +282,30 @@ namespace Complexity
         }
 
         [Serializable]
-        internal sealed class NonNullElementFilter : FSharpFunc<EA.Gen.Model.Element, bool>
+        internal sealed class NonNullElementFilter : FSharpFunc<Element, bool>
         {
             [DebuggerNonUserCode]
             internal NonNullElementFilter()
             {
             }
 
-            public override bool Invoke(EA.Gen.Model.Element i)
+            public override bool Invoke(Element i)
             {
-                return LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<EA.Gen.Model.Element>(i, null) == false;
+                return LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(i, null) == false;
             }
 
             internal static readonly NonNullElementFilter Instance = new NonNullElementFilter();
         }
 
         [Serializable]
-        internal sealed class DiagramObjectToElement : FSharpFunc<DiagramObject, EA.Gen.Model.Element>
+        internal sealed class DiagramObjectToElement : FSharpFunc<DiagramObject, Element>
         {
             [DebuggerNonUserCode]
             internal DiagramObjectToElement()
             {
             }
 
-            public override EA.Gen.Model.Element Invoke(DiagramObject i)
+            public override Element Invoke(DiagramObject i)
             {
                 return i.Element;
             }
@@ -314,7 +314,7 @@ namespace Complexity
         }
 
         [Serializable]
-        internal sealed class PathExtender : FSharpFunc<EA.Gen.Model.Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>
+        internal sealed class PathExtender : FSharpFunc<Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>
         {
             public int TargetId;
 
@@ -330,23 +330,23 @@ namespace Complexity
                 this.CurrentPath = w;
             }
 
-            public override Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> Invoke(EA.Gen.Model.Element y)
+            public override Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> Invoke(Element y)
             {
                 Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> result;
                 if (y.Id == this.TargetId)
                 {
-                    result = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(Operators.op_Append<FSharpList<int>>(FSharpList<FSharpList<int>>.Cons(Operators.op_Append<int>(FSharpList<int>.Cons(y.Id, FSharpList<int>.Empty), this.CurrentPath), FSharpList<FSharpList<int>>.Empty), this.CompletedPaths), FSharpList<int>.Empty);
+                    result = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(Operators.op_Append(FSharpList<FSharpList<int>>.Cons(Operators.op_Append(FSharpList<int>.Cons(y.Id, FSharpList<int>.Empty), this.CurrentPath), FSharpList<FSharpList<int>>.Empty), this.CompletedPaths), FSharpList<int>.Empty);
                 }
                 else
                 {
-                    result = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(this.CompletedPaths, Operators.op_Append<int>(FSharpList<int>.Cons(y.Id, FSharpList<int>.Empty), this.CurrentPath));
+                    result = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(this.CompletedPaths, Operators.op_Append(FSharpList<int>.Cons(y.Id, FSharpList<int>.Empty), this.CurrentPath));
                 }
                 return result;
             }
         }
 
         [Serializable]
-        internal sealed class PathExtenderFactory : FSharpFunc<Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>, FSharpFunc<EA.Gen.Model.Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>>
+        internal sealed class PathExtenderFactory : FSharpFunc<Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>, FSharpFunc<Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>>
         {
             public int TargetId;
 
@@ -356,7 +356,7 @@ namespace Complexity
                 this.TargetId = id;
             }
 
-            public override FSharpFunc<EA.Gen.Model.Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>> Invoke(Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupledArg)
+            public override FSharpFunc<Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>> Invoke(Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupledArg)
             {
                 FSharpList<FSharpList<int>> h = tupledArg.Item1;
                 FSharpList<int> w = tupledArg.Item2;
@@ -369,14 +369,14 @@ namespace Complexity
         /// no stereotype counts as a plain activity.
         /// </summary>
         [Serializable]
-        internal sealed class PlainActivityFilter : FSharpFunc<EA.Gen.Model.Element, bool>
+        internal sealed class PlainActivityFilter : FSharpFunc<Element, bool>
         {
             [DebuggerNonUserCode]
             internal PlainActivityFilter()
             {
             }
 
-            public override bool Invoke(EA.Gen.Model.Element i)
+            public override bool Invoke(Element i)
             {
                 bool result;
                 if (!string.Equals(i.Stereotype, "StartEvent") && !string.Equals(i.Stereotype, "EndEvent"))
@@ -451,22 +451,22 @@ namespace Complexity
 
             public override int Invoke(FSharpList<int> i)
             {
-                return ListModule.Fold<FSharpList<int>, int>(new MatchingSetCounter(i), 0, this.sets);
+                return ListModule.Fold(new MatchingSetCounter(i), 0, this.sets);
             }
         }
 
         [Serializable]
-        internal sealed class SameIdMatcher : FSharpFunc<EA.Gen.Model.Element, bool>
+        internal sealed class SameIdMatcher : FSharpFunc<Element, bool>
         {
-            public EA.Gen.Model.Element Reference;
+            public Element Reference;
 
             [DebuggerNonUserCode]
-            internal SameIdMatcher(EA.Gen.Model.Element e)
+            internal SameIdMatcher(Element e)
             {
                 this.Reference = e;
             }
 
-            public override bool Invoke(EA.Gen.Model.Element i)
+            public override bool Invoke(Element i)
             {
                 return i.Id == this.Reference.Id;
             }
@@ -477,35 +477,35 @@ namespace Complexity
         /// keeping the list nearest first, then continues the walk from the successor.
         /// </summary>
         [Serializable]
-        internal sealed class PathStepper : OptimizedClosures.FSharpFunc<FSharpList<FSharpList<EA.Gen.Model.Element>>, EA.Gen.Model.Element, FSharpList<FSharpList<EA.Gen.Model.Element>>>
+        internal sealed class PathStepper : OptimizedClosures.FSharpFunc<FSharpList<FSharpList<Element>>, Element, FSharpList<FSharpList<Element>>>
         {
-            public FSharpMap<int, EA.Gen.Model.Element> refMap;
+            public FSharpMap<int, Element> refMap;
 
-            public EA.Gen.Model.Element Current;
+            public Element Current;
 
-            public FSharpList<EA.Gen.Model.Element> Ancestors;
+            public FSharpList<Element> Ancestors;
 
             [DebuggerNonUserCode]
-            internal PathStepper(FSharpMap<int, EA.Gen.Model.Element> refMap, EA.Gen.Model.Element e, FSharpList<EA.Gen.Model.Element> l)
+            internal PathStepper(FSharpMap<int, Element> refMap, Element e, FSharpList<Element> l)
             {
                 this.refMap = refMap;
                 this.Current = e;
                 this.Ancestors = l;
             }
 
-            public override FSharpList<FSharpList<EA.Gen.Model.Element>> Invoke(FSharpList<FSharpList<EA.Gen.Model.Element>> a, EA.Gen.Model.Element v)
+            public override FSharpList<FSharpList<Element>> Invoke(FSharpList<FSharpList<Element>> a, Element v)
             {
-                return PathwiseComplexityHelpers.CollectPaths(this.refMap, v, Operators.op_Append<EA.Gen.Model.Element>(FSharpList<EA.Gen.Model.Element>.Cons(this.Current, FSharpList<EA.Gen.Model.Element>.Empty), this.Ancestors), a);
+                return CollectPaths(this.refMap, v, Operators.op_Append(FSharpList<Element>.Cons(this.Current, FSharpList<Element>.Empty), this.Ancestors), a);
             }
         }
 
         [Serializable]
         internal sealed class KeyPresenceChecker : FSharpFunc<int, bool>
         {
-            public FSharpMap<int, EA.Gen.Model.Element> refMap;
+            public FSharpMap<int, Element> refMap;
 
             [DebuggerNonUserCode]
-            internal KeyPresenceChecker(FSharpMap<int, EA.Gen.Model.Element> refMap)
+            internal KeyPresenceChecker(FSharpMap<int, Element> refMap)
             {
                 this.refMap = refMap;
             }
@@ -517,14 +517,14 @@ namespace Complexity
         }
 
         [Serializable]
-        internal sealed class SequenceFlowEndpointFilter : FSharpFunc<EA.Gen.Model.Connector, bool>
+        internal sealed class SequenceFlowEndpointFilter : FSharpFunc<Connector, bool>
         {
             [DebuggerNonUserCode]
             internal SequenceFlowEndpointFilter()
             {
             }
 
-            public override bool Invoke(EA.Gen.Model.Connector c)
+            public override bool Invoke(Connector c)
             {
                 bool result;
                 if (string.Equals(c.ConnectorType, "ControlFlow") && string.Equals(c.Stereotype, "SequenceFlow"))
@@ -543,24 +543,24 @@ namespace Complexity
         }
 
         [Serializable]
-        internal sealed class SingleMetricQueryWrapper : FSharpFunc<EA.Gen.Model.ObjectMetric, QuerySource<EA.Gen.Model.ObjectMetric, object>>
+        internal sealed class SingleMetricQueryWrapper : FSharpFunc<ObjectMetric, QuerySource<ObjectMetric, object>>
         {
             [DebuggerNonUserCode]
             internal SingleMetricQueryWrapper()
             {
             }
 
-            public override QuerySource<EA.Gen.Model.ObjectMetric, object> Invoke(EA.Gen.Model.ObjectMetric r)
+            public override QuerySource<ObjectMetric, object> Invoke(ObjectMetric r)
             {
-                IEnumerable<EA.Gen.Model.ObjectMetric> source = SeqModule.Singleton<EA.Gen.Model.ObjectMetric>(r);
-                return new QuerySource<EA.Gen.Model.ObjectMetric, object>(source);
+                IEnumerable<ObjectMetric> source = SeqModule.Singleton(r);
+                return new QuerySource<ObjectMetric, object>(source);
             }
 
             internal static readonly SingleMetricQueryWrapper Instance = new SingleMetricQueryWrapper();
         }
 
         [Serializable]
-        internal sealed class ComplexityMetricFilter : FSharpFunc<EA.Gen.Model.ObjectMetric, bool>
+        internal sealed class ComplexityMetricFilter : FSharpFunc<ObjectMetric, bool>
         {
             [DebuggerNonUserCode]
             internal ComplexityMetricFilter()
@@ -571,7 +571,7 @@ namespace Complexity
             /// Keeps only metrics whose MetricType is exactly Complexity, compared
             /// case-sensitively.
             /// </summary>
-            public override bool Invoke(EA.Gen.Model.ObjectMetric r)
+            public override bool Invoke(ObjectMetric r)
             {
                 return string.Equals(r.MetricType, "Complexity");
             }
@@ -580,7 +580,7 @@ namespace Complexity
         }
 
         [Serializable]
-        internal sealed class MetricNameKeyer : FSharpFunc<EA.Gen.Model.ObjectMetric, Tuple<string, EA.Gen.Model.ObjectMetric>>
+        internal sealed class MetricNameKeyer : FSharpFunc<ObjectMetric, Tuple<string, ObjectMetric>>
         {
             [DebuggerNonUserCode]
             internal MetricNameKeyer()
@@ -591,29 +591,29 @@ namespace Complexity
             /// Keys a metric by its name. If two metrics share a name, a map built from these pairs
             /// keeps only one of them.
             /// </summary>
-            public override Tuple<string, EA.Gen.Model.ObjectMetric> Invoke(EA.Gen.Model.ObjectMetric r)
+            public override Tuple<string, ObjectMetric> Invoke(ObjectMetric r)
             {
-                return new Tuple<string, EA.Gen.Model.ObjectMetric>(r.Metric, r);
+                return new Tuple<string, ObjectMetric>(r.Metric, r);
             }
 
             internal static readonly MetricNameKeyer Instance = new MetricNameKeyer();
         }
 
         [Serializable]
-        internal sealed class ProblemIssueCreator : FSharpFunc<Tuple<int, EA.Gen.Model.ObjectProblem>, Unit>
+        internal sealed class ProblemIssueCreator : FSharpFunc<Tuple<int, ObjectProblem>, Unit>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public DBPathwiseComplexity @this;
 
             public Sparx Database;
 
-            public override Unit Invoke(Tuple<int, EA.Gen.Model.ObjectProblem> tupledArg)
+            public override Unit Invoke(Tuple<int, ObjectProblem> tupledArg)
             {
                 int id = tupledArg.Item1;
-                EA.Gen.Model.ObjectProblem problem = tupledArg.Item2;
+                ObjectProblem problem = tupledArg.Item2;
                 // An issue is created only when the id has no problem paired with it. Ids that
                 // already have a problem are skipped.
-                if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<EA.Gen.Model.ObjectProblem>(problem, null))
+                if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(problem, null))
                 {
                     this.@this.createIssue(id, this.Database);
                     return null;
@@ -652,13 +652,13 @@ namespace Complexity
         }
 
         [Serializable]
-        internal sealed class DiagramArrayMeasurer : FSharpFunc<EA.Gen.Model.Diagram[], Tuple<int, int, int>>
+        internal sealed class DiagramArrayMeasurer : FSharpFunc<Diagram[], Tuple<int, int, int>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-            public FSharpFunc<IEnumerable<EA.Gen.Model.Diagram>, Tuple<int, int, int>> Measure;
+            public FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> Measure;
 
             [DebuggerNonUserCode]
-            internal DiagramArrayMeasurer(FSharpFunc<IEnumerable<EA.Gen.Model.Diagram>, Tuple<int, int, int>> clo1)
+            internal DiagramArrayMeasurer(FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> clo1)
             {
                 this.Measure = clo1;
             }
@@ -666,14 +666,14 @@ namespace Complexity
             /// <summary>
             /// The array is passed straight through as a sequence of diagrams.
             /// </summary>
-            public override Tuple<int, int, int> Invoke(EA.Gen.Model.Diagram[] arg10)
+            public override Tuple<int, int, int> Invoke(Diagram[] arg10)
             {
                 return this.Measure.Invoke(arg10);
             }
         }
 
         [Serializable]
-        internal sealed class PathMeasurerFactory : FSharpFunc<EA.Gen.Model.Element, FSharpFunc<EA.Gen.Model.Diagram[], Tuple<int, int, int>>>
+        internal sealed class PathMeasurerFactory : FSharpFunc<Element, FSharpFunc<Diagram[], Tuple<int, int, int>>>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public DBPathwiseComplexity @this;
@@ -681,15 +681,15 @@ namespace Complexity
             /// <summary>
             /// Binds the element first, so one measurer can be applied to the diagram array later.
             /// </summary>
-            public override FSharpFunc<EA.Gen.Model.Diagram[], Tuple<int, int, int>> Invoke(EA.Gen.Model.Element arg00)
+            public override FSharpFunc<Diagram[], Tuple<int, int, int>> Invoke(Element arg00)
             {
-                FSharpFunc<IEnumerable<EA.Gen.Model.Diagram>, Tuple<int, int, int>> clo = PathwiseComplexityHelpers.CreatePathComplexityCalculator(this.@this, arg00);
+                FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> clo = CreatePathComplexityCalculator(this.@this, arg00);
                 return new DiagramArrayMeasurer(clo);
             }
         }
 
         [Serializable]
-        internal sealed class PathCountIncrementer : OptimizedClosures.FSharpFunc<int, IEnumerable<EA.Gen.Model.Element>, int>
+        internal sealed class PathCountIncrementer : OptimizedClosures.FSharpFunc<int, IEnumerable<Element>, int>
         {
             [DebuggerNonUserCode]
             internal PathCountIncrementer()
@@ -699,7 +699,7 @@ namespace Complexity
             /// <summary>
             /// Counts paths without looking at their contents.
             /// </summary>
-            public override int Invoke(int a, IEnumerable<EA.Gen.Model.Element> y)
+            public override int Invoke(int a, IEnumerable<Element> y)
             {
                 return a + 1;
             }
@@ -749,30 +749,30 @@ namespace Complexity
         }
 
         [Serializable]
-        internal sealed class ElementSequenceCounter : FSharpFunc<IEnumerable<EA.Gen.Model.Element>, int>
+        internal sealed class ElementSequenceCounter : FSharpFunc<IEnumerable<Element>, int>
         {
             [DebuggerNonUserCode]
             internal ElementSequenceCounter()
             {
             }
 
-            public override int Invoke(IEnumerable<EA.Gen.Model.Element> i)
+            public override int Invoke(IEnumerable<Element> i)
             {
-                return PathwiseComplexityHelpers.CountItems<EA.Gen.Model.Element>(i);
+                return CountItems(i);
             }
 
             internal static readonly ElementSequenceCounter Instance = new ElementSequenceCounter();
         }
 
         [Serializable]
-        internal sealed partial class PathComplexityCalculator : FSharpFunc<IEnumerable<EA.Gen.Model.Diagram>, Tuple<int, int, int>>
+        internal sealed partial class PathComplexityCalculator : FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>>
         {
-            public EA.Gen.Model.Element Start;
+            public Element Start;
 
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public DBPathwiseComplexity @this;
 
-            internal PathComplexityCalculator(EA.Gen.Model.Element start, DBPathwiseComplexity @this)
+            internal PathComplexityCalculator(Element start, DBPathwiseComplexity @this)
             {
                 this.Start = start;
                 this.@this = @this;
@@ -783,11 +783,11 @@ namespace Complexity
             /// and the element count summed over all paths. No paths give (0, 0, 0), because the
             /// maximum starts at 0. The path sequence is enumerated twice, once per fold.
             /// </summary>
-            public override Tuple<int, int, int> Invoke(IEnumerable<EA.Gen.Model.Diagram> d)
+            public override Tuple<int, int, int> Invoke(IEnumerable<Diagram> d)
             {
-                IEnumerable<IEnumerable<EA.Gen.Model.Element>> source = this.@this.findPaths(this.Start, d);
-                int num = SeqModule.Fold<IEnumerable<EA.Gen.Model.Element>, int>(PathCountIncrementer.Instance, 0, source);
-                Tuple<int, int> acc = SeqModule.Fold<int, Tuple<int, int>>(RunningMaxSumFactory.Instance, new Tuple<int, int>(0, 0), SeqModule.Map<IEnumerable<EA.Gen.Model.Element>, int>(ElementSequenceCounter.Instance, source));
+                IEnumerable<IEnumerable<Element>> source = this.@this.findPaths(this.Start, d);
+                int num = SeqModule.Fold(PathCountIncrementer.Instance, 0, source);
+                Tuple<int, int> acc = SeqModule.Fold(RunningMaxSumFactory.Instance, new Tuple<int, int>(0, 0), SeqModule.Map(ElementSequenceCounter.Instance, source));
                 return new Tuple<int, int, int>(num, acc.Item1, acc.Item2);
             }
         }
@@ -809,14 +809,14 @@ namespace Complexity
         }
 
         [Serializable]
-        internal sealed class ElementMeasurer : FSharpFunc<EA.Gen.Model.Element, Unit>
+        internal sealed class ElementMeasurer : FSharpFunc<Element, Unit>
         {
             [DebuggerBrowsable(DebuggerBrowsableState.Never)]
             public DBPathwiseComplexity @this;
 
             public Sparx Database;
 
-            public override Unit Invoke(EA.Gen.Model.Element i)
+            public override Unit Invoke(Element i)
             {
                 this.@this.measure(i, this.Database);
                 return null;
@@ -870,10 +870,10 @@ namespace Complexity
         [Serializable]
         internal sealed class TaggedPropertyPresenceTest : FSharpFunc<Tuple<int, double>, bool>
         {
-            public FSharpMap<int, EA.Gen.Model.ObjectProperty> curTag;
+            public FSharpMap<int, ObjectProperty> curTag;
 
             [DebuggerNonUserCode]
-            internal TaggedPropertyPresenceTest(FSharpMap<int, EA.Gen.Model.ObjectProperty> curTag)
+            internal TaggedPropertyPresenceTest(FSharpMap<int, ObjectProperty> curTag)
             {
                 this.curTag = curTag;
             }
@@ -892,10 +892,10 @@ namespace Complexity
         [Serializable]
         internal sealed class TaggedPropertyAbsenceTest : FSharpFunc<Tuple<int, double>, bool>
         {
-            public FSharpMap<int, EA.Gen.Model.ObjectProperty> curTag;
+            public FSharpMap<int, ObjectProperty> curTag;
 
             [DebuggerNonUserCode]
-            internal TaggedPropertyAbsenceTest(FSharpMap<int, EA.Gen.Model.ObjectProperty> curTag)
+            internal TaggedPropertyAbsenceTest(FSharpMap<int, ObjectProperty> curTag)
             {
                 this.curTag = curTag;
             }

@@ -20,7 +20,7 @@ namespace Complexity {
     /// without a null check.
     /// </summary>
     internal static FSharpList<EA.Gen.Model.Element> CollectDiagramElements(EA.Gen.Model.Diagram d) {
-      return SeqModule.ToList<EA.Gen.Model.Element>(SeqModule.Filter<EA.Gen.Model.Element>(NonNullElementFilter.Instance, SeqModule.Map<EA.Gen.Model.DiagramObject, EA.Gen.Model.Element>(DiagramObjectToElement.Instance, d.Elements)));
+      return SeqModule.ToList(SeqModule.Filter(NonNullElementFilter.Instance, SeqModule.Map(DiagramObjectToElement.Instance, d.Elements)));
     }
 
     /// <summary>
@@ -38,16 +38,16 @@ namespace Complexity {
       // Splits the current path into id segments, each closed at an occurrence of e. Start and end
       // events are left out so they never split or lengthen a segment. The seed segment [id] is
       // only a leading marker.
-      Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupledArg = ListModule.Fold<EA.Gen.Model.Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>(new IdPathAccumulatorFactory(id), item, ListModule.Filter<EA.Gen.Model.Element>(NotStartOrEndFilter.Instance, l));
-      FSharpList<FSharpList<int>> sets = ListModule.Reverse<FSharpList<int>>(tupledArg.Item1);
+      Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupledArg = ListModule.Fold(new IdPathAccumulatorFactory(id), item, ListModule.Filter(NotStartOrEndFilter.Instance, l));
+      FSharpList<FSharpList<int>> sets = ListModule.Reverse(tupledArg.Item1);
       // The ids after the last occurrence of e are still open in Item2, so they are joined to the
       // first segment instead of being dropped. Example: l = [1,2,1,2] with id 1 gives the
       // segments [1], [1,2], [1,2].
-      FSharpList<FSharpList<int>> sets2 = Operators.op_Append<FSharpList<int>>(ListModule.Tail<FSharpList<int>>(sets), FSharpList<FSharpList<int>>.Cons(Operators.op_Append<int>(ListModule.Head<FSharpList<int>>(sets), tupledArg.Item2), FSharpList<FSharpList<int>>.Empty));
+      FSharpList<FSharpList<int>> sets2 = Operators.op_Append(ListModule.Tail(sets), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head(sets), tupledArg.Item2), FSharpList<FSharpList<int>>.Empty));
       // Each segment is counted against every segment, itself included, and SumWithOffset adds
       // count - 1. Only repeated segments make the total positive. For [1], [1,2], [1,2] that is 0
       // + 1 + 1 = 2, so a loop through e has already been walked twice.
-      return ListModule.Fold<int, int>(SumWithOffset.Instance, 0, ListModule.Map<FSharpList<int>, int>(new PathSetCounter(sets2), sets2));
+      return ListModule.Fold(SumWithOffset.Instance, 0, ListModule.Map(new PathSetCounter(sets2), sets2));
     }
 
     /// <summary>
@@ -56,7 +56,7 @@ namespace Complexity {
     /// that reaches no end event adds nothing.
     /// </summary>
     internal static FSharpList<FSharpList<EA.Gen.Model.Element>> FindPaths(FSharpMap<int, EA.Gen.Model.Element> refMap, EA.Gen.Model.Element e, FSharpList<EA.Gen.Model.Element> l, FSharpList<FSharpList<EA.Gen.Model.Element>> paths) {
-      var num = ListModule.Filter<EA.Gen.Model.Element>(new SameIdFilter(e), l).Length;
+      var num = ListModule.Filter(new SameIdFilter(e), l).Length;
       // This prunes the walk. A node already on the path may be entered again, so a loop is
       // followed, but it stops once a segment through it would repeat. Without this check, a cycle
       // in the control flow would recurse without end.
@@ -66,18 +66,18 @@ namespace Complexity {
       if (string.Equals(e.Stereotype, "EndEvent")) {
         // The finished path is newest-first, so the end event comes first and the start element
         // comes last. It goes in front of the paths collected so far.
-        return Operators.op_Append<FSharpList<EA.Gen.Model.Element>>(FSharpList<FSharpList<EA.Gen.Model.Element>>.Cons(Operators.op_Append<EA.Gen.Model.Element>(FSharpList<EA.Gen.Model.Element>.Cons(e, FSharpList<EA.Gen.Model.Element>.Empty), l), FSharpList<FSharpList<EA.Gen.Model.Element>>.Empty), paths);
+        return Operators.op_Append(FSharpList<FSharpList<EA.Gen.Model.Element>>.Cons(Operators.op_Append(FSharpList<EA.Gen.Model.Element>.Cons(e, FSharpList<EA.Gen.Model.Element>.Empty), l), FSharpList<FSharpList<EA.Gen.Model.Element>>.Empty), paths);
       }
       // Only ControlFlow connectors leaving e are followed. The filter also guarantees that
       // EndElementId has a value, which the Value read on the next line relies on.
-      EA.Gen.Model.Connector[] connectors = ArrayModule.Filter<EA.Gen.Model.Connector>(ControlFlowConnectorFilter.Instance, SeqModule.ToArray<EA.Gen.Model.Connector>(e.StartConnectors));
+      EA.Gen.Model.Connector[] connectors = ArrayModule.Filter(ControlFlowConnectorFilter.Instance, SeqModule.ToArray(e.StartConnectors));
       // Targets outside refMap are dropped, so the walk stays inside the measured elements. This
       // also makes the refMap[x] lookup on the next line unable to miss.
-      int[] targetIds = ArrayModule.Filter<int>(new RefMapContainsKey(refMap), Array.ConvertAll(connectors, c => c.EndElementId.Value));
+      int[] targetIds = ArrayModule.Filter(new RefMapContainsKey(refMap), Array.ConvertAll(connectors, c => c.EndElementId.Value));
       EA.Gen.Model.Element[] targets = Array.ConvertAll(targetIds, x => refMap[x]);
       // Each target is walked with e prepended to the path. The paths list is threaded through all
       // branches in turn.
-      return ArrayModule.Fold<EA.Gen.Model.Element, FSharpList<FSharpList<EA.Gen.Model.Element>>>(new PathContinuation(refMap, e, l), paths, targets);
+      return ArrayModule.Fold(new PathContinuation(refMap, e, l), paths, targets);
     }
 
     /// <summary>
@@ -105,7 +105,7 @@ namespace Complexity {
 
     internal static int CountItems<T>(IEnumerable<T> l) {
       // Counts by walking the whole sequence once. An empty sequence gives 0.
-      return SeqModule.Fold<T, int>(CountIncrementer<T>.Instance, 0, l);
+      return SeqModule.Fold(CountIncrementer<T>.Instance, 0, l);
     }
 
     /// <summary>
@@ -124,31 +124,31 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class AppendDiagramElements : OptimizedClosures.FSharpFunc<FSharpList<EA.Gen.Model.Element>, EA.Gen.Model.Diagram, FSharpList<EA.Gen.Model.Element>> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal AppendDiagramElements() {
       }
       public override FSharpList<EA.Gen.Model.Element> Invoke(FSharpList<EA.Gen.Model.Element> a, EA.Gen.Model.Diagram y) {
         // Puts this diagram's elements in front of the accumulator. Folding over several diagrams
         // therefore lists the last diagram first.
-        return Operators.op_Append<EA.Gen.Model.Element>(CollectDiagramElements(y), a);
+        return Operators.op_Append(CollectDiagramElements(y), a);
       }
       internal static readonly AppendDiagramElements Instance = new AppendDiagramElements();
     }
 
     [Serializable]
     internal sealed class ElementWithId : FSharpFunc<EA.Gen.Model.Element, Tuple<int, EA.Gen.Model.Element>> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal ElementWithId() {
       }
       public override Tuple<int, EA.Gen.Model.Element> Invoke(EA.Gen.Model.Element i) {
-        return Tuple.Create<int, EA.Gen.Model.Element>(i.Id, i);
+        return Tuple.Create(i.Id, i);
       }
       internal static readonly ElementWithId Instance = new ElementWithId();
     }
 
     [Serializable]
     internal sealed class StartEventFilter : FSharpFunc<EA.Gen.Model.Element, bool> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal StartEventFilter() {
       }
       public override bool Invoke(EA.Gen.Model.Element i) {
@@ -163,7 +163,7 @@ namespace Complexity {
     internal sealed class PathExtender : OptimizedClosures.FSharpFunc<FSharpList<FSharpList<EA.Gen.Model.Element>>, EA.Gen.Model.Element, FSharpList<FSharpList<EA.Gen.Model.Element>>> {
       public FSharpMap<int, EA.Gen.Model.Element> refMap;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal PathExtender(FSharpMap<int, EA.Gen.Model.Element> refMap) {
         this.refMap = refMap;
       }
@@ -176,7 +176,7 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class ListToSequence : FSharpFunc<FSharpList<EA.Gen.Model.Element>, IEnumerable<EA.Gen.Model.Element>> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal ListToSequence() {
       }
       public override IEnumerable<EA.Gen.Model.Element> Invoke(FSharpList<EA.Gen.Model.Element> i) {
@@ -187,18 +187,18 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class NonNullElementFilter : FSharpFunc<EA.Gen.Model.Element, bool> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal NonNullElementFilter() {
       }
       public override bool Invoke(EA.Gen.Model.Element i) {
-        return !object.Equals(i, null);
+        return !Equals(i, null);
       }
       internal static readonly NonNullElementFilter Instance = new NonNullElementFilter();
     }
 
     [Serializable]
     internal sealed class DiagramObjectToElement : FSharpFunc<EA.Gen.Model.DiagramObject, EA.Gen.Model.Element> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal DiagramObjectToElement() {
       }
       public override EA.Gen.Model.Element Invoke(EA.Gen.Model.DiagramObject i) {
@@ -215,7 +215,7 @@ namespace Complexity {
 
       public FSharpList<int> CurrentPath;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal ElementIdPathCollector(int id, FSharpList<FSharpList<int>> paths, FSharpList<int> currentPath) {
         this.TargetId = id;
         this.Paths = paths;
@@ -225,10 +225,10 @@ namespace Complexity {
         if (y.Id == this.TargetId) {
           // Reaching the target closes the segment as [target] followed by the ids gathered since
           // the previous occurrence. The current segment then restarts empty.
-          return Tuple.Create<FSharpList<FSharpList<int>>, FSharpList<int>>(Operators.op_Append<FSharpList<int>>(FSharpList<FSharpList<int>>.Cons(Operators.op_Append<int>(FSharpList<int>.Cons(y.Id, FSharpList<int>.Empty), this.CurrentPath), FSharpList<FSharpList<int>>.Empty), this.Paths), FSharpList<int>.Empty);
+          return Tuple.Create(Operators.op_Append(FSharpList<FSharpList<int>>.Cons(Operators.op_Append(FSharpList<int>.Cons(y.Id, FSharpList<int>.Empty), this.CurrentPath), FSharpList<FSharpList<int>>.Empty), this.Paths), FSharpList<int>.Empty);
         }
         // Any other id is added to the open segment.
-        return Tuple.Create<FSharpList<FSharpList<int>>, FSharpList<int>>(this.Paths, Operators.op_Append<int>(FSharpList<int>.Cons(y.Id, FSharpList<int>.Empty), this.CurrentPath));
+        return Tuple.Create(this.Paths, Operators.op_Append(FSharpList<int>.Cons(y.Id, FSharpList<int>.Empty), this.CurrentPath));
       }
     }
 
@@ -236,7 +236,7 @@ namespace Complexity {
     internal sealed class IdPathAccumulatorFactory : FSharpFunc<Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>, FSharpFunc<EA.Gen.Model.Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>> {
       public int TargetId;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal IdPathAccumulatorFactory(int id) {
         this.TargetId = id;
       }
@@ -249,7 +249,7 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class NotStartOrEndFilter : FSharpFunc<EA.Gen.Model.Element, bool> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal NotStartOrEndFilter() {
       }
       /// <summary>
@@ -266,7 +266,7 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class SumWithOffset : OptimizedClosures.FSharpFunc<int, int, int> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal SumWithOffset() {
       }
       public override int Invoke(int e, int y) {
@@ -281,7 +281,7 @@ namespace Complexity {
     internal sealed class MatchingPathCounter : OptimizedClosures.FSharpFunc<int, FSharpList<int>, int> {
       public FSharpList<int> Path;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal MatchingPathCounter(FSharpList<int> path) {
         this.Path = path;
       }
@@ -298,14 +298,14 @@ namespace Complexity {
     internal sealed class PathSetCounter : FSharpFunc<FSharpList<int>, int> {
       public FSharpList<FSharpList<int>> sets;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal PathSetCounter(FSharpList<FSharpList<int>> sets) {
         this.sets = sets;
       }
       public override int Invoke(FSharpList<int> i) {
         // Counts how often the segment occurs in sets, itself included, so the result is at least
         // 1 when i comes from sets.
-        return ListModule.Fold<FSharpList<int>, int>(new MatchingPathCounter(i), 0, this.sets);
+        return ListModule.Fold(new MatchingPathCounter(i), 0, this.sets);
       }
     }
 
@@ -313,7 +313,7 @@ namespace Complexity {
     internal sealed class SameIdFilter : FSharpFunc<EA.Gen.Model.Element, bool> {
       public EA.Gen.Model.Element Target;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal SameIdFilter(EA.Gen.Model.Element e) {
         this.Target = e;
       }
@@ -332,7 +332,7 @@ namespace Complexity {
 
       public FSharpList<EA.Gen.Model.Element> Path;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal PathContinuation(FSharpMap<int, EA.Gen.Model.Element> refMap, EA.Gen.Model.Element e, FSharpList<EA.Gen.Model.Element> l) {
         this.refMap = refMap;
         this.Element = e;
@@ -341,7 +341,7 @@ namespace Complexity {
       public override FSharpList<FSharpList<EA.Gen.Model.Element>> Invoke(FSharpList<FSharpList<EA.Gen.Model.Element>> a, EA.Gen.Model.Element v) {
         // e is put in front of the path before recursing, which keeps the path newest-first.
         // CountPathsThrough relies on that order.
-        return FindPaths(this.refMap, v, Operators.op_Append<EA.Gen.Model.Element>(FSharpList<EA.Gen.Model.Element>.Cons(this.Element, FSharpList<EA.Gen.Model.Element>.Empty), this.Path), a);
+        return FindPaths(this.refMap, v, Operators.op_Append(FSharpList<EA.Gen.Model.Element>.Cons(this.Element, FSharpList<EA.Gen.Model.Element>.Empty), this.Path), a);
       }
     }
 
@@ -349,7 +349,7 @@ namespace Complexity {
     internal sealed class RefMapContainsKey : FSharpFunc<int, bool> {
       public FSharpMap<int, EA.Gen.Model.Element> refMap;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal RefMapContainsKey(FSharpMap<int, EA.Gen.Model.Element> refMap) {
         this.refMap = refMap;
       }
@@ -360,7 +360,7 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class ControlFlowConnectorFilter : FSharpFunc<EA.Gen.Model.Connector, bool> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal ControlFlowConnectorFilter() {
       }
       public override bool Invoke(EA.Gen.Model.Connector c) {
@@ -374,18 +374,18 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class SingletonMetricQuery : FSharpFunc<EA.Gen.Model.ObjectMetric, QuerySource<EA.Gen.Model.ObjectMetric, object>> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal SingletonMetricQuery() {
       }
       public override QuerySource<EA.Gen.Model.ObjectMetric, object> Invoke(EA.Gen.Model.ObjectMetric r) {
-        return new QuerySource<EA.Gen.Model.ObjectMetric, object>(SeqModule.Singleton<EA.Gen.Model.ObjectMetric>(r));
+        return new QuerySource<EA.Gen.Model.ObjectMetric, object>(SeqModule.Singleton(r));
       }
       internal static readonly SingletonMetricQuery Instance = new SingletonMetricQuery();
     }
 
     [Serializable]
     internal sealed class ComplexityMetricFilter : FSharpFunc<EA.Gen.Model.ObjectMetric, bool> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal ComplexityMetricFilter() {
       }
       public override bool Invoke(EA.Gen.Model.ObjectMetric r) {
@@ -398,12 +398,12 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class MetricByNameSelector : FSharpFunc<EA.Gen.Model.ObjectMetric, Tuple<string, EA.Gen.Model.ObjectMetric>> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal MetricByNameSelector() {
       }
       public override Tuple<string, EA.Gen.Model.ObjectMetric> Invoke(EA.Gen.Model.ObjectMetric r) {
         // Keys metrics by name. Turning these pairs into a map keeps only one metric per name.
-        return Tuple.Create<string, EA.Gen.Model.ObjectMetric>(r.Metric, r);
+        return Tuple.Create(r.Metric, r);
       }
       internal static readonly MetricByNameSelector Instance = new MetricByNameSelector();
     }
@@ -421,7 +421,7 @@ namespace Complexity {
       public override Unit Invoke(Tuple<int, EA.Gen.Model.ObjectProblem> tupledArg) {
         var id = tupledArg.Item1;
         var issue = tupledArg.Item2;
-        if (object.Equals(issue, null)) {
+        if (Equals(issue, null)) {
           this.@this.createIssue(id, this.Repository);
           return null;
         } else {
@@ -432,7 +432,7 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class DigitPresenceAccumulator : OptimizedClosures.FSharpFunc<bool, char, bool> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal DigitPresenceAccumulator() {
       }
       /// <summary>
@@ -448,7 +448,7 @@ namespace Complexity {
     internal sealed class DiagramArrayAdapter : FSharpFunc<EA.Gen.Model.Diagram[], Tuple<int, int, int>> {
       public FSharpFunc<IEnumerable<EA.Gen.Model.Diagram>, Tuple<int, int, int>> Inner;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal DiagramArrayAdapter(FSharpFunc<IEnumerable<EA.Gen.Model.Diagram>, Tuple<int, int, int>> inner) {
         this.Inner = inner;
       }
@@ -474,7 +474,7 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class IncrementCounter : OptimizedClosures.FSharpFunc<int, IEnumerable<EA.Gen.Model.Element>, int> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal IncrementCounter() {
       }
       /// <summary>
@@ -492,7 +492,7 @@ namespace Complexity {
 
       public int Total;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal MaxAndSumAccumulator(int max, int total) {
         this.Max = max;
         this.Total = total;
@@ -500,13 +500,13 @@ namespace Complexity {
       public override Tuple<int, int> Invoke(int y) {
         // Keeps the larger length and adds y to the running total.
         int max = (y > this.Max) ? y : this.Max;
-        return Tuple.Create<int, int>(max, this.Total + y);
+        return Tuple.Create(max, this.Total + y);
       }
     }
 
     [Serializable]
     internal sealed class TupleToMaxSumCurry : FSharpFunc<Tuple<int, int>, FSharpFunc<int, Tuple<int, int>>> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal TupleToMaxSumCurry() {
       }
       public override FSharpFunc<int, Tuple<int, int>> Invoke(Tuple<int, int> tupledArg) {
@@ -519,11 +519,11 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class ElementCountSelector : FSharpFunc<IEnumerable<EA.Gen.Model.Element>, int> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal ElementCountSelector() {
       }
       public override int Invoke(IEnumerable<EA.Gen.Model.Element> i) {
-        return CountItems<EA.Gen.Model.Element>(i);
+        return CountItems(i);
       }
       internal static readonly ElementCountSelector Instance = new ElementCountSelector();
     }
@@ -546,17 +546,17 @@ namespace Complexity {
       /// </summary>
       public override Tuple<int, int, int> Invoke(IEnumerable<EA.Gen.Model.Diagram> d) {
         IEnumerable<IEnumerable<EA.Gen.Model.Element>> paths = this.@this.findPaths(this.Element, d);
-        int count = SeqModule.Fold<IEnumerable<EA.Gen.Model.Element>, int>(IncrementCounter.Instance, 0, paths);
+        int count = SeqModule.Fold(IncrementCounter.Instance, 0, paths);
         // The maximum starts at 0, so it is never negative. With the total, the caller can derive
         // an average length.
-        Tuple<int, int> maxAndTotal = SeqModule.Fold<int, Tuple<int, int>>(TupleToMaxSumCurry.Instance, Tuple.Create<int, int>(0, 0), SeqModule.Map<IEnumerable<EA.Gen.Model.Element>, int>(ElementCountSelector.Instance, paths));
-        return Tuple.Create<int, int, int>(count, maxAndTotal.Item1, maxAndTotal.Item2);
+        Tuple<int, int> maxAndTotal = SeqModule.Fold(TupleToMaxSumCurry.Instance, Tuple.Create(0, 0), SeqModule.Map(ElementCountSelector.Instance, paths));
+        return Tuple.Create(count, maxAndTotal.Item1, maxAndTotal.Item2);
       }
     }
 
     [Serializable]
     internal sealed class CountIncrementer<T> : OptimizedClosures.FSharpFunc<int, T, int> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal CountIncrementer() {
       }
       public override int Invoke(int b, T y) {
@@ -580,7 +580,7 @@ namespace Complexity {
 
     [Serializable]
     internal sealed class SumWeightedTuple : OptimizedClosures.FSharpFunc<double, Tuple<int, double>, double> {
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal SumWeightedTuple() {
       }
       public override double Invoke(double a, Tuple<int, double> tupledArg) {
@@ -595,7 +595,7 @@ namespace Complexity {
     internal sealed class VarianceAccumulator : OptimizedClosures.FSharpFunc<double, Tuple<int, double>, double> {
       public double Average;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal VarianceAccumulator(double avg) {
         this.Average = avg;
       }
@@ -613,7 +613,7 @@ namespace Complexity {
     internal sealed class TagPresenceFilter : FSharpFunc<Tuple<int, double>, bool> {
       public FSharpMap<int, EA.Gen.Model.ObjectProperty> curTag;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal TagPresenceFilter(FSharpMap<int, EA.Gen.Model.ObjectProperty> curTag) {
         this.curTag = curTag;
       }
@@ -631,7 +631,7 @@ namespace Complexity {
     internal sealed class TagAbsenceFilter : FSharpFunc<Tuple<int, double>, bool> {
       public FSharpMap<int, EA.Gen.Model.ObjectProperty> curTag;
 
-      [System.Diagnostics.DebuggerNonUserCodeAttribute()]
+      [System.Diagnostics.DebuggerNonUserCode()]
       internal TagAbsenceFilter(FSharpMap<int, EA.Gen.Model.ObjectProperty> curTag) {
         this.curTag = curTag;
       }

@@ -14,39 +14,39 @@ namespace Complexity
     /// Fold step over type names that keeps the first non-null script. Once a script has been
     /// created, later names are ignored.
     /// </summary>
-    [global::System.Serializable]
-    internal sealed class TriggerScriptBinder : global::Microsoft.FSharp.Core.OptimizedClosures.FSharpFunc<global::EA.Gen.Hub.Model.ITriggerScript, string, global::EA.Gen.Hub.Model.ITriggerScript>
+    [Serializable]
+    internal sealed class TriggerScriptBinder : OptimizedClosures.FSharpFunc<ITriggerScript, string, ITriggerScript>
     {
 
-      public global::System.Reflection.Assembly ass;
+      public Assembly ass;
 
-      [global::System.Diagnostics.DebuggerNonUserCode]
-      internal TriggerScriptBinder(global::System.Reflection.Assembly ass)
+      [System.Diagnostics.DebuggerNonUserCode]
+      internal TriggerScriptBinder(Assembly ass)
       {
         this.ass = ass;
       }
 
-      public override global::EA.Gen.Hub.Model.ITriggerScript Invoke(global::EA.Gen.Hub.Model.ITriggerScript current, string typeName)
+      public override ITriggerScript Invoke(ITriggerScript current, string typeName)
       {
-        if (global::Microsoft.FSharp.Core.LanguagePrimitives.HashCompare.GenericEqualityIntrinsic<global::EA.Gen.Hub.Model.ITriggerScript>(current, (global::EA.Gen.Hub.Model.ITriggerScript)null))
+        if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(current, (ITriggerScript)null))
         {
           // The type name lookup ignores case. CreateInstance gives null when the type is not
           // found, so the fold moves on to the next name. The cast throws when the type does not
           // implement ITriggerScript.
-          return (global::EA.Gen.Hub.Model.ITriggerScript)ass.CreateInstance(typeName, true);
+          return (ITriggerScript)ass.CreateInstance(typeName, true);
         }
 
         return current;
       }
     }
 
-    [global::System.Serializable]
-    internal sealed class TypeNameMatcher : global::Microsoft.FSharp.Core.FSharpFunc<string, bool>
+    [Serializable]
+    internal sealed class TypeNameMatcher : FSharpFunc<string, bool>
     {
 
       public string name;
 
-      [global::System.Diagnostics.DebuggerNonUserCode]
+      [System.Diagnostics.DebuggerNonUserCode]
       internal TypeNameMatcher(string name)
       {
         this.name = name;
@@ -62,10 +62,10 @@ namespace Complexity
       }
     }
 
-    [global::System.Serializable]
-    internal sealed class AssemblyFilter : global::Microsoft.FSharp.Core.FSharpFunc<global::System.Reflection.Assembly, bool>
+    [Serializable]
+    internal sealed class AssemblyFilter : FSharpFunc<Assembly, bool>
     {
-      [global::System.Diagnostics.DebuggerNonUserCode]
+      [System.Diagnostics.DebuggerNonUserCode]
       internal AssemblyFilter()
       {
       }
@@ -74,16 +74,16 @@ namespace Complexity
       /// Keeps assemblies whose CodeBase contains the upper-case text DLL. The test is case
       /// sensitive, so a path that only contains dll in lower case is skipped.
       /// </summary>
-      public override bool Invoke(global::System.Reflection.Assembly assembly)
+      public override bool Invoke(Assembly assembly)
       {
         return assembly.GetName().CodeBase.Contains("DLL");
       }
 
-      internal static readonly ScriptLoader.AssemblyFilter Instance;
+      internal static readonly AssemblyFilter Instance;
 
       static AssemblyFilter()
       {
-        global::Complexity.ScriptLoader.AssemblyFilter.Instance = new global::Complexity.ScriptLoader.AssemblyFilter();
+        Instance = new AssemblyFilter();
       }
     }
 

@@ -30,13 +30,13 @@ namespace EA.Gen.Hub.Script
           packageComplexity(db, guid);
         else
         {
-          Diagram diagram = db.Diagrams.Where<Diagram>(d => d.GUID == guid).FirstOrDefault<Diagram>();
+          Diagram diagram = db.Diagrams.Where(d => d.GUID == guid).FirstOrDefault();
           if (diagram == null)
             return;
           if (diagram.ParentID.HasValue && diagram.ParentID.Value != 0)
-            elementComplexity(db, db.Elements.Where<Element>(e => e.Id == diagram.ParentID.Value).Select(e => e.GUID).FirstOrDefault());
+            elementComplexity(db, db.Elements.Where(e => e.Id == diagram.ParentID.Value).Select(e => e.GUID).FirstOrDefault());
           else
-            packageComplexity(db, db.Packages.Where<Package>(p => p.Id == diagram.PackageId).Select(p => p.GUID).FirstOrDefault());
+            packageComplexity(db, db.Packages.Where(p => p.Id == diagram.PackageId).Select(p => p.GUID).FirstOrDefault());
         }
       }
     }
@@ -92,7 +92,7 @@ namespace EA.Gen.Hub.Script
         tupleArray2[index1] = new Tuple<int, int>(count, count1);
       }
       // Folds the per-diagram pairs component-wise, starting from (0, 0).
-      Tuple<int, int> tuple2 = ArrayModule.Fold<Tuple<int, int>, Tuple<int, int>>(reduction, state, tupleArray);
+      Tuple<int, int> tuple2 = ArrayModule.Fold(reduction, state, tupleArray);
       int links = tuple2.Item1;
       int elements = tuple2.Item2;
       double num1 = (double) links;
@@ -110,7 +110,7 @@ namespace EA.Gen.Hub.Script
     {
       // Indexes the existing metrics by key so GetOrAddMetric can reuse a matching metric. With
       // duplicate keys, Map.ofSeq keeps the last one.
-      FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq<string, ObjectMetric>(e.Metrics.Select<ObjectMetric, Tuple<string, ObjectMetric>>(m => new Tuple<string, ObjectMetric>(m.Key, m)));
+      FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq(e.Metrics.Select(m => new Tuple<string, ObjectMetric>(m.Key, m)));
       MetricStore.GetOrAddMetric(e, obj, "Cyclomatic Complexity").EValue = new double?(c);
       MetricStore.GetOrAddMetric(e, obj, "Nodes").EValue = new double?(n);
       MetricStore.GetOrAddMetric(e, obj, "Edges").EValue = new double?(a);
@@ -122,7 +122,7 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal Tuple<double, double> getMetric(Sparx db, Element e)
     {
-      FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq<string, ObjectMetric>(e.Metrics.Select<ObjectMetric, Tuple<string, ObjectMetric>>(m => new Tuple<string, ObjectMetric>(m.Key, m)));
+      FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq(e.Metrics.Select(m => new Tuple<string, ObjectMetric>(m.Key, m)));
       return new Tuple<double, double>(MetricStore.GetMetricValue(obj, "Nodes"), MetricStore.GetMetricValue(obj, "Edges"));
     }
 
@@ -133,7 +133,7 @@ namespace EA.Gen.Hub.Script
     internal void aggMetric(Sparx db, Element e, double n, double a)
     {
       CyclomaticComplexity _this = this;
-      FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq<string, ObjectMetric>(e.Metrics.Select<ObjectMetric, Tuple<string, ObjectMetric>>(m => new Tuple<string, ObjectMetric>(m.Key, m)));
+      FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq(e.Metrics.Select(m => new Tuple<string, ObjectMetric>(m.Key, m)));
       double num = _this.simpleComplexity(a, n);
       MetricStore.GetOrAddZeroMetric(e, obj, "Cyclomatic Complexity").EValue = new double?(num);
       MetricStore.GetOrAddZeroMetric(e, obj, "Aggregate Nodes").EValue = new double?(n);
@@ -148,7 +148,7 @@ namespace EA.Gen.Hub.Script
     internal void elementComplexity(Sparx db, string guid)
     {
       CyclomaticComplexity _this = this;
-      Element element = db.Elements.Where<Element>(r => r.GUID == guid).FirstOrDefault<Element>();
+      Element element = db.Elements.Where(r => r.GUID == guid).FirstOrDefault();
       if (element == null)
         return;
       if (string.Equals(element.ObjectType, "Package"))
@@ -159,7 +159,7 @@ namespace EA.Gen.Hub.Script
       {
         // ParentID.Value is used inside the query expression, so it is translated to SQL rather
         // than evaluated in memory.
-        Diagram diagram = db.Diagrams.Where<Diagram>(d => d.ParentID.Value == element.Id).FirstOrDefault<Diagram>();
+        Diagram diagram = db.Diagrams.Where(d => d.ParentID.Value == element.Id).FirstOrDefault();
         if (diagram == null)
           return;
         Tuple<double, double, double> tuple = _this.complexity(new Diagram[1]
@@ -193,7 +193,7 @@ namespace EA.Gen.Hub.Script
         item1 = tuple.Item1;
         item2 = tuple.Item2;
         CyclomaticComplexity _this_ = _this;
-        Diagram[] array = db.Diagrams.Where<Diagram>(d => d.PackageId.HasValue && d.PackageId.Value == item1.Id).ToArray<Diagram>();
+        Diagram[] array = db.Diagrams.Where(d => d.PackageId.HasValue && d.PackageId.Value == item1.Id).ToArray();
         Tuple<double, double, double> tuple1 = _this_.complexity(array);
         double x;
         double a;
@@ -201,7 +201,7 @@ namespace EA.Gen.Hub.Script
         _this.metric(db, item2, x = tuple1.Item1, a = tuple1.Item2, elements = tuple1.Item3);
       }
       else
-        Log.Error<string>("Package {0} not found", guid);
+        Log.Error("Package {0} not found", guid);
       // Runs even when the package is not found, so other pending changes are saved as well.
       int num = db.SaveChanges();
     }
@@ -214,7 +214,7 @@ namespace EA.Gen.Hub.Script
       CyclomaticComplexity _this = this;
       // AsEnumerable moves the Tuple construction out of the query, since the query provider
       // cannot translate Tuple constructors.
-      Tuple<Element, Diagram>[] tuple = db.Elements.Join(db.Diagrams, e => e.DiagramId.Value, d => d.Id, (e, d) => new { e, d }).Where(x => x.e.DiagramId.HasValue).AsEnumerable().Select(x => new Tuple<Element, Diagram>(x.e, x.d)).ToArray<Tuple<Element, Diagram>>();
+      Tuple<Element, Diagram>[] tuple = db.Elements.Join(db.Diagrams, e => e.DiagramId.Value, d => d.Id, (e, d) => new { e, d }).Where(x => x.e.DiagramId.HasValue).AsEnumerable().Select(x => new Tuple<Element, Diagram>(x.e, x.d)).ToArray();
       if (tuple == null)
         throw new ArgumentNullException("array");
       Tuple<Element, Tuple<double, double, double>>[] tupleArray1 = new Tuple<Element, Tuple<double, double, double>>[tuple.Length];
@@ -251,8 +251,8 @@ namespace EA.Gen.Hub.Script
       CyclomaticComplexity _this = this;
       // All package diagrams are loaded once and then split per package in memory by
       // DiagramsInPackage.
-      Diagram[] array1 = db.Diagrams.Where<Diagram>(d => d.PackageId.HasValue).ToArray<Diagram>();
-      Tuple<int, Element>[] array2 = db.Packages.Join(db.Elements, p => p.GUID, e => e.GUID, (p, e) => new { p.Id, e }).AsEnumerable().Select(x => new Tuple<int, Element>(x.Id, x.e)).ToArray<Tuple<int, Element>>();
+      Diagram[] array1 = db.Diagrams.Where(d => d.PackageId.HasValue).ToArray();
+      Tuple<int, Element>[] array2 = db.Packages.Join(db.Elements, p => p.GUID, e => e.GUID, (p, e) => new { p.Id, e }).AsEnumerable().Select(x => new Tuple<int, Element>(x.Id, x.e)).ToArray();
       if (array2 == null)
         throw new ArgumentNullException("array");
       Tuple<Element, Diagram[]>[] tupleArray1 = new Tuple<Element, Diagram[]>[array2.Length];
@@ -297,10 +297,10 @@ namespace EA.Gen.Hub.Script
     internal Tuple<double, double> aggregatePackage(Sparx db, Package p)
     {
       CyclomaticComplexity _this = this;
-      Element element = db.Elements.Where<Element>(el => el.GUID == p.GUID).FirstOrDefault<Element>();
+      Element element = db.Elements.Where(el => el.GUID == p.GUID).FirstOrDefault();
       if (element == null)
         return new Tuple<double, double>(0.0, 0.0);
-      Package[] children = db.Packages.Where<Package>(child => child.ParentId.HasValue && child.ParentId.Value == p.Id).ToArray<Package>();
+      Package[] children = db.Packages.Where(child => child.ParentId.HasValue && child.ParentId.Value == p.Id).ToArray();
       if (children == null)
         throw new ArgumentNullException("array");
       Tuple<double, double>[] array1 = new Tuple<double, double>[children.Length];
@@ -313,7 +313,7 @@ namespace EA.Gen.Hub.Script
       // children (2, 1) and (5, 5) gives (11, 9).
       Tuple<double, double> state = _this.getMetric(db, element);
       Tuple<double, double>[] array2 = array1;
-      Tuple<double, double> tuple = ArrayModule.Fold<Tuple<double, double>, Tuple<double, double>>(reduction, state, array2);
+      Tuple<double, double> tuple = ArrayModule.Fold(reduction, state, array2);
       double x;
       double a1;
       complexityCyclomaticComplexity.aggMetric(db, element, x = tuple.Item1, a1 = tuple.Item2);

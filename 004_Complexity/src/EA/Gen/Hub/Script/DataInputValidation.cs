@@ -9,7 +9,7 @@ using EA.Gen.Model;
 namespace EA.Gen.Hub.Script
 {
     [Serializable]
-    public partial class DataInputValidation : Quartz.IJob, EA.Gen.Hub.Model.ITriggerScript
+    public partial class DataInputValidation : Quartz.IJob, ITriggerScript
     {
 
         public DataInputValidation()
@@ -63,7 +63,7 @@ namespace EA.Gen.Hub.Script
         /// against t.Id, so it shows on the action and not on the data.
         /// </summary>
         internal void createProblem(Element e, Element t, Sparx db) {
-            EA.Gen.Model.ObjectProblem objProb = new EA.Gen.Model.ObjectProblem();
+            ObjectProblem objProb = new ObjectProblem();
             objProb.Problem =
                 problemName(e, t);
             objProb.ProblemType = "Issue";
@@ -72,7 +72,7 @@ namespace EA.Gen.Hub.Script
             objProb.ElementId = t.Id;
             objProb.ProblemNotes = t.Name + " reads " + e.ObjectType + " <a href=\"$element://" + e.GUID + "\"><font color=\"#0000ff\"><u>" +
                              e.Name + "</u></font></a>, but no prior step has written it";
-            EA.Gen.Model.ObjectProblem newObjProb;
+            ObjectProblem newObjProb;
             // Add only stages the row in the context. Nothing is stored until the caller saves db.
             newObjProb = db.ObjectProblems.Add(objProb);
 

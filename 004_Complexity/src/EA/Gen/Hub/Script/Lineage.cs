@@ -29,7 +29,7 @@ namespace EA.Gen.Hub.Script
         internal void apply(Element e, Sparx db)
         {
             var lineage = new System.Text.StringBuilder();
-            foreach (EA.Gen.Model.Attribute attr in e.Attributes.ToArray())
+            foreach (Gen.Model.Attribute attr in e.Attributes.ToArray())
             {
                 AttributeTag tag = attr.Tags.FirstOrDefault(t => t.Property == "Lineage") ?? newLineageAttribute(attr, db);
                 if (string.IsNullOrEmpty(tag.Value))
@@ -47,7 +47,7 @@ namespace EA.Gen.Hub.Script
         /// <summary>
         /// The tag is created with no value. The caller fills it in.
         /// </summary>
-        internal AttributeTag newLineageAttribute(EA.Gen.Model.Attribute attr, Sparx db)
+        internal AttributeTag newLineageAttribute(Gen.Model.Attribute attr, Sparx db)
         {   AttributeTag newLineage = new AttributeTag();
             newLineage.Property = "Lineage";
             // The GUID is wrapped in braces to form the "{...}" string stored in the tag.
