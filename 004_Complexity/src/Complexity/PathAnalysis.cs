@@ -17,7 +17,7 @@ namespace Complexity
             ICollection<DiagramObject> a = d.Elements;
             // Diagram objects whose Element is null are dropped, so the list holds only real model
             // elements. An empty diagram gives an empty list.
-            return SeqModule.ToList(SeqModule.Filter((FSharpFunc<Element, bool>)b, SeqModule.Map((FSharpFunc<DiagramObject, Element>)SelectElement.Instance, (IEnumerable<DiagramObject>)a)));
+            return SeqModule.ToList(SeqModule.Filter(b, SeqModule.Map(SelectElement.Instance, a)));
         }
         /// <summary>
         /// Decides whether the walk has come back to e through a loop it has already gone round. l
@@ -34,7 +34,7 @@ namespace Complexity
             FSharpList<Element> a = FSharpList<Element>.Empty;
             // An empty ancestor list cannot contain a loop. Returning early here also skips the
             // fold below.
-            if (l.Equals((object)a, LanguagePrimitives.GenericEqualityComparer))
+            if (l.Equals(a, LanguagePrimitives.GenericEqualityComparer))
             {
                 return 0;
             }
@@ -44,14 +44,14 @@ namespace Complexity
             FSharpList<FSharpList<int>> c = FSharpList<FSharpList<int>>.Cons(FSharpList<int>.Cons(b, FSharpList<int>.Empty), FSharpList<FSharpList<int>>.Empty);
             FSharpList<int> d = FSharpList<int>.Empty;
             Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> g = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(c, d);
-            Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> h = ListModule.Fold((FSharpFunc<Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>, FSharpFunc<Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>>>)new CreatePathState(b), g, ListModule.Filter((FSharpFunc<Element, bool>)IsNotStartOrEnd.Instance, l));
+            Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> h = ListModule.Fold(new CreatePathState(b), g, ListModule.Filter(IsNotStartOrEnd.Instance, l));
             FSharpList<FSharpList<int>> i = ListModule.Reverse(h.Item1);
             // Ids collected after the last occurrence of e are still only in h.Item2. They are
             // added to the oldest segment so that no ancestor is left out of the comparison.
             FSharpList<FSharpList<int>> m = Operators.op_Append(ListModule.Tail(i), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head(i), h.Item2), FSharpList<FSharpList<int>>.Empty));
             // SumMinusOne subtracts one for each segment's match with itself. A set of
             // all-distinct segments therefore sums to exactly 0.
-            return ListModule.Fold((FSharpFunc<int, FSharpFunc<int, int>>)SumMinusOne.Instance, 0, ListModule.Map((FSharpFunc<FSharpList<int>, int>)new CountSetsContaining(m), m));
+            return ListModule.Fold(SumMinusOne.Instance, 0, ListModule.Map(new CountSetsContaining(m), m));
         }
         /// <summary>
         /// Depth-first enumeration of every route from e to an EndEvent along sequence flows. The
@@ -62,7 +62,7 @@ namespace Complexity
         /// </summary>
         internal static FSharpList<FSharpList<Element>> FindPaths(FSharpMap<int, Element> refMap, Element e, FSharpList<Element> l, FSharpList<FSharpList<Element>> paths)
         {
-            int a = ListModule.Filter((FSharpFunc<Element, bool>)new HasSameId(e), l).Length;
+            int a = ListModule.Filter(new HasSameId(e), l).Length;
             // An element may be revisited, but the branch is cut once the same loop would repeat.
             // Cutting discards the partial route entirely, with no entry added to paths. Without
             // this check, any cycle in the diagram would recurse without end.
@@ -92,7 +92,7 @@ namespace Complexity
                 ICollection<Connector> d = e.StartConnectors;
                 // Only ControlFlow connectors with the SequenceFlow stereotype and a target id are
                 // followed. Other connectors leaving e are ignored.
-                c = ArrayModule.Filter((FSharpFunc<Connector, bool>)w, SeqModule.ToArray((IEnumerable<Connector>)d));
+                c = ArrayModule.Filter(w, SeqModule.ToArray(d));
                 if (c == null)
                 {
                     throw new ArgumentNullException("array");
@@ -145,7 +145,7 @@ namespace Complexity
         internal static ObjectMetric GetOrAddComplexityMetric(Element e, FSharpMap<string, ObjectMetric> set, string name)
         {
             FSharpOption<ObjectMetric> a = set.TryFind(name);
-            if ((object)a != null)
+            if (a != null)
             {
                 return a.Value;
             }
@@ -288,7 +288,7 @@ namespace Complexity
             }
             public override bool Invoke(Element i)
             {
-                return !LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(i, (Element)null);
+                return !LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(i, null);
             }
             internal static readonly IsNotNullElement Instance = new IsNotNullElement();
         }
@@ -414,7 +414,7 @@ namespace Complexity
 
             public override int Invoke(int x, FSharpList<int> y)
             {
-                if (this.Path.Equals((object)y, LanguagePrimitives.GenericEqualityComparer))
+                if (this.Path.Equals(y, LanguagePrimitives.GenericEqualityComparer))
                 {
                     return x + 1;
                 }
@@ -436,7 +436,7 @@ namespace Complexity
             }
             public override int Invoke(FSharpList<int> i)
             {
-                return ListModule.Fold((FSharpFunc<int, FSharpFunc<FSharpList<int>, int>>)new CountMatchingPath(i), 0, this.sets);
+                return ListModule.Fold(new CountMatchingPath(i), 0, this.sets);
             }
         }
 
@@ -587,7 +587,7 @@ namespace Complexity
             {
                 int a = tupledArg.Item1;
                 ObjectProblem b = tupledArg.Item2;
-                if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(b, (ObjectProblem)null))
+                if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(b, null))
                 {
                     this.@this.createIssue(a, this.db);
                     return null;
@@ -757,8 +757,8 @@ namespace Complexity
             public override Tuple<int, int, int> Invoke(IEnumerable<Diagram> d)
             {
                 IEnumerable<IEnumerable<Element>> a = this.@this.findPaths(this.Start, d);
-                int b = SeqModule.Fold((FSharpFunc<int, FSharpFunc<IEnumerable<Element>, int>>)IncrementCount.Instance, 0, a);
-                Tuple<int, int> c = SeqModule.Fold((FSharpFunc<Tuple<int, int>, FSharpFunc<int, Tuple<int, int>>>)RunningMaxSumFactory.Instance, new Tuple<int, int>(0, 0), SeqModule.Map((FSharpFunc<IEnumerable<Element>, int>)CountElements.Instance, a));
+                int b = SeqModule.Fold(IncrementCount.Instance, 0, a);
+                Tuple<int, int> c = SeqModule.Fold(RunningMaxSumFactory.Instance, new Tuple<int, int>(0, 0), SeqModule.Map(CountElements.Instance, a));
                 return new Tuple<int, int, int>(b, c.Item1, c.Item2);
             }
         }

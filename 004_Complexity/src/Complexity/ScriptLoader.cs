@@ -28,7 +28,7 @@ namespace Complexity
 
       public override ITriggerScript Invoke(ITriggerScript current, string typeName)
       {
-        if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(current, (ITriggerScript)null))
+        if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(current, null))
         {
           // The type name lookup ignores case. CreateInstance gives null when the type is not
           // found, so the fold moves on to the next name. The cast throws when the type does not

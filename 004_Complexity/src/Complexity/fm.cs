@@ -30,7 +30,7 @@ namespace Complexity
     {
       EA.Gen.Hub.Script.DataInputValidation validation = @this;
       ICollection<ObjectProblem> problems = t.Problems;
-      return SeqModule.Fold((FSharpFunc<bool, FSharpFunc<ObjectProblem, bool>>)new ProblemMatchFolder(e, t, validation), false, (IEnumerable<ObjectProblem>)problems);
+      return SeqModule.Fold(new ProblemMatchFolder(e, t, validation), false, problems);
     }
 
 
@@ -293,7 +293,7 @@ namespace Complexity
       FSharpOption<ObjectMetric> found = @set.TryFind(name);
       // An FSharpOption of None is represented as null, so a null here means the key was not
       // found.
-      if ((object)found == null)
+      if (found == null)
       {
       }
       else
@@ -314,7 +314,7 @@ namespace Complexity
     internal static double GetMetricValue(FSharpMap<string, ObjectMetric> @set, string name)
     {
       FSharpOption<ObjectMetric> found = @set.TryFind(name);
-      if ((object)found == null)
+      if (found == null)
       {
       }
       else
@@ -335,7 +335,7 @@ namespace Complexity
     internal static ObjectMetric GetOrAddZeroMetric(Element e, FSharpMap<string, ObjectMetric> @set, string name)
     {
       FSharpOption<ObjectMetric> found = @set.TryFind(name);
-      if ((object)found == null)
+      if (found == null)
       {
       }
       else
@@ -357,7 +357,7 @@ namespace Complexity
     /// </summary>
     internal static Diagram[] DiagramsInPackage(Diagram[] pd, int i)
     {
-      return ArrayModule.Filter((FSharpFunc<Diagram, bool>)new DiagramPackageFilter(i), pd);
+      return ArrayModule.Filter(new DiagramPackageFilter(i), pd);
     }
 
 

@@ -95,8 +95,8 @@ namespace EA.Gen.Hub.Script
       Tuple<int, int> tuple2 = ArrayModule.Fold(reduction, state, tupleArray);
       int links = tuple2.Item1;
       int elements = tuple2.Item2;
-      double num1 = (double) links;
-      double num2 = (double) elements;
+      double num1 = links;
+      double num2 = elements;
       // simpleComplexity takes edges first, then nodes, the same order aggMetric uses. The tuple
       // order (complexity, nodes, edges) matches the argument order of metric.
       return new Tuple<double, double, double>(_this.simpleComplexity(num1, num2), num2, num1);
