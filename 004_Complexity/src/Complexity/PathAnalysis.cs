@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
-using System.Linq;
-using Quartz;
 using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
 using EA.Gen.Model;
-using System.Data.Entity;
 
 namespace Complexity
 {

@@ -1,9 +1,6 @@
 using System;
-using System.Linq;
 using System.Reflection;
-using Microsoft.FSharp.Collections;
 using Microsoft.FSharp.Core;
-using Microsoft.FSharp.Linq;
 using EA.Gen.Hub.Model;
 
 namespace Complexity

@@ -1,7 +1,6 @@
 using System;
 using Microsoft.FSharp.Core;
 using System.Linq;
-using System.Data.Entity;
 using Microsoft.FSharp.Collections;
 using Serilog;
 using Quartz;

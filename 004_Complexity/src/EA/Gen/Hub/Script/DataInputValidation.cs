@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using EA.Gen.Hub.Model;
-using EA.Gen.Hub.Script;
 using EA.Gen.Model;
 
 

@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using EA.Gen.Hub.Model;
 using EA.Gen.Model;
-using System.Data.Entity;
 using Quartz;
-using Serilog;
 
 
 namespace EA.Gen.Hub.Script
