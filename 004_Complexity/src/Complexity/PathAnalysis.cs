@@ -802,7 +802,6 @@ namespace Complexity
             }
             public override double Invoke(double a, Tuple<int, double> tupledArg)
             {
-                int b = tupledArg.Item1;
                 double c = tupledArg.Item2;
                 return a + c;
             }
@@ -824,7 +823,6 @@ namespace Complexity
             }
             public override double Invoke(double a, Tuple<int, double> tupledArg)
             {
-                int b = tupledArg.Item1;
                 double c = tupledArg.Item2;
                 return a + Math.Pow(c - this.avg, 2.0);
             }
@@ -846,7 +844,6 @@ namespace Complexity
             public override bool Invoke(Tuple<int, double> tupledArg)
             {
                 int a = tupledArg.Item1;
-                double b = tupledArg.Item2;
                 return this.curTag.ContainsKey(a);
             }
         }
@@ -862,7 +859,6 @@ namespace Complexity
             public override bool Invoke(Tuple<int, double> tupledArg)
             {
                 int a = tupledArg.Item1;
-                double b = tupledArg.Item2;
                 return !this.curTag.ContainsKey(a);
             }
         }

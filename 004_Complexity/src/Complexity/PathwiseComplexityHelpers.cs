@@ -836,7 +836,6 @@ namespace Complexity
             /// </summary>
             public override double Invoke(double a, Tuple<int, double> tupledArg)
             {
-                int id = tupledArg.Item1;
                 double y = tupledArg.Item2;
                 return a + y;
             }
@@ -861,7 +860,6 @@ namespace Complexity
             /// </summary>
             public override double Invoke(double a, Tuple<int, double> tupledArg)
             {
-                int id = tupledArg.Item1;
                 double curTagInt = tupledArg.Item2;
                 return a + Math.Pow(curTagInt - this.Average, 2);
             }
@@ -884,7 +882,6 @@ namespace Complexity
             public override bool Invoke(Tuple<int, double> tupledArg)
             {
                 int id = tupledArg.Item1;
-                double y = tupledArg.Item2;
                 return this.curTag.ContainsKey(id);
             }
         }
@@ -906,7 +903,6 @@ namespace Complexity
             public override bool Invoke(Tuple<int, double> tupledArg)
             {
                 int id = tupledArg.Item1;
-                double y = tupledArg.Item2;
                 return this.curTag.ContainsKey(id) == false;
             }
         }

@@ -71,9 +71,8 @@ namespace EA.Gen.Hub.Script
             objProb.ElementId = t.Id;
             objProb.ProblemNotes = t.Name + " reads " + e.ObjectType + " <a href=\"$element://" + e.GUID + "\"><font color=\"#0000ff\"><u>" +
                              e.Name + "</u></font></a>, but no prior step has written it";
-            ObjectProblem newObjProb;
             // Add only stages the row in the context. Nothing is stored until the caller saves db.
-            newObjProb = db.ObjectProblems.Add(objProb);
+            db.ObjectProblems.Add(objProb);
 
         }
 
