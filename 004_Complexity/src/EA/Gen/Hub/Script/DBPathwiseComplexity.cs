@@ -31,9 +31,9 @@ namespace EA.Gen.Hub.Script
       using (Sparx db = ScriptJob.Open(repo))
       {
         Element[] elements = db.Elements.ToArray();
-        SeqModule.Iterate(new PathwiseComplexityHelpers.ElementMeasurer { @this = this, Database = db }, elements);
-        ScriptJob.ClassifyPaths(db, elements, PathwiseComplexityHelpers.WeightSumAccumulator.Instance, average => new PathwiseComplexityHelpers.VarianceAccumulator(average), PathwiseComplexityHelpers.ClassifyValue,
-          tags => new PathwiseComplexityHelpers.TaggedPropertyPresenceTest(tags), tags => new PathwiseComplexityHelpers.TaggedPropertyAbsenceTest(tags), new PathwiseComplexityHelpers.ProblemIssueCreator { @this = this, Database = db });
+        SeqModule.Iterate(new DBPathwiseComplexityHelpers.ElementMeasurer { @this = this, Database = db }, elements);
+        ScriptJob.ClassifyPaths(db, elements, DBPathwiseComplexityHelpers.WeightSumAccumulator.Instance, average => new DBPathwiseComplexityHelpers.VarianceAccumulator(average), DBPathwiseComplexityHelpers.ClassifyValue,
+          tags => new DBPathwiseComplexityHelpers.TaggedPropertyPresenceTest(tags), tags => new DBPathwiseComplexityHelpers.TaggedPropertyAbsenceTest(tags), new DBPathwiseComplexityHelpers.ProblemIssueCreator { @this = this, Database = db });
         db.SaveChanges();
       }
     }
@@ -43,11 +43,11 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal IEnumerable<IEnumerable<Element>> findPaths(Element start, IEnumerable<Diagram> diagrams)
     {
-      FSharpList<Element> elements = SeqModule.Fold(PathwiseComplexityHelpers.DiagramElementAppender.Instance, FSharpList<Element>.Empty, diagrams);
-      FSharpMap<int, Element> refMap = MapModule.OfList(ListModule.Map(PathwiseComplexityHelpers.ElementIdPairer.Instance, elements));
-      FSharpList<Element> starts = ListModule.Filter(PathwiseComplexityHelpers.StartOrIntermediateEventFilter.Instance, elements);
-      FSharpList<FSharpList<Element>> paths = ListModule.Fold(new PathwiseComplexityHelpers.PathCollector(refMap), FSharpList<FSharpList<Element>>.Empty, starts);
-      return ListModule.Map(PathwiseComplexityHelpers.ElementListAsSequence.Instance, paths);
+      FSharpList<Element> elements = SeqModule.Fold(DBPathwiseComplexityHelpers.DiagramElementAppender.Instance, FSharpList<Element>.Empty, diagrams);
+      FSharpMap<int, Element> refMap = MapModule.OfList(ListModule.Map(DBPathwiseComplexityHelpers.ElementIdPairer.Instance, elements));
+      FSharpList<Element> starts = ListModule.Filter(DBPathwiseComplexityHelpers.StartOrIntermediateEventFilter.Instance, elements);
+      FSharpList<FSharpList<Element>> paths = ListModule.Fold(new DBPathwiseComplexityHelpers.PathCollector(refMap), FSharpList<FSharpList<Element>>.Empty, starts);
+      return ListModule.Map(DBPathwiseComplexityHelpers.ElementListAsSequence.Instance, paths);
     }
 
     /// <summary>
@@ -56,8 +56,8 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal void measure(Element e, Sparx db)
     {
-      FSharpMap<string, ObjectMetric> set = MapModule.OfSeq(SeqModule.Map(PathwiseComplexityHelpers.MetricNameKeyer.Instance, SeqModule.Filter(PathwiseComplexityHelpers.ComplexityMetricFilter.Instance, e.Metrics)));
-      ScriptJob.WritePaths(PathwiseComplexityHelpers.CreatePathComplexityCalculator(this, e).Invoke(ScriptJob.Diagrams(db, e)), name => PathwiseComplexityHelpers.GetOrAddComplexityMetric(e, set, name));
+      FSharpMap<string, ObjectMetric> set = MapModule.OfSeq(SeqModule.Map(DBPathwiseComplexityHelpers.MetricNameKeyer.Instance, SeqModule.Filter(DBPathwiseComplexityHelpers.ComplexityMetricFilter.Instance, e.Metrics)));
+      ScriptJob.WritePaths(DBPathwiseComplexityHelpers.CreatePathComplexityCalculator(this, e).Invoke(ScriptJob.Diagrams(db, e)), name => DBPathwiseComplexityHelpers.GetOrAddComplexityMetric(e, set, name));
     }
 
     internal void createIssue(int elementId, Sparx db)

@@ -9,7 +9,7 @@ using Microsoft.FSharp.Core;
 
 namespace Complexity
 {
-    internal static partial class PathwiseComplexityHelpers
+    internal static partial class DBPathwiseComplexityHelpers
     {
         /// <summary>
         /// Maps each diagram object to its element and drops objects whose element is null.
