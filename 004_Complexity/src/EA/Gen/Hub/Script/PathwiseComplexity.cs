@@ -31,9 +31,9 @@ namespace EA.Gen.Hub.Script
       using (Sparx db = ScriptJob.Open(repo))
       {
         Element[] elements = db.Elements.ToArray();
-        SeqModule.Iterate(new PathwiseHelpers.MeasureElementAction { @this = this, Repository = db }, elements);
-        ScriptJob.ClassifyPaths(db, elements, PathwiseHelpers.SumWeightedTuple.Instance, average => new PathwiseHelpers.VarianceAccumulator(average), PathwiseHelpers.ClassifyValue,
-          tags => new PathwiseHelpers.TagPresenceFilter(tags), tags => new PathwiseHelpers.TagAbsenceFilter(tags), new PathwiseHelpers.IssueCreator { @this = this, Repository = db });
+        SeqModule.Iterate(new PathwiseComplexityHelpers.MeasureElementAction { @this = this, Repository = db }, elements);
+        ScriptJob.ClassifyPaths(db, elements, PathwiseComplexityHelpers.SumWeightedTuple.Instance, average => new PathwiseComplexityHelpers.VarianceAccumulator(average), PathwiseComplexityHelpers.ClassifyValue,
+          tags => new PathwiseComplexityHelpers.TagPresenceFilter(tags), tags => new PathwiseComplexityHelpers.TagAbsenceFilter(tags), new PathwiseComplexityHelpers.IssueCreator { @this = this, Repository = db });
         db.SaveChanges();
       }
     }
@@ -43,11 +43,11 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal IEnumerable<IEnumerable<Element>> findPaths(Element start, IEnumerable<Diagram> diagrams)
     {
-      FSharpList<Element> elements = SeqModule.Fold(PathwiseHelpers.AppendDiagramElements.Instance, FSharpList<Element>.Empty, diagrams);
-      FSharpMap<int, Element> refMap = MapModule.OfList(ListModule.Map(PathwiseHelpers.ElementWithId.Instance, elements));
-      FSharpList<Element> starts = ListModule.Filter(PathwiseHelpers.StartEventFilter.Instance, elements);
-      FSharpList<FSharpList<Element>> paths = ListModule.Fold(new PathwiseHelpers.PathExtender(refMap), FSharpList<FSharpList<Element>>.Empty, starts);
-      return ListModule.Map(PathwiseHelpers.ListToSequence.Instance, paths);
+      FSharpList<Element> elements = SeqModule.Fold(PathwiseComplexityHelpers.AppendDiagramElements.Instance, FSharpList<Element>.Empty, diagrams);
+      FSharpMap<int, Element> refMap = MapModule.OfList(ListModule.Map(PathwiseComplexityHelpers.ElementWithId.Instance, elements));
+      FSharpList<Element> starts = ListModule.Filter(PathwiseComplexityHelpers.StartEventFilter.Instance, elements);
+      FSharpList<FSharpList<Element>> paths = ListModule.Fold(new PathwiseComplexityHelpers.PathExtender(refMap), FSharpList<FSharpList<Element>>.Empty, starts);
+      return ListModule.Map(PathwiseComplexityHelpers.ListToSequence.Instance, paths);
     }
 
     /// <summary>
@@ -56,8 +56,8 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal void measure(Element e, Sparx db)
     {
-      FSharpMap<string, ObjectMetric> set = MapModule.OfSeq(SeqModule.Map(PathwiseHelpers.MetricByNameSelector.Instance, SeqModule.Filter(PathwiseHelpers.ComplexityMetricFilter.Instance, e.Metrics)));
-      ScriptJob.WritePaths(PathwiseHelpers.CreateMeasure(this, e).Invoke(ScriptJob.Diagrams(db, e)), name => PathwiseHelpers.GetOrAddComplexityMetric(e, set, name));
+      FSharpMap<string, ObjectMetric> set = MapModule.OfSeq(SeqModule.Map(PathwiseComplexityHelpers.MetricByNameSelector.Instance, SeqModule.Filter(PathwiseComplexityHelpers.ComplexityMetricFilter.Instance, e.Metrics)));
+      ScriptJob.WritePaths(PathwiseComplexityHelpers.CreateMeasure(this, e).Invoke(ScriptJob.Diagrams(db, e)), name => PathwiseComplexityHelpers.GetOrAddComplexityMetric(e, set, name));
     }
 
     internal void createIssue(int elementId, Sparx db)

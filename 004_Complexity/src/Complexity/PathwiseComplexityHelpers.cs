@@ -9,7 +9,7 @@ namespace Complexity {
   using System;
 
 
-  internal static partial class PathwiseHelpers {
+  internal static partial class PathwiseComplexityHelpers {
 
     /// <summary>
     /// Diagram objects whose element is null are dropped, so later steps can read Id and Stereotype
