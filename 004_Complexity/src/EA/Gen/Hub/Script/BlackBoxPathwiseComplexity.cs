@@ -31,9 +31,9 @@ namespace EA.Gen.Hub.Script
       using (Sparx db = ScriptJob.Open(repo))
       {
         Element[] elements = db.Elements.ToArray();
-        SeqModule.Iterate(new PathAnalysis.MeasureElementAction { @this = this, db = db }, elements);
-        ScriptJob.ClassifyPaths(db, elements, PathAnalysis.SumWeighted.Instance, average => new PathAnalysis.SumSquaredDeviation(average), PathAnalysis.ClassifyValue,
-          tags => new PathAnalysis.HasPropertyTag(tags), tags => new PathAnalysis.LacksPropertyTag(tags), new PathAnalysis.CreateIssueForProblem { @this = this, db = db });
+        SeqModule.Iterate(new BlackBoxPathwiseComplexityHelpers.MeasureElementAction { @this = this, db = db }, elements);
+        ScriptJob.ClassifyPaths(db, elements, BlackBoxPathwiseComplexityHelpers.SumWeighted.Instance, average => new BlackBoxPathwiseComplexityHelpers.SumSquaredDeviation(average), BlackBoxPathwiseComplexityHelpers.ClassifyValue,
+          tags => new BlackBoxPathwiseComplexityHelpers.HasPropertyTag(tags), tags => new BlackBoxPathwiseComplexityHelpers.LacksPropertyTag(tags), new BlackBoxPathwiseComplexityHelpers.CreateIssueForProblem { @this = this, db = db });
         db.SaveChanges();
       }
     }
@@ -43,11 +43,11 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal IEnumerable<IEnumerable<Element>> findPaths(Element start, IEnumerable<Diagram> diagrams)
     {
-      FSharpList<Element> elements = SeqModule.Fold(PathAnalysis.AppendDiagramElements.Instance, FSharpList<Element>.Empty, diagrams);
-      FSharpMap<int, Element> refMap = MapModule.OfList(ListModule.Map(PathAnalysis.ToIdElementPair.Instance, elements));
-      FSharpList<Element> starts = ListModule.Filter(PathAnalysis.IsStartEvent.Instance, elements);
-      FSharpList<FSharpList<Element>> paths = ListModule.Fold(new PathAnalysis.PathFinder(refMap), FSharpList<FSharpList<Element>>.Empty, starts);
-      return ListModule.Map(PathAnalysis.ElementsAsEnumerable.Instance, paths);
+      FSharpList<Element> elements = SeqModule.Fold(BlackBoxPathwiseComplexityHelpers.AppendDiagramElements.Instance, FSharpList<Element>.Empty, diagrams);
+      FSharpMap<int, Element> refMap = MapModule.OfList(ListModule.Map(BlackBoxPathwiseComplexityHelpers.ToIdElementPair.Instance, elements));
+      FSharpList<Element> starts = ListModule.Filter(BlackBoxPathwiseComplexityHelpers.IsStartEvent.Instance, elements);
+      FSharpList<FSharpList<Element>> paths = ListModule.Fold(new BlackBoxPathwiseComplexityHelpers.PathFinder(refMap), FSharpList<FSharpList<Element>>.Empty, starts);
+      return ListModule.Map(BlackBoxPathwiseComplexityHelpers.ElementsAsEnumerable.Instance, paths);
     }
 
     /// <summary>
@@ -56,8 +56,8 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal void measure(Element e, Sparx db)
     {
-      FSharpMap<string, ObjectMetric> set = MapModule.OfSeq(SeqModule.Map(PathAnalysis.MetricByName.Instance, SeqModule.Filter(PathAnalysis.IsComplexityMetric.Instance, e.Metrics)));
-      ScriptJob.WritePaths(PathAnalysis.BuildElementMeasure(this, e).Invoke(ScriptJob.Diagrams(db, e)), name => PathAnalysis.GetOrAddComplexityMetric(e, set, name));
+      FSharpMap<string, ObjectMetric> set = MapModule.OfSeq(SeqModule.Map(BlackBoxPathwiseComplexityHelpers.MetricByName.Instance, SeqModule.Filter(BlackBoxPathwiseComplexityHelpers.IsComplexityMetric.Instance, e.Metrics)));
+      ScriptJob.WritePaths(BlackBoxPathwiseComplexityHelpers.BuildElementMeasure(this, e).Invoke(ScriptJob.Diagrams(db, e)), name => BlackBoxPathwiseComplexityHelpers.GetOrAddComplexityMetric(e, set, name));
     }
 
     internal void createIssue(int elementId, Sparx db)

@@ -6,7 +6,7 @@ using EA.Gen.Model;
 
 namespace Complexity
 {
-    internal static partial class PathAnalysis
+    internal static partial class BlackBoxPathwiseComplexityHelpers
     {
         internal static FSharpList<Element> GetDiagramElements(Diagram d)
         {
