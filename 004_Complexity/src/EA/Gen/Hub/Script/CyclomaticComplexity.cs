@@ -71,34 +71,22 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal Tuple<double, double, double> complexity(Diagram[] ds)
     {
-
-      CyclomaticComplexity _this = this;
       FSharpFunc<Tuple<int, int>, FSharpFunc<Tuple<int, int>, Tuple<int, int>>> aggregateFunc = FuncConvert.FromFunc<Tuple<int, int>, Tuple<int, int>, Tuple<int, int>>((a, e) => new Tuple<int, int>(a.Item1 + e.Item1, a.Item2 + e.Item2));
-      Tuple<int, int> zero = new Tuple<int, int>(0, 0);
       if (ds == null)
         throw new ArgumentNullException("array");
       Tuple<int, int>[] tupleArray = new Tuple<int, int>[ds.Length];
-      Tuple<int, int> state = zero;
-      FSharpFunc<Tuple<int, int>, FSharpFunc<Tuple<int, int>, Tuple<int, int>>> reduction = aggregateFunc;
       for (int index = 0; index < tupleArray.Length; ++index)
       {
-        Tuple<int, int>[] tupleArray2 = tupleArray;
-        int index1 = index;
         Diagram diagram = ds[index];
-        int count = diagram.Links.Count;
-        diagram = ds[index];
-        int count1 = diagram.Elements.Count;
-        tupleArray2[index1] = new Tuple<int, int>(count, count1);
+        tupleArray[index] = new Tuple<int, int>(diagram.Links.Count, diagram.Elements.Count);
       }
       // Folds the per-diagram pairs component-wise, starting from (0, 0).
-      Tuple<int, int> tuple2 = ArrayModule.Fold(reduction, state, tupleArray);
-      int links = tuple2.Item1;
-      int elements = tuple2.Item2;
-      double num1 = links;
-      double num2 = elements;
+      Tuple<int, int> totals = ArrayModule.Fold(aggregateFunc, new Tuple<int, int>(0, 0), tupleArray);
+      double links = totals.Item1;
+      double elements = totals.Item2;
       // simpleComplexity takes edges first, then nodes, the same order aggMetric uses. The tuple
       // order (complexity, nodes, edges) matches the argument order of metric.
-      return new Tuple<double, double, double>(_this.simpleComplexity(num1, num2), num2, num1);
+      return new Tuple<double, double, double>(simpleComplexity(links, elements), elements, links);
     }
 
     /// <summary>
@@ -110,9 +98,9 @@ namespace EA.Gen.Hub.Script
       // Indexes the existing metrics by key so GetOrAddMetric can reuse a matching metric. With
       // duplicate keys, Map.ofSeq keeps the last one.
       FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq(e.Metrics.Select(m => new Tuple<string, ObjectMetric>(m.Key, m)));
-      MetricStore.GetOrAddMetric(e, obj, "Cyclomatic Complexity").EValue = new double?(c);
-      MetricStore.GetOrAddMetric(e, obj, "Nodes").EValue = new double?(n);
-      MetricStore.GetOrAddMetric(e, obj, "Edges").EValue = new double?(a);
+      MetricStore.GetOrAddMetric(e, obj, "Cyclomatic Complexity").EValue = c;
+      MetricStore.GetOrAddMetric(e, obj, "Nodes").EValue = n;
+      MetricStore.GetOrAddMetric(e, obj, "Edges").EValue = a;
     }
 
     /// <summary>
@@ -131,12 +119,10 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal void aggMetric(Sparx db, Element e, double n, double a)
     {
-      CyclomaticComplexity _this = this;
       FSharpMap<string, ObjectMetric> obj = MapModule.OfSeq(e.Metrics.Select(m => new Tuple<string, ObjectMetric>(m.Key, m)));
-      double num = _this.simpleComplexity(a, n);
-      MetricStore.GetOrAddZeroMetric(e, obj, "Cyclomatic Complexity").EValue = new double?(num);
-      MetricStore.GetOrAddZeroMetric(e, obj, "Aggregate Nodes").EValue = new double?(n);
-      MetricStore.GetOrAddZeroMetric(e, obj, "Aggregate Edges").EValue = new double?(a);
+      MetricStore.GetOrAddZeroMetric(e, obj, "Cyclomatic Complexity").EValue = simpleComplexity(a, n);
+      MetricStore.GetOrAddZeroMetric(e, obj, "Aggregate Nodes").EValue = n;
+      MetricStore.GetOrAddZeroMetric(e, obj, "Aggregate Edges").EValue = a;
     }
 
     /// <summary>
@@ -146,13 +132,12 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal void elementComplexity(Sparx db, string guid)
     {
-      CyclomaticComplexity _this = this;
       Element element = db.Elements.Where(r => r.GUID == guid).FirstOrDefault();
       if (element == null)
         return;
       if (string.Equals(element.ObjectType, "Package"))
       {
-        _this.packageComplexity(db, element.GUID);
+        packageComplexity(db, element.GUID);
       }
       else
       {
@@ -161,15 +146,9 @@ namespace EA.Gen.Hub.Script
         Diagram diagram = db.Diagrams.Where(d => d.ParentID.Value == element.Id).FirstOrDefault();
         if (diagram == null)
           return;
-        Tuple<double, double, double> tuple = _this.complexity(new Diagram[1]
-        {
-          diagram
-        });
-        double x;
-        double a;
-        double elements;
-        _this.metric(db, element, x = tuple.Item1, a = tuple.Item2, elements = tuple.Item3);
-        int num = db.SaveChanges();
+        Tuple<double, double, double> tuple = complexity(new[] { diagram });
+        metric(db, element, tuple.Item1, tuple.Item2, tuple.Item3);
+        db.SaveChanges();
       }
     }
 
@@ -179,7 +158,6 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal void packageComplexity(Sparx db, string guid)
     {
-      CyclomaticComplexity _this = this;
       // Package and element are matched by sharing the same GUID.
       var row = db.Packages.Join(db.Elements, p => p.GUID, e => e.GUID, (p, e) => new { p, e }).Where(x => x.e.GUID == guid).FirstOrDefault();
       Tuple<Package, Element> tuple = row == null ? null : new Tuple<Package, Element>(row.p, row.e);
@@ -188,21 +166,14 @@ namespace EA.Gen.Hub.Script
       // With the inner join, a non-null row yields both the package and the element.
       if (item1 != null || item2 != null)
       {
-        tuple = new Tuple<Package, Element>(item1, item2);
-        item1 = tuple.Item1;
-        item2 = tuple.Item2;
-        CyclomaticComplexity _this_ = _this;
         Diagram[] array = db.Diagrams.Where(d => d.PackageId.HasValue && d.PackageId.Value == item1.Id).ToArray();
-        Tuple<double, double, double> tuple1 = _this_.complexity(array);
-        double x;
-        double a;
-        double elements;
-        _this.metric(db, item2, x = tuple1.Item1, a = tuple1.Item2, elements = tuple1.Item3);
+        Tuple<double, double, double> measured = complexity(array);
+        metric(db, item2, measured.Item1, measured.Item2, measured.Item3);
       }
       else
         Log.Error("Package {0} not found", guid);
       // Runs even when the package is not found, so other pending changes are saved as well.
-      int num = db.SaveChanges();
+      db.SaveChanges();
     }
 
     /// <summary>
@@ -210,7 +181,6 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal void allElementComplexity(Sparx db)
     {
-      CyclomaticComplexity _this = this;
       // AsEnumerable moves the Tuple construction out of the query, since the query provider
       // cannot translate Tuple constructors.
       Tuple<Element, Diagram>[] tuple = db.Elements.Join(db.Diagrams, e => e.DiagramId.Value, d => d.Id, (e, d) => new { e, d }).Where(x => x.e.DiagramId.HasValue).AsEnumerable().Select(x => new Tuple<Element, Diagram>(x.e, x.d)).ToArray();
@@ -219,25 +189,13 @@ namespace EA.Gen.Hub.Script
       Tuple<Element, Tuple<double, double, double>>[] tupleArray1 = new Tuple<Element, Tuple<double, double, double>>[tuple.Length];
       for (int index = 0; index < tupleArray1.Length; ++index)
       {
-        Tuple<Element, Tuple<double, double, double>>[] tupleArray2 = tupleArray1;
-        int index1 = index;
-        Tuple<Element, Diagram> tuple1 = tuple[index];
-        Element element = tuple1.Item1;
-        Diagram diagram = tuple1.Item2;
-        Tuple<Element, Tuple<double, double, double>> tuple2 = new Tuple<Element, Tuple<double, double, double>>(element, _this.complexity(new Diagram[1]
-        {
-          diagram
-        }));
-        tupleArray2[index1] = tuple2;
+        Tuple<Element, Diagram> pair = tuple[index];
+        tupleArray1[index] = new Tuple<Element, Tuple<double, double, double>>(pair.Item1, complexity(new[] { pair.Item2 }));
       }
-      Tuple<Element, Tuple<double, double, double>>[] tupleArray3 = tupleArray1;
-      if (tupleArray3 == null)
-        throw new ArgumentNullException("array");
-      foreach (Tuple<Element, Tuple<double, double, double>> tuple3 in tupleArray3)
+      foreach (Tuple<Element, Tuple<double, double, double>> measured in tupleArray1)
       {
-        Element item1 = tuple3.Item1;
-        Tuple<double, double, double> item2 = tuple3.Item2;
-        _this.metric(db, item1, item2.Item1, item2.Item2, item2.Item3);
+        Tuple<double, double, double> item2 = measured.Item2;
+        metric(db, measured.Item1, item2.Item1, item2.Item2, item2.Item3);
       }
     }
 
@@ -247,7 +205,6 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal void allPackageComplexity(Sparx db)
     {
-      CyclomaticComplexity _this = this;
       // All package diagrams are loaded once and then split per package in memory by
       // DiagramsInPackage.
       Diagram[] array1 = db.Diagrams.Where(d => d.PackageId.HasValue).ToArray();
@@ -257,34 +214,19 @@ namespace EA.Gen.Hub.Script
       Tuple<Element, Diagram[]>[] tupleArray1 = new Tuple<Element, Diagram[]>[array2.Length];
       for (int index = 0; index < tupleArray1.Length; ++index)
       {
-        Tuple<Element, Diagram[]>[] tupleArray2 = tupleArray1;
-        int index1 = index;
         Tuple<int, Element> tuple = array2[index];
-        int id = tuple.Item1;
-        Tuple<Element, Diagram[]> tuple1 = new Tuple<Element, Diagram[]>(tuple.Item2, MetricStore.DiagramsInPackage(array1, id));
-        tupleArray2[index1] = tuple1;
+        tupleArray1[index] = new Tuple<Element, Diagram[]>(tuple.Item2, MetricStore.DiagramsInPackage(array1, tuple.Item1));
       }
-      Tuple<Element, Diagram[]>[] tupleArray3 = tupleArray1;
-      if (tupleArray3 == null)
-        throw new ArgumentNullException("array");
-      Tuple<Element, Tuple<double, double, double>>[] tupleArray4 = new Tuple<Element, Tuple<double, double, double>>[tupleArray3.Length];
-      for (int index = 0; index < tupleArray4.Length; ++index)
+      Tuple<Element, Tuple<double, double, double>>[] tupleArray2 = new Tuple<Element, Tuple<double, double, double>>[tupleArray1.Length];
+      for (int index = 0; index < tupleArray2.Length; ++index)
       {
-        Tuple<Element, Tuple<double, double, double>>[] tupleArray5 = tupleArray4;
-        int index1 = index;
-        Tuple<Element, Diagram[]> tuple = tupleArray3[index];
-        Element element = tuple.Item1;
-        Tuple<Element, Tuple<double, double, double>> tuple1 = new Tuple<Element, Tuple<double, double, double>>(element, _this.complexity(tuple.Item2));
-        tupleArray5[index1] = tuple1;
+        Tuple<Element, Diagram[]> tuple = tupleArray1[index];
+        tupleArray2[index] = new Tuple<Element, Tuple<double, double, double>>(tuple.Item1, complexity(tuple.Item2));
       }
-      Tuple<Element, Tuple<double, double, double>>[] tupleArray6 = tupleArray4;
-      if (tupleArray6 == null)
-        throw new ArgumentNullException("array");
-      foreach (Tuple<Element, Tuple<double, double, double>> tuple2 in tupleArray6)
+      foreach (Tuple<Element, Tuple<double, double, double>> measured in tupleArray2)
       {
-        Element item1 = tuple2.Item1;
-        Tuple<double, double, double> item2 = tuple2.Item2;
-        _this.metric(db, item1, item2.Item1, item2.Item2, item2.Item3);
+        Tuple<double, double, double> item2 = measured.Item2;
+        metric(db, measured.Item1, item2.Item1, item2.Item2, item2.Item3);
       }
     }
 
@@ -295,7 +237,6 @@ namespace EA.Gen.Hub.Script
     /// </summary>
     internal Tuple<double, double> aggregatePackage(Sparx db, Package p)
     {
-      CyclomaticComplexity _this = this;
       Element element = db.Elements.Where(el => el.GUID == p.GUID).FirstOrDefault();
       if (element == null)
         return new Tuple<double, double>(0.0, 0.0);
@@ -305,17 +246,12 @@ namespace EA.Gen.Hub.Script
       Tuple<double, double>[] array1 = new Tuple<double, double>[children.Length];
       // Children are aggregated first, so their aggregate metrics are written before the parent's.
       for (int index = 0; index < array1.Length; ++index)
-        array1[index] = _this.aggregatePackage(db, children[index]);
-      CyclomaticComplexity complexityCyclomaticComplexity = _this;
+        array1[index] = aggregatePackage(db, children[index]);
       FSharpFunc<Tuple<double, double>, FSharpFunc<Tuple<double, double>, Tuple<double, double>>> reduction = FuncConvert.FromFunc<Tuple<double, double>, Tuple<double, double>, Tuple<double, double>>((a, e) => new Tuple<double, double>(a.Item1 + e.Item1, a.Item2 + e.Item2));
       // The fold starts from the package's own stored counts. For example, own (4, 3) plus
       // children (2, 1) and (5, 5) gives (11, 9).
-      Tuple<double, double> state = _this.getMetric(db, element);
-      Tuple<double, double>[] array2 = array1;
-      Tuple<double, double> tuple = ArrayModule.Fold(reduction, state, array2);
-      double x;
-      double a1;
-      complexityCyclomaticComplexity.aggMetric(db, element, x = tuple.Item1, a1 = tuple.Item2);
+      Tuple<double, double> tuple = ArrayModule.Fold(reduction, getMetric(db, element), array1);
+      aggMetric(db, element, tuple.Item1, tuple.Item2);
       // The returned totals include the whole subtree, so the parent's sum counts each descendant
       // exactly once.
       return tuple;
