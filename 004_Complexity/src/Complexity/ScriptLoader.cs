@@ -15,12 +15,12 @@ namespace Complexity
     internal sealed class TriggerScriptBinder : OptimizedClosures.FSharpFunc<ITriggerScript, string, ITriggerScript>
     {
 
-      public Assembly ass;
+      public Assembly assembly;
 
       [System.Diagnostics.DebuggerNonUserCode]
-      internal TriggerScriptBinder(Assembly ass)
+      internal TriggerScriptBinder(Assembly assembly)
       {
-        this.ass = ass;
+        this.assembly = assembly;
       }
 
       public override ITriggerScript Invoke(ITriggerScript current, string typeName)
@@ -30,7 +30,7 @@ namespace Complexity
           // The type name lookup ignores case. CreateInstance gives null when the type is not
           // found, so the fold moves on to the next name. The cast throws when the type does not
           // implement ITriggerScript.
-          return (ITriggerScript)ass.CreateInstance(typeName, true);
+          return (ITriggerScript)assembly.CreateInstance(typeName, true);
         }
 
         return current;

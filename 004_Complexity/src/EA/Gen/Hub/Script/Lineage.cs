@@ -79,7 +79,7 @@ namespace EA.Gen.Hub.Script
                 e.Constraint.Add(constraint);
                 // The constraint is attached to the element and also registered with the context.
                 // Nothing is saved here.
-                ObjectConstraint addedC = db.ObjectConstraints.Add(constraint);
+                db.ObjectConstraints.Add(constraint);
                 return;
             }
             // If the notes already match, they are left as they are.
@@ -105,7 +105,7 @@ namespace EA.Gen.Hub.Script
                 problem.ProblemType = "Issue";
                 problem.DateReported = DateTime.Now;
                 problem.Status = "New";
-                ObjectProblem newProb = db.ObjectProblems.Add(problem);
+                db.ObjectProblems.Add(problem);
             }
         }
 
