@@ -28,27 +28,27 @@ namespace Complexity
         /// </summary>
         internal static int CountCycles(Element e, FSharpList<Element> l)
         {
-            FSharpList<Element> a = FSharpList<Element>.Empty;
+            FSharpList<Element> empty = FSharpList<Element>.Empty;
             // An empty ancestor list cannot contain a loop. Returning early here also skips the
             // fold below.
-            if (l.Equals(a, LanguagePrimitives.GenericEqualityComparer))
+            if (l.Equals(empty, LanguagePrimitives.GenericEqualityComparer))
             {
                 return 0;
             }
-            int b = e.Id;
+            int id = e.Id;
             // The fold state starts with a single segment holding only e's id. Because of this,
             // the list of segments is never empty, and the Head and Tail calls below cannot fail.
-            FSharpList<FSharpList<int>> c = FSharpList<FSharpList<int>>.Cons(FSharpList<int>.Cons(b, FSharpList<int>.Empty), FSharpList<FSharpList<int>>.Empty);
-            FSharpList<int> d = FSharpList<int>.Empty;
-            Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> g = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(c, d);
-            Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> h = ListModule.Fold(new CreatePathState(b), g, ListModule.Filter(IsNotStartOrEnd.Instance, l));
-            FSharpList<FSharpList<int>> i = ListModule.Reverse(h.Item1);
-            // Ids collected after the last occurrence of e are still only in h.Item2. They are
+            FSharpList<FSharpList<int>> seed = FSharpList<FSharpList<int>>.Cons(FSharpList<int>.Cons(id, FSharpList<int>.Empty), FSharpList<FSharpList<int>>.Empty);
+            FSharpList<int> open = FSharpList<int>.Empty;
+            Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> state = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(seed, open);
+            Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> folded = ListModule.Fold(new CreatePathState(id), state, ListModule.Filter(IsNotStartOrEnd.Instance, l));
+            FSharpList<FSharpList<int>> reversed = ListModule.Reverse(folded.Item1);
+            // Ids collected after the last occurrence of e are still only in folded.Item2. They are
             // added to the oldest segment so that no ancestor is left out of the comparison.
-            FSharpList<FSharpList<int>> m = Operators.op_Append(ListModule.Tail(i), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head(i), h.Item2), FSharpList<FSharpList<int>>.Empty));
+            FSharpList<FSharpList<int>> segments = Operators.op_Append(ListModule.Tail(reversed), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head(reversed), folded.Item2), FSharpList<FSharpList<int>>.Empty));
             // SumMinusOne subtracts one for each segment's match with itself. A set of
             // all-distinct segments therefore sums to exactly 0.
-            return ListModule.Fold(SumMinusOne.Instance, 0, ListModule.Map(new CountSetsContaining(m), m));
+            return ListModule.Fold(SumMinusOne.Instance, 0, ListModule.Map(new CountSetsContaining(segments), segments));
         }
         /// <summary>
         /// Depth-first enumeration of every route from e to an EndEvent along sequence flows. The
@@ -59,11 +59,11 @@ namespace Complexity
         /// </summary>
         internal static FSharpList<FSharpList<Element>> FindPaths(FSharpMap<int, Element> refMap, Element e, FSharpList<Element> l, FSharpList<FSharpList<Element>> paths)
         {
-            int a = ListModule.Filter(new HasSameId(e), l).Length;
+            int matches = ListModule.Filter(new HasSameId(e), l).Length;
             // An element may be revisited, but the branch is cut once the same loop would repeat.
             // Cutting discards the partial route entirely, with no entry added to paths. Without
             // this check, any cycle in the diagram would recurse without end.
-            if (a >= 1 && CountCycles(e, l) > 0)
+            if (matches >= 1 && CountCycles(e, l) > 0)
             {
                 return paths;
             }
@@ -78,60 +78,38 @@ namespace Complexity
             }
             else
             {
-                // Each successor is explored with e added to the front of the ancestor list. The
-                // routes found so far are threaded through the fold.
-                PathExpander t = new PathExpander(refMap, e, l);
-                FSharpList<FSharpList<Element>> u = paths;
-                ContainsElementId v = new ContainsElementId(refMap);
-                IsSequenceFlow w = IsSequenceFlow.Instance;
-                int[] b;
-                Connector[] c;
-                ICollection<Connector> d = e.StartConnectors;
                 // Only ControlFlow connectors with the SequenceFlow stereotype and a target id are
                 // followed. Other connectors leaving e are ignored.
-                c = ArrayModule.Filter(w, SeqModule.ToArray(d));
-                if (c == null)
+                Connector[] connectors = ArrayModule.Filter(IsSequenceFlow.Instance, SeqModule.ToArray(e.StartConnectors));
+                if (connectors == null)
                 {
                     throw new ArgumentNullException("array");
                 }
-                int[] g = new int[c.Length];
-                FSharpFunc<int, bool> h = v;
-                FSharpList<FSharpList<Element>> i = u;
-                FSharpFunc<FSharpList<FSharpList<Element>>, FSharpFunc<Element, FSharpList<FSharpList<Element>>>> m = t;
-                int n = 0;
-                Connector p;
-                int? r;
+                int[] targetIds = new int[connectors.Length];
                 // EndElementId.Value cannot throw here, because IsSequenceFlow already required
                 // HasValue.
-                for (; n < g.Length; n = n + 1)
+                for (int n = 0; n < targetIds.Length; n = n + 1)
                 {
-                    int[] x = g;
-                    int y = n;
-                    p = c[n];
-                    r = p.EndElementId;
-                    x[y] = r.Value;
+                    targetIds[n] = connectors[n].EndElementId.Value;
                 }
-                FSharpFunc<FSharpList<FSharpList<Element>>, FSharpFunc<Element, FSharpList<FSharpList<Element>>>> ag = m;
-                FSharpList<FSharpList<Element>> ai = i;
                 // Targets outside refMap are skipped. This keeps the walk inside the analysed
                 // diagrams, and it also keeps the refMap indexer below from throwing on a missing
                 // key.
-                b = ArrayModule.Filter(h, g);
-                if (b == null)
+                int[] knownIds = ArrayModule.Filter(new ContainsElementId(refMap), targetIds);
+                if (knownIds == null)
                 {
                     throw new ArgumentNullException("array");
                 }
-                Element[] s = new Element[b.Length];
-                i = ai;
-                m = ag;
-                n = 0;
-                for (; n < s.Length; n = n + 1)
+                Element[] targets = new Element[knownIds.Length];
+                for (int n = 0; n < targets.Length; n = n + 1)
                 {
-                    s[n] = refMap[b[n]];
+                    targets[n] = refMap[knownIds[n]];
                 }
-                // An element with no followable successors adds no route. A dead end that is not
-                // an EndEvent therefore contributes nothing.
-                return ArrayModule.Fold(m, i, s);
+                // Each successor is explored with e added to the front of the ancestor list. The
+                // routes found so far are threaded through the fold. An element with no followable
+                // successors adds no route, so a dead end that is not an EndEvent contributes
+                // nothing.
+                return ArrayModule.Fold(new PathExpander(refMap, e, l), paths, targets);
             }
         }
         /// <summary>
@@ -141,16 +119,16 @@ namespace Complexity
         /// </summary>
         internal static ObjectMetric GetOrAddComplexityMetric(Element e, FSharpMap<string, ObjectMetric> set, string name)
         {
-            FSharpOption<ObjectMetric> a = set.TryFind(name);
-            if (a != null)
+            FSharpOption<ObjectMetric> found = set.TryFind(name);
+            if (found != null)
             {
-                return a.Value;
+                return found.Value;
             }
-            ObjectMetric b = new ObjectMetric();
-            b.Metric = name;
-            b.MetricType = "Complexity";
-            e.Metrics.Add(b);
-            return b;
+            ObjectMetric metric = new ObjectMetric();
+            metric.Metric = name;
+            metric.MetricType = "Complexity";
+            e.Metrics.Add(metric);
+            return metric;
         }
         /// <summary>
         /// Builds a function that measures the routes starting at e over a group of diagrams. The
@@ -158,8 +136,7 @@ namespace Complexity
         /// </summary>
         internal static FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> BuildElementMeasure(EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this, Element e)
         {
-            EA.Gen.Hub.Script.BlackBoxPathwiseComplexity a = @this;
-            return new MeasureElementPaths(e, a);
+            return new MeasureElementPaths(e, @this);
         }
         /// <summary>
         /// Counts by full enumeration, so a lazy sequence is evaluated once here.

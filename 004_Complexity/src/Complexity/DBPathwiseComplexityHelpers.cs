@@ -32,8 +32,7 @@ namespace Complexity
             int result;
             if (!l.Equals(left, LanguagePrimitives.GenericEqualityComparer))
             {
-                Element curEl = e;
-                int id = curEl.Id;
+                int id = e.Id;
                 FSharpList<FSharpList<int>> h = FSharpList<FSharpList<int>>.Cons(
                     FSharpList<int>.Cons(
                         id,
@@ -42,12 +41,11 @@ namespace Complexity
                     FSharpList<FSharpList<int>>.Empty);
                 FSharpList<int> empty = FSharpList<int>.Empty;
                 Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> acc = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(h, empty);
-                FSharpList<Element> inputList = l;
                 // The fold walks the ancestor list, most recent first, and keeps only plain
                 // activities, so events never split or join segments. Each time the fold meets an
                 // element with this element's id, the ids gathered since the last match close into
                 // a segment. Other ids pile onto the open segment.
-                Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupled = ListModule.Fold(new PathExtenderFactory(id), acc, ListModule.Filter(PlainActivityFilter.Instance, inputList));
+                Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupled = ListModule.Fold(new PathExtenderFactory(id), acc, ListModule.Filter(PlainActivityFilter.Instance, l));
                 FSharpList<FSharpList<int>> h2 = ListModule.Reverse(tupled.Item1);
                 // After the reverse, the head is the seed list holding only this id. The ids left
                 // open after the last match are joined onto it, so nothing collected is dropped.
@@ -74,9 +72,7 @@ namespace Complexity
         /// </summary>
         internal static FSharpList<FSharpList<Element>> CollectPaths(FSharpMap<int, Element> refMap, Element e, FSharpList<Element> l, FSharpList<FSharpList<Element>> paths)
         {
-            FSharpList<Element> source = ListModule.Filter(new SameIdMatcher(e), l);
-            FSharpList<Element> src = source;
-            int matchValue = src.Length;
+            int matchValue = ListModule.Filter(new SameIdMatcher(e), l).Length;
             // The walk stops only when e is already an ancestor and a repeated segment exists. A
             // first return into a loop has no repeat yet, so the loop is followed once more. The
             // walk then drops this branch and returns the paths collected so far, unchanged.
@@ -92,26 +88,25 @@ namespace Complexity
                 return Operators.op_Append(FSharpList<FSharpList<Element>>.Cons(Operators.op_Append(FSharpList<Element>.Cons(e, FSharpList<Element>.Empty), l), FSharpList<FSharpList<Element>>.Empty), paths);
             }
             FSharpFunc<FSharpList<FSharpList<Element>>, FSharpFunc<Element, FSharpList<FSharpList<Element>>>> folder = new PathStepper(refMap, e, l);
-            FSharpList<FSharpList<Element>> initialState = paths;
             // Only ControlFlow connectors stereotyped SequenceFlow with a set end id pass this
             // filter. That is what makes the .Value read below safe.
             Connector[] connectors = ArrayModule.Filter(SequenceFlowEndpointFilter.Instance, SeqModule.ToArray(e.StartConnectors));
-            int[] source2 = new int[connectors.Length];
-            for (int i = 0; i < source2.Length; i = i + 1)
+            int[] targetIds = new int[connectors.Length];
+            for (int i = 0; i < targetIds.Length; i = i + 1)
             {
-                source2[i] = connectors[i].EndElementId.Value;
+                targetIds[i] = connectors[i].EndElementId.Value;
             }
             // Targets whose id is not a key of refMap are skipped. Flows that lead to elements
             // outside the collected diagrams are therefore not followed.
-            int[] source3 = ArrayModule.Filter(new KeyPresenceChecker(refMap), source2);
-            Element[] targetConnectors = new Element[source3.Length];
-            for (int i = 0; i < targetConnectors.Length; i = i + 1)
+            int[] knownIds = ArrayModule.Filter(new KeyPresenceChecker(refMap), targetIds);
+            Element[] targets = new Element[knownIds.Length];
+            for (int i = 0; i < targets.Length; i = i + 1)
             {
-                targetConnectors[i] = refMap[source3[i]];
+                targets[i] = refMap[knownIds[i]];
             }
             // Branches are folded in connector order. Each recursive call receives the paths from
             // the branches before it.
-            return ArrayModule.Fold(folder, initialState, targetConnectors);
+            return ArrayModule.Fold(folder, paths, targets);
         }
 
         /// <summary>

@@ -39,11 +39,11 @@ namespace Complexity {
       // The ids after the last occurrence of e are still open in Item2, so they are joined to the
       // first segment instead of being dropped. Example: l = [1,2,1,2] with id 1 gives the
       // segments [1], [1,2], [1,2].
-      FSharpList<FSharpList<int>> sets2 = Operators.op_Append(ListModule.Tail(sets), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head(sets), tupledArg.Item2), FSharpList<FSharpList<int>>.Empty));
+      FSharpList<FSharpList<int>> segments = Operators.op_Append(ListModule.Tail(sets), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head(sets), tupledArg.Item2), FSharpList<FSharpList<int>>.Empty));
       // Each segment is counted against every segment, itself included, and SumWithOffset adds
       // count - 1. Only repeated segments make the total positive. For [1], [1,2], [1,2] that is 0
       // + 1 + 1 = 2, so a loop through e has already been walked twice.
-      return ListModule.Fold(SumWithOffset.Instance, 0, ListModule.Map(new PathSetCounter(sets2), sets2));
+      return ListModule.Fold(SumWithOffset.Instance, 0, ListModule.Map(new PathSetCounter(segments), segments));
     }
 
     /// <summary>
@@ -82,15 +82,15 @@ namespace Complexity {
     /// later lookups see the new metric.
     /// </summary>
     internal static EA.Gen.Model.ObjectMetric GetOrAddComplexityMetric(EA.Gen.Model.Element e, FSharpMap<string, EA.Gen.Model.ObjectMetric> set, string name) {
-      var tag = set.TryFind(name);
+      var found = set.TryFind(name);
       EA.Gen.Model.ObjectMetric result;
-      if (tag != null) result = tag.Value; else
+      if (found != null) result = found.Value; else
       {
-        var tag2 = new EA.Gen.Model.ObjectMetric();
-        tag2.Metric = name;
-        tag2.MetricType = "Complexity";
-        e.Metrics.Add(tag2);
-        result = tag2;
+        var metric = new EA.Gen.Model.ObjectMetric();
+        metric.Metric = name;
+        metric.MetricType = "Complexity";
+        e.Metrics.Add(metric);
+        result = metric;
       }
       return result;
     }
