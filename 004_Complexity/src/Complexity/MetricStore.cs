@@ -20,10 +20,7 @@ namespace Complexity
       FSharpOption<ObjectMetric> found = @set.TryFind(name);
       // An FSharpOption of None is represented as null, so a null here means the key was not
       // found.
-      if (found == null)
-      {
-      }
-      else
+      if (found != null)
       {
         return found.Value;
       }
@@ -41,15 +38,9 @@ namespace Complexity
     internal static double GetMetricValue(FSharpMap<string, ObjectMetric> @set, string name)
     {
       FSharpOption<ObjectMetric> found = @set.TryFind(name);
-      if (found == null)
+      if (found != null)
       {
-      }
-      else
-      {
-        FSharpOption<ObjectMetric> option = found;
-        ObjectMetric metric = option.Value;
-        double? value = metric.EValue;
-        return value.GetValueOrDefault();
+        return found.Value.EValue.GetValueOrDefault();
       }
 
       return 0d;
@@ -62,10 +53,7 @@ namespace Complexity
     internal static ObjectMetric GetOrAddZeroMetric(Element e, FSharpMap<string, ObjectMetric> @set, string name)
     {
       FSharpOption<ObjectMetric> found = @set.TryFind(name);
-      if (found == null)
-      {
-      }
-      else
+      if (found != null)
       {
         return found.Value;
       }
