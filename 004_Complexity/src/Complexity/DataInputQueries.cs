@@ -26,9 +26,7 @@ namespace Complexity
     /// </summary>
     internal static bool HasProblem(EA.Gen.Hub.Script.DataInputValidation @this, Element e, Element t)
     {
-      EA.Gen.Hub.Script.DataInputValidation validation = @this;
-      ICollection<ObjectProblem> problems = t.Problems;
-      return SeqModule.Fold(new ProblemMatchFolder(e, t, validation), false, problems);
+      return SeqModule.Fold(new ProblemMatchFolder(e, t, @this), false, t.Problems);
     }
 
 
@@ -147,7 +145,7 @@ namespace Complexity
     /// HasProblem.
     /// </summary>
     [Serializable]
-    internal sealed class ElementPredicateClosure : FSharpFunc<Element, bool>
+    internal sealed class UnreportedFilter : FSharpFunc<Element, bool>
     {
 
       [DebuggerBrowsable(DebuggerBrowsableState.Never)]

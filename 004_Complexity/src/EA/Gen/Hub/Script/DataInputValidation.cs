@@ -81,17 +81,17 @@ namespace EA.Gen.Hub.Script
 
             // This keeps Data Consumption actions linked to e that also have another incoming
             // connector with Direct 0 from some element other than e.
-            Element[] havingCyclomaticComplexity = e.EndConnectors.Select(c => c.StartElement).Where(xm => (xm != null && xm.ObjectType == "Action" && xm.PropertyValues.Any(p => p.Property.Name == "stereotype" && p.Value == "Data Consumption")
+            Element[] consumingActions = e.EndConnectors.Select(c => c.StartElement).Where(xm => (xm != null && xm.ObjectType == "Action" && xm.PropertyValues.Any(p => p.Property.Name == "stereotype" && p.Value == "Data Consumption")
                                                  && xm.EndConnectors.Any(xm2 => xm2.StartElement != null && xm2.StartElement.Id != e.Id && xm2.Direct==0))).ToArray();
 
 
-            if(havingCyclomaticComplexity.Length > 0) 
+            if(consumingActions.Length > 0) 
             {
                
                 // This repeats the connector test from the query above; an action that already holds
                 // the problem is skipped, so each is reported once.
-                var unreported = new Complexity.DataInputQueries.ElementPredicateClosure { @this = this, e = e };
-                Array.ForEach(havingCyclomaticComplexity.Where(xe => xe.EndConnectors.Any(xe2 => xe2.Direct == 0 && xe2.StartElement != null && xe2.StartElement.Id != e.Id) && unreported.Invoke(xe)).ToArray(), (xe) =>
+                var unreported = new Complexity.DataInputQueries.UnreportedFilter { @this = this, e = e };
+                Array.ForEach(consumingActions.Where(xe => xe.EndConnectors.Any(xe2 => xe2.Direct == 0 && xe2.StartElement != null && xe2.StartElement.Id != e.Id) && unreported.Invoke(xe)).ToArray(), (xe) =>
                 { 
                         createProblem(e, xe, db);
                         return;                        
