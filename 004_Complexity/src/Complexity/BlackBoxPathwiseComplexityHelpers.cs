@@ -10,11 +10,9 @@ namespace Complexity
     {
         internal static FSharpList<Element> GetDiagramElements(Diagram d)
         {
-            IsNotNullElement b = IsNotNullElement.Instance;
-            ICollection<DiagramObject> a = d.Elements;
             // Diagram objects whose Element is null are dropped, so the list holds only real model
             // elements. An empty diagram gives an empty list.
-            return SeqModule.ToList(SeqModule.Filter(b, SeqModule.Map(SelectElement.Instance, a)));
+            return SeqModule.ToList(SeqModule.Filter(IsNotNullElement.Instance, SeqModule.Map(SelectElement.Instance, d.Elements)));
         }
         /// <summary>
         /// Decides whether the walk has come back to e through a loop it has already gone round. l
@@ -141,9 +139,9 @@ namespace Complexity
         /// <summary>
         /// Counts by full enumeration, so a lazy sequence is evaluated once here.
         /// </summary>
-        internal static int CountItems<a>(IEnumerable<a> l)
+        internal static int CountItems<T>(IEnumerable<T> l)
         {
-            return SeqModule.Fold(CountEach<a>.Instance, 0, l);
+            return SeqModule.Fold(CountEach<T>.Instance, 0, l);
         }
         /// <summary>
         /// Both bounds count as Normal. Example: with low 2 and high 5, the value 5 is Normal, 5.1
@@ -327,9 +325,9 @@ namespace Complexity
             }
             public override FSharpFunc<Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>> Invoke(Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupledArg)
             {
-                FSharpList<FSharpList<int>> a = tupledArg.Item1;
-                FSharpList<int> b = tupledArg.Item2;
-                return new ExtendPath(this.id, a, b);
+                FSharpList<FSharpList<int>> segments = tupledArg.Item1;
+                FSharpList<int> open = tupledArg.Item2;
+                return new ExtendPath(this.id, segments, open);
             }
         }
 
@@ -487,8 +485,7 @@ namespace Complexity
             {
                 if (string.Equals(c.ConnectorType, "ControlFlow") && string.Equals(c.Stereotype, "SequenceFlow"))
                 {
-                    int? a = c.EndElementId;
-                    return a.HasValue;
+                    return c.EndElementId.HasValue;
                 }
                 return false;
             }
@@ -559,11 +556,11 @@ namespace Complexity
             public Sparx db;
             public override Unit Invoke(Tuple<int, ObjectProblem> tupledArg)
             {
-                int a = tupledArg.Item1;
-                ObjectProblem b = tupledArg.Item2;
-                if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(b, null))
+                int elementId = tupledArg.Item1;
+                ObjectProblem problem = tupledArg.Item2;
+                if (LanguagePrimitives.HashCompare.GenericEqualityIntrinsic(problem, null))
                 {
-                    this.@this.createIssue(a, this.db);
+                    this.@this.createIssue(elementId, this.db);
                     return null;
                 }
                 return null;
@@ -623,8 +620,8 @@ namespace Complexity
             public EA.Gen.Hub.Script.BlackBoxPathwiseComplexity @this;
             public override FSharpFunc<Diagram[], Tuple<int, int, int>> Invoke(Element arg00)
             {
-                FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> a = BuildElementMeasure(this.@this, arg00);
-                return new MeasureDiagramArray(a);
+                FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> measure = BuildElementMeasure(this.@this, arg00);
+                return new MeasureDiagramArray(measure);
             }
         }
 
@@ -656,23 +653,23 @@ namespace Complexity
             public int Max;
             public int Total;
             [System.Diagnostics.DebuggerNonUserCode()]
-            internal RunningMaxSum(int m, int t)
+            internal RunningMaxSum(int max, int total)
             {
-                this.Max = m;
-                this.Total = t;
+                this.Max = max;
+                this.Total = total;
             }
-            public override Tuple<int, int> Invoke(int y)
+            public override Tuple<int, int> Invoke(int length)
             {
-                int a;
-                if (y > this.Max)
+                int max;
+                if (length > this.Max)
                 {
-                    a = y;
+                    max = length;
                 }
                 else
                 {
-                    a = this.Max;
+                    max = this.Max;
                 }
-                return new Tuple<int, int>(a, this.Total + y);
+                return new Tuple<int, int>(max, this.Total + length);
             }
         }
 
@@ -686,9 +683,9 @@ namespace Complexity
 
             public override FSharpFunc<int, Tuple<int, int>> Invoke(Tuple<int, int> tupledArg)
             {
-                int a = tupledArg.Item1;
-                int b = tupledArg.Item2;
-                return new RunningMaxSum(a, b);
+                int max = tupledArg.Item1;
+                int total = tupledArg.Item2;
+                return new RunningMaxSum(max, total);
             }
             internal static readonly RunningMaxSumFactory Instance = new RunningMaxSumFactory();
         }
@@ -730,24 +727,24 @@ namespace Complexity
             /// </summary>
             public override Tuple<int, int, int> Invoke(IEnumerable<Diagram> d)
             {
-                IEnumerable<IEnumerable<Element>> a = this.@this.findPaths(this.Start, d);
-                int b = SeqModule.Fold(IncrementCount.Instance, 0, a);
-                Tuple<int, int> c = SeqModule.Fold(RunningMaxSumFactory.Instance, new Tuple<int, int>(0, 0), SeqModule.Map(CountElements.Instance, a));
-                return new Tuple<int, int, int>(b, c.Item1, c.Item2);
+                IEnumerable<IEnumerable<Element>> paths = this.@this.findPaths(this.Start, d);
+                int count = SeqModule.Fold(IncrementCount.Instance, 0, paths);
+                Tuple<int, int> lengths = SeqModule.Fold(RunningMaxSumFactory.Instance, new Tuple<int, int>(0, 0), SeqModule.Map(CountElements.Instance, paths));
+                return new Tuple<int, int, int>(count, lengths.Item1, lengths.Item2);
             }
         }
         [Serializable]
-        internal sealed class CountEach<a> : OptimizedClosures.FSharpFunc<int, a, int>
+        internal sealed class CountEach<T> : OptimizedClosures.FSharpFunc<int, T, int>
         {
             [System.Diagnostics.DebuggerNonUserCode()]
             internal CountEach()
             {
             }
-            public override int Invoke(int b, a y)
+            public override int Invoke(int count, T item)
             {
-                return b + 1;
+                return count + 1;
             }
-            internal static readonly CountEach<a> Instance = new CountEach<a>();
+            internal static readonly CountEach<T> Instance = new CountEach<T>();
         }
 
         /// <summary>
@@ -777,10 +774,10 @@ namespace Complexity
             internal SumWeighted()
             {
             }
-            public override double Invoke(double a, Tuple<int, double> tupledArg)
+            public override double Invoke(double sum, Tuple<int, double> tupledArg)
             {
-                double c = tupledArg.Item2;
-                return a + c;
+                double value = tupledArg.Item2;
+                return sum + value;
             }
             internal static readonly SumWeighted Instance = new SumWeighted();
         }
@@ -798,10 +795,10 @@ namespace Complexity
             {
                 this.avg = avg;
             }
-            public override double Invoke(double a, Tuple<int, double> tupledArg)
+            public override double Invoke(double sum, Tuple<int, double> tupledArg)
             {
-                double c = tupledArg.Item2;
-                return a + Math.Pow(c - this.avg, 2.0);
+                double value = tupledArg.Item2;
+                return sum + Math.Pow(value - this.avg, 2.0);
             }
         }
 
@@ -820,8 +817,8 @@ namespace Complexity
             }
             public override bool Invoke(Tuple<int, double> tupledArg)
             {
-                int a = tupledArg.Item1;
-                return this.curTag.ContainsKey(a);
+                int id = tupledArg.Item1;
+                return this.curTag.ContainsKey(id);
             }
         }
         [Serializable]
@@ -835,8 +832,8 @@ namespace Complexity
             }
             public override bool Invoke(Tuple<int, double> tupledArg)
             {
-                int a = tupledArg.Item1;
-                return !this.curTag.ContainsKey(a);
+                int id = tupledArg.Item1;
+                return !this.curTag.ContainsKey(id);
             }
         }
     }
