@@ -28,29 +28,29 @@ namespace Complexity
         /// </summary>
         internal static int CountIndependentCycles(Element e, FSharpList<Element> l)
         {
-            object left = FSharpList<Element>.Empty;
+            object empty = FSharpList<Element>.Empty;
             int result;
-            if (!l.Equals(left, LanguagePrimitives.GenericEqualityComparer))
+            if (!l.Equals(empty, LanguagePrimitives.GenericEqualityComparer))
             {
                 int id = e.Id;
-                FSharpList<FSharpList<int>> h = FSharpList<FSharpList<int>>.Cons(
+                FSharpList<FSharpList<int>> seed = FSharpList<FSharpList<int>>.Cons(
                     FSharpList<int>.Cons(
                         id,
                         FSharpList<int>.Empty
                     ),
                     FSharpList<FSharpList<int>>.Empty);
-                FSharpList<int> empty = FSharpList<int>.Empty;
-                Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> acc = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(h, empty);
+                FSharpList<int> open = FSharpList<int>.Empty;
+                Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> acc = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(seed, open);
                 // The fold walks the ancestor list, most recent first, and keeps only plain
                 // activities, so events never split or join segments. Each time the fold meets an
                 // element with this element's id, the ids gathered since the last match close into
                 // a segment. Other ids pile onto the open segment.
                 Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupled = ListModule.Fold(new PathExtenderFactory(id), acc, ListModule.Filter(PlainActivityFilter.Instance, l));
-                FSharpList<FSharpList<int>> h2 = ListModule.Reverse(tupled.Item1);
+                FSharpList<FSharpList<int>> reversed = ListModule.Reverse(tupled.Item1);
                 // After the reverse, the head is the seed list holding only this id. The ids left
                 // open after the last match are joined onto it, so nothing collected is dropped.
                 // For seed [7] with a leftover of 3, 4, the set becomes [7, 3, 4], placed last.
-                FSharpList<FSharpList<int>> aSet = Operators.op_Append(ListModule.Tail(h2), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head(h2), tupled.Item2), FSharpList<FSharpList<int>>.Empty));
+                FSharpList<FSharpList<int>> aSet = Operators.op_Append(ListModule.Tail(reversed), FSharpList<FSharpList<int>>.Cons(Operators.op_Append(ListModule.Head(reversed), tupled.Item2), FSharpList<FSharpList<int>>.Empty));
                 // Each segment is counted against the whole set, including itself, so every count
                 // is at least 1. SumMinusOneFolder then adds count minus 1 for each one. A segment
                 // that occurs k times adds k*(k-1) in total. Example: segments A, A, B give counts
@@ -353,9 +353,9 @@ namespace Complexity
 
             public override FSharpFunc<Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>> Invoke(Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupledArg)
             {
-                FSharpList<FSharpList<int>> h = tupledArg.Item1;
-                FSharpList<int> w = tupledArg.Item2;
-                return new PathExtender(this.TargetId, h, w);
+                FSharpList<FSharpList<int>> segments = tupledArg.Item1;
+                FSharpList<int> open = tupledArg.Item2;
+                return new PathExtender(this.TargetId, segments, open);
             }
         }
 
@@ -735,9 +735,9 @@ namespace Complexity
 
             public override FSharpFunc<int, Tuple<int, int>> Invoke(Tuple<int, int> tupledArg)
             {
-                int m = tupledArg.Item1;
-                int t = tupledArg.Item2;
-                return new RunningMaxSum(m, t);
+                int max = tupledArg.Item1;
+                int total = tupledArg.Item2;
+                return new RunningMaxSum(max, total);
             }
 
             internal static readonly RunningMaxSumFactory Instance = new RunningMaxSumFactory();
@@ -829,10 +829,10 @@ namespace Complexity
             /// <summary>
             /// Sums only the weights and ignores the id.
             /// </summary>
-            public override double Invoke(double a, Tuple<int, double> tupledArg)
+            public override double Invoke(double sum, Tuple<int, double> tupledArg)
             {
-                double y = tupledArg.Item2;
-                return a + y;
+                double weight = tupledArg.Item2;
+                return sum + weight;
             }
 
             internal static readonly WeightSumAccumulator Instance = new WeightSumAccumulator();

@@ -28,9 +28,9 @@ namespace Complexity {
         return 0;
       }
       int id = e.Id;
-      FSharpList<FSharpList<int>> h = FSharpList<FSharpList<int>>.Cons(FSharpList<int>.Cons(id, FSharpList<int>.Empty), FSharpList<FSharpList<int>>.Empty);
-      FSharpList<int> w = FSharpList<int>.Empty;
-      Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> item = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(h, w);
+      FSharpList<FSharpList<int>> seed = FSharpList<FSharpList<int>>.Cons(FSharpList<int>.Cons(id, FSharpList<int>.Empty), FSharpList<FSharpList<int>>.Empty);
+      FSharpList<int> open = FSharpList<int>.Empty;
+      Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> item = new Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>(seed, open);
       // Splits the current path into id segments, each closed at an occurrence of e. Start and end
       // events are left out so they never split or lengthen a segment. The seed segment [id] is
       // only a leading marker.
@@ -238,8 +238,8 @@ namespace Complexity {
       }
       public override FSharpFunc<EA.Gen.Model.Element, Tuple<FSharpList<FSharpList<int>>, FSharpList<int>>> Invoke(Tuple<FSharpList<FSharpList<int>>, FSharpList<int>> tupledArg) {
         var sets = tupledArg.Item1;
-        var w = tupledArg.Item2;
-        return new ElementIdPathCollector(this.TargetId, sets, w);
+        var open = tupledArg.Item2;
+        return new ElementIdPathCollector(this.TargetId, sets, open);
       }
     }
 
