@@ -134,8 +134,7 @@ namespace Complexity
 
         internal static FSharpFunc<IEnumerable<Diagram>, Tuple<int, int, int>> CreatePathComplexityCalculator(DBPathwiseComplexity @this, Element e)
         {
-            DBPathwiseComplexity dBPathwiseComplexity = @this;
-            return new PathComplexityCalculator(e, dBPathwiseComplexity);
+            return new PathComplexityCalculator(e, @this);
         }
 
         internal static int CountItems<T>(IEnumerable<T> l)
