@@ -1,8 +1,6 @@
 using EA.Gen.Hub.Model;
-using Serilog;
 using CommonServiceLocator;
 using Quartz;
-using Quartz.Spi;
 using System;
 using System.Collections.Generic;
 using System.Data.Entity.Core;

@@ -1,8 +1,6 @@
 using EA.Gen.Hub.Data;
-using Serilog;
 using CommonServiceLocator;
 using Quartz;
-using Quartz.Spi;
 using System;
 using System.Collections.Generic;
 using System.Linq;
