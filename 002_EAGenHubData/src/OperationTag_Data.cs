@@ -90,9 +90,9 @@ namespace EA.Gen.Hub.Data
                 {
                     // The join keeps only source tags whose operation appears in operationMap;
                     // other tags are skipped and never copied.
-                    ci<IOperationTag, IdMap>[] osts = sourceDb.OperationTags.OrderBy(r => r.OperationId).ToArray()
-                        .Join(operationMap, s => s.OperationId, o => o.From, (s, o) => new ci<IOperationTag, IdMap>(s, o))
-                        .OrderBy(a => a.s.GUID).Select(a => new ci<IOperationTag, IdMap>(a.s, a.o)).ToArray();
+                    MappedRow<IOperationTag, IdMap>[] osts = sourceDb.OperationTags.OrderBy(r => r.OperationId).ToArray()
+                        .Join(operationMap, s => s.OperationId, o => o.From, (s, o) => new MappedRow<IOperationTag, IdMap>(s, o))
+                        .OrderBy(a => a.s.GUID).Select(a => new MappedRow<IOperationTag, IdMap>(a.s, a.o)).ToArray();
                     List<IOperationTag> toadd = new List<IOperationTag>();
 
 

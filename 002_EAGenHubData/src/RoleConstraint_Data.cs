@@ -41,8 +41,8 @@ namespace EA.Gen.Hub.Data
         {
             // Snapshot taken before the upsert, so rows added below are never candidates for
             // removal; duplicate keys keep only their first row.
-            var existing = db.RoleConstraints.Where(r => r.ConnectorId == connector.Id ).ToLookup(p => new cr<string,string,string>(p.Constraint, p.ConnectorEnd, p.ConstraintType))
-                .Where(e => e.Count() > 0).Select(e => e.First()).ToDictionary(p => new cr<string, string, string>(p.Constraint, p.ConnectorEnd, p.ConstraintType));
+            var existing = db.RoleConstraints.Where(r => r.ConnectorId == connector.Id ).ToLookup(p => new TripleKey<string,string,string>(p.Constraint, p.ConnectorEnd, p.ConstraintType))
+                .Where(e => e.Count() > 0).Select(e => e.First()).ToDictionary(p => new TripleKey<string, string, string>(p.Constraint, p.ConnectorEnd, p.ConstraintType));
             foreach (var item in obj.ToArray())
             {
                 item.Copy(db,connector);
@@ -50,7 +50,7 @@ namespace EA.Gen.Hub.Data
             if (master)
             {
                 // ToDictionary throws if the source holds two constraints with the same key.
-                var all = obj.Select(r => new cr<string, string, string>(r.Constraint, r.ConnectorEnd, r.ConstraintType)).ToDictionary(p => p);
+                var all = obj.Select(r => new TripleKey<string, string, string>(r.Constraint, r.ConnectorEnd, r.ConstraintType)).ToDictionary(p => p);
                 db.RoleConstraints.RemoveRange(existing.Where(r => !all.ContainsKey(r.Key)).Select(r =>r.Value));
             }
         }

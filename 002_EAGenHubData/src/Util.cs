@@ -55,12 +55,12 @@ namespace EA.Gen.Hub.Data
     /// <summary>
     /// A source row paired with its id map.
     /// </summary>
-    internal struct ci<T1, T2>
+    internal struct MappedRow<T1, T2>
     {
         public readonly T1 s;
         public readonly T2 o;
 
-        public ci(T1 s, T2 o)
+        public MappedRow(T1 s, T2 o)
         {
             this.s = s;
             this.o = o;
@@ -70,13 +70,13 @@ namespace EA.Gen.Hub.Data
     /// <summary>
     /// A three-part key compared by value, for dictionaries and lookups.
     /// </summary>
-    internal struct cr<T1, T2, T3>
+    internal struct TripleKey<T1, T2, T3>
     {
         public readonly T1 a;
         public readonly T2 b;
         public readonly T3 c;
 
-        public cr(T1 a, T2 b, T3 c)
+        public TripleKey(T1 a, T2 b, T3 c)
         {
             this.a = a;
             this.b = b;
